@@ -1,0 +1,657 @@
+using System;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Drawing;
+using PptxWindows;
+using System.Globalization;
+
+internal partial class Module1
+{
+    internal static unsafe void xv(Pptx Pptx, OpenXmlCompositeElement SolidFilling, SchemeColor schColor, _MYPPTXBRUSH* pMyPptxBrush)
+    {
+        pMyPptxBrush->pRes = 0;
+        if (SolidFilling == null)
+        {
+            pMyPptxBrush->color = 0;
+            return;
+        }
+        SystemColor systemColor = SolidFilling.GetFirstChild<SystemColor>();
+        HslColor hslColor = SolidFilling.GetFirstChild<HslColor>();
+        if (hslColor != null)
+        {
+            pMyPptxBrush->color = xw(Int32Value.ToInt32(hslColor.HueValue), Int32Value.ToInt32(hslColor.SatValue), Int32Value.ToInt32(hslColor.LumValue), 1d);
+            return;
+        }
+        SchemeColor schemeColor = SolidFilling.GetFirstChild<SchemeColor>();
+        PresetColor presetColor = SolidFilling.GetFirstChild<PresetColor>();
+        if (presetColor != null)
+        {
+            pMyPptxBrush->color = xy(presetColor);
+            return;
+        }
+        RgbColorModelHex rgbColorModelHex = SolidFilling.GetFirstChild<RgbColorModelHex>();
+        if (rgbColorModelHex != null)
+        {
+            uint iColor = unchecked((uint)int.Parse( rgbColorModelHex.Val.InnerText, NumberStyles.AllowHexSpecifier));
+            double alpha = 1d;
+            Alpha alpha1 = rgbColorModelHex.GetFirstChild<Alpha>();
+            if (alpha1 != null && alpha1.Val != null)
+            {
+                alpha = we(alpha1.Val.InnerText);
+            }
+            pMyPptxBrush->color = (((((uint)(alpha * 255d)) & 0xFF) << 8 | (iColor & 0xFF)) << 8 | ((iColor >> 8) & 0xFF)) << 8 | ((iColor >> 16) & 0xFF);
+            return;
+        }
+        RgbColorModelPercentage rgbColorModelPercentage = SolidFilling.GetFirstChild<RgbColorModelPercentage>();
+        if (rgbColorModelPercentage != null)
+        {
+            pMyPptxBrush->color = xz(rgbColorModelPercentage);
+            return;
+        }
+        if (schemeColor != null)
+        {
+            if (null == schColor)
+            {
+                schColor = schemeColor;
+            }
+            pMyPptxBrush->color = ya(Pptx, schColor, schemeColor);
+            return;
+        }
+        if (systemColor != null)
+        {
+            uint iSysColor = (((GetSysColor( Convert.ToInt32( systemColor.Val.Value)) >> 16) & 0xFF) | 0xFFFFFF00) << 8;
+            iSysColor = (((GetSysColor( Convert.ToInt32( systemColor.Val.Value)) >> 8) & 0xFF) | iSysColor) << 8;
+            pMyPptxBrush->color = (GetSysColor( Convert.ToInt32( systemColor.Val.Value)) & 0xFF) | iSysColor;
+        }
+    }
+    
+    internal static uint xw(double H, double S, double L, double A)
+    {
+        H = H / 255d;
+        S = S / 255d;
+        L = L / 255d;
+        double tr;
+        double tg;
+        double tb;
+        double R = L;
+        double G = L;
+        double B = L;
+        
+        double vM;
+        if (L <= 0.5)
+        {
+            double t = (S + 1d) * L;
+            vM = t;
+        }
+        else
+        {
+            double t = S + L - (S * L);
+            vM = t;
+        }
+        double sv;
+        double vm;
+        int sextant;
+        double VSF;
+        double v1;
+        double v2;
+        if (vM > 0d)
+        {
+            vm = L + L - vM;
+            sv = (vM - vm) / vM;
+            H *= 6d;
+            sextant = (int)H;
+            VSF = vM * sv * (H - sextant);
+            v2 = vm + VSF;
+            v1 = vM - VSF;
+            switch (sextant)
+            {
+                case 0:
+                    R = vM;
+                    G = v2;
+                    B = vm;
+                    break;
+                case 1:
+                    R = v1;
+                    G = vM;
+                    B = vm;
+                    break;
+                case 2:
+                    R = vm;
+                    G = vM;
+                    B = v2;
+                    break;
+                case 3:
+                    R = vm;
+                    G = v1;
+                    B = vM;
+                    break;
+                case 4:
+                    R = v2;
+                    G = vm;
+                    B = vM;
+                    break;
+                case 5:
+                    R = vM;
+                    G = vm;
+                    B = v1;
+                    break;
+                default:
+                    break;
+            }
+        }
+        tb = B * 255d;
+        tg = G * 255d;
+        tr = R * 255d;
+        uint iColor = ((uint)tb) & 0xFF | 0xFFFFFF00;
+        iColor = (((iColor << 8)) | ( ((uint)tg) & 0xFF));
+        iColor = (((iColor << 8)) | ( ((uint)tr) & 0xFF));
+        return iColor;
+    }
+    
+    internal static unsafe int xx(char* pszText, int length, string sText)
+    {
+        int i;
+        int ns;
+        int nt;
+        char[] arr;
+        
+        arr = sText.ToCharArray();
+        nt = (length - 1);
+        if (sText.Length < nt)
+        {
+            ns = sText.Length;
+        }
+        else
+        {
+            ns = nt;
+        }
+        i = 0;
+        if (i < ns)
+        {
+            {
+                do
+                {
+                    pszText[i] = arr[i];
+                    i = i + 1;
+                }
+                while (i < ns);
+            }
+        }
+        return 1;
+    }
+    
+    internal static uint xz(RgbColorModelPercentage pSCRGB)
+    {
+        int BlueValue;
+        
+        int RedValue = ((Int32Value.ToInt32(pSCRGB.RedPortion) * 255) / 100000);
+        int GreenValue = ((Int32Value.ToInt32(pSCRGB.GreenPortion) * 255) / 100000);
+        BlueValue = ((Int32Value.ToInt32(pSCRGB.BluePortion) * 255) / 100000);
+        uint iColor = unchecked((uint)BlueValue) & 0xFF | 0xFFFFFF00;
+        return ((((iColor << 8)) | ( unchecked((uint)GreenValue) & 0xFF)) << 8) | ( unchecked((uint)RedValue) & 0xFF);
+    }
+    
+    internal static SchemeColorValues yb(Pptx Pptx, SchemeColor SchemColor, SchemeColor StyleSchemeColor)
+    {
+        SchemeColorValues ClrMapColor = SchemColor.Val.Value;
+        switch (SchemColor.Val.Value)
+        {
+            case SchemeColorValues.Background1:
+                ClrMapColor = (yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Background1.InnerText));
+                break;
+            case SchemeColorValues.Text1:
+                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Text1.InnerText);
+                break;
+            case SchemeColorValues.Background2:
+                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Background2.InnerText);
+                break;
+            case SchemeColorValues.Text2:
+                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Text2.InnerText);
+                break;
+            case SchemeColorValues.Accent1:
+                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent1.InnerText);
+                break;
+            case SchemeColorValues.Accent2:
+                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent2.InnerText);
+                break;
+            case SchemeColorValues.Accent3:
+                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent3.InnerText);
+                break;
+            case SchemeColorValues.Accent4:
+                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent4.InnerText);
+                break;
+            case SchemeColorValues.Accent5:
+                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent5.InnerText);
+                break;
+            case SchemeColorValues.Accent6:
+                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent6.InnerText);
+                break;
+            case SchemeColorValues.Hyperlink:
+                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Hyperlink.InnerText);
+                break;
+            case SchemeColorValues.FollowedHyperlink:
+                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.FollowedHyperlink.InnerText);
+                break;
+            case SchemeColorValues.PhColor:
+                if (StyleSchemeColor != null)
+                {
+                    ClrMapColor = StyleSchemeColor.Val.Value;
+                }
+                else
+                {
+                    ClrMapColor = SchemColor.Val.Value;
+                }
+                break;
+            case SchemeColorValues.Dark1:
+                ClrMapColor = SchemColor.Val.Value;
+                break;
+            case SchemeColorValues.Light1:
+                ClrMapColor = SchemColor.Val.Value;
+                break;
+            case SchemeColorValues.Dark2:
+                ClrMapColor = SchemColor.Val.Value;
+                break;
+            case SchemeColorValues.Light2:
+                ClrMapColor = SchemColor.Val.Value;
+                break;
+        }
+        return ClrMapColor;
+    }
+    
+    internal static SchemeColorValues yc(SchemeColor SchemColor, SchemeColor StyleSchemeColor, OverrideColorMapping overrideColorMapping)
+    {
+        SchemeColorValues ClrMapColor = SchemColor.Val.Value;
+        switch (SchemColor.Val.Value)
+        {
+            case SchemeColorValues.Background1:
+                ClrMapColor = yd(overrideColorMapping.Background1.InnerText);
+                break;
+            case SchemeColorValues.Text1:
+                ClrMapColor = yd(overrideColorMapping.Text1.InnerText);
+                break;
+            case SchemeColorValues.Background2:
+                ClrMapColor = yd(overrideColorMapping.Background2.InnerText);
+                break;
+            case SchemeColorValues.Text2:
+                ClrMapColor = yd(overrideColorMapping.Text2.InnerText);
+                break;
+            case SchemeColorValues.Accent1:
+                ClrMapColor = yd(overrideColorMapping.Accent1.InnerText);
+                break;
+            case SchemeColorValues.Accent2:
+                ClrMapColor = yd(overrideColorMapping.Accent2.InnerText);
+                break;
+            case SchemeColorValues.Accent3:
+                ClrMapColor = yd(overrideColorMapping.Accent3.InnerText);
+                break;
+            case SchemeColorValues.Accent4:
+                ClrMapColor = yd(overrideColorMapping.Accent4.InnerText);
+                break;
+            case SchemeColorValues.Accent5:
+                ClrMapColor = yd(overrideColorMapping.Accent5.InnerText);
+                break;
+            case SchemeColorValues.Accent6:
+                ClrMapColor = yd(overrideColorMapping.Accent6.InnerText);
+                break;
+            case SchemeColorValues.Hyperlink:
+                ClrMapColor = yd(overrideColorMapping.Hyperlink.InnerText);
+                break;
+            case SchemeColorValues.FollowedHyperlink:
+                ClrMapColor = yd(overrideColorMapping.FollowedHyperlink.InnerText);
+                break;
+            case SchemeColorValues.PhColor:
+                if (StyleSchemeColor != null)
+                {
+                    ClrMapColor = StyleSchemeColor.Val.Value;
+                }
+                else
+                {
+                    ClrMapColor = SchemColor.Val.Value;
+                }
+                break;
+            case SchemeColorValues.Dark1:
+                ClrMapColor = SchemColor.Val.Value;
+                break;
+            case SchemeColorValues.Light1:
+                ClrMapColor = SchemColor.Val.Value;
+                break;
+            case SchemeColorValues.Dark2:
+                ClrMapColor = SchemColor.Val.Value;
+                break;
+            case SchemeColorValues.Light2:
+                ClrMapColor = SchemColor.Val.Value;
+                break;
+        }
+        return ClrMapColor;
+    }
+    
+    internal static SchemeColorValues yd(string StrColor)
+    {
+        SchemeColorValues ClrMapColor = SchemeColorValues.Text1;
+        if ((StrColor == "bg1"))
+        {
+            ClrMapColor = SchemeColorValues.Background1;
+        }
+        else if ((StrColor == "dk1"))
+        {
+            ClrMapColor = SchemeColorValues.Dark1;
+        }
+        else if ((StrColor == "tx1"))
+        {
+            ClrMapColor = SchemeColorValues.Text1;
+        }
+        else if ((StrColor == "lt1"))
+        {
+            ClrMapColor = SchemeColorValues.Light1;
+        }
+        else if ((StrColor == "bg2"))
+        {
+            ClrMapColor = SchemeColorValues.Background2;
+        }
+        else if ((StrColor == "dk2"))
+        {
+            ClrMapColor = SchemeColorValues.Dark2;
+        }
+        else if ((StrColor == "tx2"))
+        {
+            ClrMapColor = SchemeColorValues.Text2;
+        }
+        else if ((StrColor == "lt2"))
+        {
+            ClrMapColor = SchemeColorValues.Light2;
+        }
+        else if ((StrColor == "accent1"))
+        {
+            ClrMapColor = SchemeColorValues.Accent1;
+        }
+        else if ((StrColor == "accent2"))
+        {
+            ClrMapColor = SchemeColorValues.Accent2;
+        }
+        else if ((StrColor == "accent3"))
+        {
+            ClrMapColor = SchemeColorValues.Accent3;
+        }
+        else if ((StrColor == "accent4"))
+        {
+            ClrMapColor = SchemeColorValues.Accent4;
+        }
+        else if ((StrColor == "accent5"))
+        {
+            ClrMapColor = SchemeColorValues.Accent5;
+        }
+        else if ((StrColor == "accent6"))
+        {
+            ClrMapColor = SchemeColorValues.Accent6;
+        }
+        else if ((StrColor == "hlink"))
+        {
+            ClrMapColor = SchemeColorValues.Hyperlink;
+        }
+        else
+        {
+            SchemeColorValues tChk1;
+            if ((StrColor == "folHlink"))
+            {
+                tChk1 = SchemeColorValues.FollowedHyperlink;
+            }
+            else
+            {
+                tChk1 = ClrMapColor;
+            }
+            ClrMapColor = tChk1;
+        }
+        return ClrMapColor;
+    }
+    
+    internal static unsafe void ye(uint rgb, double* pH, double* pS, double* pL)
+    {
+        double R, G, B;
+        
+        double tr;
+        double tg;
+        double tb;
+        double H;
+        double Max;
+        double Min;
+        double delta;
+        double tmpR;
+        double tmpG;
+        double tmpB;
+        
+        R = (rgb & 0xFF) / 255.0;
+        G = (((rgb >> 8)) & 0xFF) / 255.0;
+        B = (((rgb >> 16)) & 0xFF) / 255.0;
+        *pH = 0;
+        *pS = 0;
+        *pL = 0;
+        
+        if (R > G)
+        {
+            H = R;
+        }
+        else
+        {
+            H = G;
+        }
+        if (H > B)
+        {
+            Max = H;
+        }
+        else
+        {
+            Max = B;
+        }
+        if (R < G)
+        {
+            tb = R;
+        }
+        else
+        {
+            tb = G;
+        }
+        if (tb < B)
+        {
+            Min = tb;
+        }
+        else
+        {
+            Min = B;
+        }
+        tr = Min;
+        tg = Max;
+        delta = tg + tr;
+        *pL = delta * 0.5;
+        if ((*pL > 0))
+        {
+            *pS = (Max - Min);
+            {
+                if (*pS > 0)
+                {
+                    if ((*pL > 0.5))
+                    {
+                        tr = (2.0 - Max) - Min;
+                    }
+                    else
+                    {
+                        tr = delta;
+                    }
+                    *pS = *pS / tr;
+                    tmpR = ((Max - R) / (Max - Min));
+                    tmpG = ((Max - G) / (Max - Min));
+                    tmpB = ((Max - B) / (Max - Min));
+                    if (R == Max)
+                    {
+                        if (G == Min)
+                        {
+                            tg = 5.0 + tmpB;
+                        }
+                        else
+                        {
+                            tg = 1.0 - tmpG;
+                        }
+                        *pH = tg;
+                    }
+                    else if (G == Max)
+                    {
+                        if (B == Min)
+                        {
+                            tr = tmpR + 1.0;
+                        }
+                        else
+                        {
+                            tr = 3.0 - tmpB;
+                        }
+                        *pH = tr;
+                    }
+                    else
+                    {
+                        if (R == Min)
+                        {
+                            tg = tmpG + 3.0;
+                        }
+                        else
+                        {
+                            tg = 5.0 - tmpR;
+                        }
+                        *pH = tg;
+                    }
+                    *pH = *pH / 6.0;
+                }
+            }
+        }
+    }
+    
+    internal static uint yf(Pptx Pptx, Color2Type Clr2Type)
+    {
+        uint iColor;
+        HslColor hslColor = Clr2Type.HslColor;
+        PresetColor presetColor = Clr2Type.PresetColor;
+        RgbColorModelHex rgbColorModelHex = Clr2Type.RgbColorModelHex;
+        RgbColorModelPercentage rgbColorModelPercentage = Clr2Type.RgbColorModelPercentage;
+        SystemColor systemColor = Clr2Type.SystemColor;
+        if (hslColor != null)
+        {
+            iColor = xw(Int32Value.ToInt32(hslColor.HueValue), Int32Value.ToInt32(hslColor.SatValue), Int32Value.ToInt32(hslColor.LumValue), 1d);
+        }
+        else if (presetColor != null)
+        {
+            iColor = xy(presetColor);
+        }
+        else if (rgbColorModelHex != null)
+        {
+            uint iTestColor = unchecked((uint)int.Parse( rgbColorModelHex.Val.InnerText, NumberStyles.AllowHexSpecifier));
+            iColor = (((iTestColor & 0xFF) | 0xFFFFFF00) << 8 | ((iTestColor >> 8) & 0xFF)) << 8;
+            iColor = iColor | ((iTestColor >> 16) & 0xFF);
+        }
+        else if (rgbColorModelPercentage != null)
+        {
+            iColor = xz(rgbColorModelPercentage);
+        }
+        else if (systemColor == null)
+        {
+            iColor = Pptx.MyPptxSlide.clBackColor;
+        }
+        else
+        {
+            uint iTestColor = unchecked((uint)int.Parse( systemColor.LastColor.InnerText, NumberStyles.AllowHexSpecifier));
+            iColor = (((iTestColor & 0xFF) | 0xFFFFFF00) << 8 | ((iTestColor >> 8) & 0xFF)) << 8;
+            iColor = iColor | ((iTestColor >> 16) & 0xFF);
+        }
+        return iColor;
+    }
+    
+    internal static uint yg(Pptx Pptx, ColorType ClrType)
+    {
+        uint iColor;
+        
+        HslColor hslColor = ClrType.HslColor;
+        PresetColor presetColor = ClrType.PresetColor;
+        RgbColorModelHex rgbColorModelHex = ClrType.RgbColorModelHex;
+        RgbColorModelPercentage rgbColorModelPercentage = ClrType.RgbColorModelPercentage;
+        SchemeColor schemeColor = ClrType.SchemeColor;
+        SystemColor systemColor = ClrType.SystemColor;
+        if (hslColor != null)
+        {
+            iColor = xw(Int32Value.ToInt32(hslColor.HueValue), Int32Value.ToInt32(hslColor.SatValue), Int32Value.ToInt32(hslColor.LumValue), 1d);
+        }
+        else if (presetColor != null)
+        {
+            iColor = xy(presetColor);
+        }
+        else if (rgbColorModelHex != null)
+        {
+            uint iTestColor = unchecked((uint)int.Parse( rgbColorModelHex.Val, NumberStyles.AllowHexSpecifier));
+            AlphaOffset alphaOffset = rgbColorModelHex.GetFirstChild<AlphaOffset>();
+            double alpha = 1d;
+            Alpha alpha1 = rgbColorModelHex.GetFirstChild<Alpha>();
+            if (alpha1 != null && alpha1.Val != null)
+            {
+                alpha = we(alpha1.Val.InnerText);
+            }
+            if (alphaOffset != null && alphaOffset.Val != null)
+            {
+                alpha = we(alphaOffset.Val.InnerText) + alpha;
+            }
+            iColor = (((((uint)(alpha * 255)) & 0xFF) << 8 | unchecked((uint)(iTestColor & 0xFF)))  << 8| unchecked((uint)(((iTestColor >> 8)) & 0xFF)))  << 8| unchecked((uint)(((iTestColor >> 16)) & 0xFF));
+        }
+        else if (rgbColorModelPercentage != null)
+        {
+            iColor = xz(rgbColorModelPercentage);
+        }
+        else if (schemeColor != null)
+        {
+            iColor = ya(Pptx, schemeColor, schemeColor);
+        }
+        else if (systemColor == null)
+        {
+            iColor = Pptx.MyPptxSlide.clBackColor;
+        }
+        else
+        {
+            iColor = GetSysColor(systemColor.Val == null ? 0 : Convert.ToInt32( systemColor.Val.Value));
+        }
+        return iColor;
+    }
+    
+    internal static uint yh(Pptx Pptx, OuterShadow ClrType)
+    {
+        uint Clr;
+        
+        HslColor hslColor = ClrType.HslColor;
+        PresetColor presetColor = ClrType.PresetColor;
+        RgbColorModelHex rgbColorModelHex = ClrType.RgbColorModelHex;
+        RgbColorModelPercentage rgbColorModelPercentage = ClrType.RgbColorModelPercentage;
+        SchemeColor schemeColor = ClrType.SchemeColor;
+        SystemColor systemColor = ClrType.SystemColor;
+        if (hslColor != null)
+        {
+            Clr = xw(Int32Value.ToInt32(hslColor.HueValue), Int32Value.ToInt32(hslColor.SatValue), Int32Value.ToInt32(hslColor.LumValue), 1d);
+        }
+        else if (presetColor != null)
+        {
+            Clr = xy(presetColor);
+        }
+        else if (rgbColorModelHex != null)
+        {
+            uint IniCol = unchecked((uint)int.Parse( rgbColorModelHex.Val, NumberStyles.AllowHexSpecifier));
+            Clr = unchecked(((((((IniCol & 0xFF) | 0xFFFFFF00) << 8 | unchecked(((IniCol >> 8)) & 0xFF)))  << 8| unchecked(((IniCol >> 16)) & 0xFF))));
+        }
+        else if (rgbColorModelPercentage != null)
+        {
+            Clr = xz(rgbColorModelPercentage);
+        }
+        else if (schemeColor != null)
+        {
+            Clr = ya(Pptx, schemeColor, schemeColor);
+        }
+        else if (systemColor == null)
+        {
+            Clr = Pptx.MyPptxSlide.clBackColor;
+        }
+        else
+        {
+            Clr = GetSysColor( Convert.ToInt32( systemColor.Val.Value));
+        }
+        return Clr;
+    }
+}

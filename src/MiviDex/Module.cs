@@ -1,0 +1,517 @@
+using System;
+using System.IO;
+using System.Xml;
+using System.Xml.Linq;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Drawing;
+using DocumentFormat.OpenXml.Packaging;
+using PptxWindows;
+
+internal partial class Module1
+{
+	internal static void yq(MyParagraphProperties MyPfProp, TextParagraphPropertiesType SrcPfProp)
+	{
+		if (SrcPfProp != null)
+		{
+			if (SrcPfProp.Alignment != null)
+			{
+				MyPfProp.ParagProp.Alignment = SrcPfProp.Alignment;
+			}
+			if (SrcPfProp.DefaultTabSize != null)
+			{
+				MyPfProp.ParagProp.DefaultTabSize = (Int32Value)SrcPfProp.DefaultTabSize.Clone();
+			}
+			if (SrcPfProp.EastAsianLineBreak != null)
+			{
+				MyPfProp.ParagProp.EastAsianLineBreak = (BooleanValue)SrcPfProp.EastAsianLineBreak.Clone();
+			}
+			if (SrcPfProp.FontAlignment != null)
+			{
+				MyPfProp.ParagProp.FontAlignment = SrcPfProp.FontAlignment;
+			}
+			if (SrcPfProp.Height != null)
+			{
+				MyPfProp.ParagProp.Height = (BooleanValue)SrcPfProp.Height.Clone();
+			}
+			if (SrcPfProp.Indent != null)
+			{
+				MyPfProp.ParagProp.Indent = (Int32Value)SrcPfProp.Indent.Clone();
+			}
+			if (SrcPfProp.LatinLineBreak != null)
+			{
+				MyPfProp.ParagProp.LatinLineBreak = (BooleanValue)SrcPfProp.LatinLineBreak.Clone();
+			}
+			if (SrcPfProp.LeftMargin != null)
+			{
+				MyPfProp.ParagProp.LeftMargin = (Int32Value)SrcPfProp.LeftMargin.Clone();
+			}
+			if (SrcPfProp.Level != null)
+			{
+				MyPfProp.ParagProp.Level = (Int32Value)SrcPfProp.Level.Clone();
+			}
+			if (SrcPfProp.LineSpacing != null)
+			{
+				MyPfProp.ParagProp.LineSpacing = (LineSpacing)SrcPfProp.LineSpacing.Clone();
+			}
+			if (SrcPfProp.RightMargin != null)
+			{
+				MyPfProp.ParagProp.RightMargin = (Int32Value)SrcPfProp.RightMargin.Clone();
+			}
+			if (SrcPfProp.RightToLeft != null)
+			{
+				MyPfProp.ParagProp.RightToLeft = (BooleanValue)SrcPfProp.RightToLeft.Clone();
+			}
+			if (SrcPfProp.SpaceAfter != null)
+			{
+				MyPfProp.ParagProp.SpaceAfter = (SpaceAfter)SrcPfProp.SpaceAfter.Clone();
+			}
+			if (SrcPfProp.SpaceBefore != null)
+			{
+				MyPfProp.ParagProp.SpaceBefore = (SpaceBefore)SrcPfProp.SpaceBefore.Clone();
+			}
+			NoBullet firstChild = SrcPfProp.GetFirstChild<NoBullet>();
+			CharacterBullet firstChild2 = SrcPfProp.GetFirstChild<CharacterBullet>();
+			BulletFont firstChild3 = SrcPfProp.GetFirstChild<BulletFont>();
+			BulletFontText firstChild4 = SrcPfProp.GetFirstChild<BulletFontText>();
+			BulletColor firstChild5 = SrcPfProp.GetFirstChild<BulletColor>();
+			BulletColorText firstChild6 = SrcPfProp.GetFirstChild<BulletColorText>();
+			BulletSizePoints firstChild7 = SrcPfProp.GetFirstChild<BulletSizePoints>();
+			BulletSizePercentage firstChild8 = SrcPfProp.GetFirstChild<BulletSizePercentage>();
+			AutoNumberedBullet firstChild9 = SrcPfProp.GetFirstChild<AutoNumberedBullet>();
+			PictureBullet firstChild10 = SrcPfProp.GetFirstChild<PictureBullet>();
+			if (firstChild != null)
+			{
+				MyPfProp.NoBullet = firstChild;
+			}
+			if (firstChild2 != null)
+			{
+				MyPfProp.CharacterBullet = firstChild2;
+			}
+			if (firstChild3 != null)
+			{
+				MyPfProp.BulletFont = firstChild3;
+			}
+			if (firstChild4 != null)
+			{
+				MyPfProp.BulletFontText = firstChild4;
+			}
+			if (firstChild5 != null)
+			{
+				MyPfProp.BulletColor = firstChild5;
+			}
+			if (firstChild6 != null)
+			{
+				MyPfProp.BulletColorText = firstChild6;
+			}
+			if (firstChild7 != null)
+			{
+				MyPfProp.BulletSizePoints = firstChild7;
+			}
+			if (firstChild8 != null)
+			{
+				MyPfProp.BulletSizePercentage = firstChild8;
+			}
+			if (firstChild9 != null)
+			{
+				MyPfProp.BulletAutoNum = firstChild9;
+			}
+			if (firstChild10 != null)
+			{
+				MyPfProp.PictureBullet = firstChild10;
+			}
+			if (MyPfProp.NoBullet != null && firstChild == null && (firstChild2 != null || firstChild3 != null || firstChild4 != null || firstChild5 != null || firstChild6 != null || firstChild9 != null || firstChild10 != null))
+			{
+				MyPfProp.NoBullet = firstChild;
+			}
+		}
+	}
+
+	internal unsafe static void yr(Pptx Pptx, TextCharacterPropertiesType RunProp, _MYRUNPROPERTIES* pMyRunProp)
+	{
+		*((byte*)pMyRunProp + 31) = 1;
+		*(int*)((byte*)pMyRunProp + 104) = 0;
+		*(int*)((byte*)pMyRunProp + 108) = 1;
+		if (RunProp.FontSize != null)
+		{
+			double num = Convert.ToDouble(RunProp.FontSize.InnerText);
+			double num2 = (double)Pptx.Options.uYResolution * (num / 100.0) / 72.0;
+			*(double*)pMyRunProp = num2;
+			*(int*)((byte*)pMyRunProp + 8) = -(int)(num2 + 0.5);
+		}
+		if (RunProp.Bold != null && (bool)RunProp.Bold)
+		{
+			*(int*)((byte*)pMyRunProp + 24) = 700;
+		}
+		if (RunProp.Underline != null && (TextUnderlineValues)RunProp.Underline != TextUnderlineValues.None)
+		{
+			*((byte*)pMyRunProp + 29) = 1;
+		}
+		if (RunProp.Italic != null && (bool)RunProp.Italic)
+		{
+			*((byte*)pMyRunProp + 28) = 1;
+		}
+		if (RunProp.Strike != null && (TextStrikeValues)RunProp.Strike != TextStrikeValues.NoStrike)
+		{
+			*((byte*)pMyRunProp + 30) = 1;
+		}
+		if (RunProp.Outline != null)
+		{
+			yt(Pptx, RunProp.Outline, (tagLOGPEN*)((byte*)pMyRunProp + 104));
+		}
+		if (RunProp.Capital != null)
+		{
+			if (RunProp.Capital.InnerText != null && RunProp.Capital.InnerText.Equals("all"))
+			{
+				*(int*)((byte*)pMyRunProp + 520) = 1;
+			}
+			else if (RunProp.Capital.InnerText != null && RunProp.Capital.InnerText.Equals("small"))
+			{
+				*(int*)((byte*)pMyRunProp + 520) = 2;
+			}
+		}
+		if (RunProp.Spacing != null)
+		{
+			*(int*)((byte*)pMyRunProp + 524) = (int)RunProp.Spacing;
+		}
+		OpenXmlElement openXmlElement = RunProp.GetFirstChild<OpenXmlElement>();
+		for (int i = 0; i < RunProp.ChildElements.Count; i++)
+		{
+			LatinFont latinFont;
+			if (openXmlElement is LatinFont)
+			{
+				ThemePart themePart = Pptx.PptxDoc.PresentationPart.ThemePart;
+				SlideMasterPart pptxSlideMasterPart = Pptx.MyPptxSlide.PptxSlideMasterPart;
+				if (pptxSlideMasterPart != null && pptxSlideMasterPart.ThemePart != null)
+				{
+					themePart = Pptx.MyPptxSlide.PptxSlideMasterPart.ThemePart;
+				}
+				if (((LatinFont)openXmlElement).Typeface.Value == "+mj-lt")
+				{
+					latinFont = themePart.Theme.ThemeElements.FontScheme.MajorFont.LatinFont;
+				}
+				else if (((LatinFont)openXmlElement).Typeface.Value == "+mn-lt")
+				{
+					latinFont = themePart.Theme.ThemeElements.FontScheme.MinorFont.LatinFont;
+				}
+				else
+				{
+					latinFont = (LatinFont)openXmlElement;
+				}
+				int num3 = latinFont.Typeface.Value.Length;
+				string value = latinFont.Typeface.Value;
+				if (num3 > 31)
+				{
+					num3 = 31;
+				}
+				int j;
+				for (j = 0; j < num3; j++)
+				{
+					*(char*)((byte*)pMyRunProp + 36 + j * 2) = value[j];
+				}
+				*(char*)((byte*)pMyRunProp + 36 + j * 2) = '\0';
+			}
+			else if (openXmlElement is SolidFill)
+			{
+				xv(Pptx, openXmlElement as SolidFill, null, (_MYPPTXBRUSH*)((byte*)pMyRunProp + 120));
+			}
+			else if (openXmlElement is GradientFill)
+			{
+				xr(Pptx, openXmlElement as GradientFill, null, (_MYPPTXBRUSH*)((byte*)pMyRunProp + 120));
+			}
+			else if (openXmlElement is Highlight)
+			{
+				Highlight highlight = (Highlight)openXmlElement;
+				*(int*)((byte*)pMyRunProp + 512) = (int)xu(Pptx, highlight);
+				*(int*)((byte*)pMyRunProp + 516) = 1;
+			}
+			else if (openXmlElement is SymbolFont)
+			{
+				SymbolFont symbolFont = (SymbolFont)openXmlElement;
+				int num4 = symbolFont.Typeface.Value.Length;
+				string value2 = symbolFont.Typeface.Value;
+				if (num4 > 31)
+				{
+					num4 = 31;
+				}
+				int j;
+				for (j = 0; j < num4; j++)
+				{
+					*(char*)((byte*)pMyRunProp + 528 + j * 2) = value2[j];
+				}
+				*(char*)((byte*)pMyRunProp + 528 + j * 2) = '\0';
+			}
+			ThemePart themePart2 = Pptx.PptxDoc.PresentationPart.ThemePart;
+			SlideMasterPart pptxSlideMasterPart2 = Pptx.MyPptxSlide.PptxSlideMasterPart;
+			if (pptxSlideMasterPart2 != null && pptxSlideMasterPart2.ThemePart != null)
+			{
+				themePart2 = Pptx.MyPptxSlide.PptxSlideMasterPart.ThemePart;
+			}
+			if (openXmlElement is HyperlinkOnClick && themePart2.Theme.ThemeElements.ColorScheme.Hyperlink != null)
+			{
+				*(int*)((byte*)pMyRunProp + 124) = 0;
+				*(int*)((byte*)pMyRunProp + 128) = (int)yf(Pptx, themePart2.Theme.ThemeElements.ColorScheme.Hyperlink);
+				*((byte*)pMyRunProp + 29) = 1;
+			}
+			openXmlElement = openXmlElement.NextSibling();
+		}
+	}
+
+	internal static int yy(MyParagraphProperties MyParagProperties)
+	{
+		int num;
+		if (MyParagProperties != null && MyParagProperties.NoBullet == null && (MyParagProperties.CharacterBullet != null || MyParagProperties.BulletAutoNum != null || MyParagProperties.PictureBullet != null))
+		{
+			num = 1;
+		}
+		else
+		{
+			num = 0;
+		}
+		return num;
+	}
+
+	internal static int zc(TableProperties tblPr)
+	{
+		bool flag = true;
+		int num = 0;
+		if (tblPr != null)
+		{
+			if (tblPr.FirstRow != null)
+			{
+				int num2;
+				if ((bool)tblPr.FirstRow != flag)
+				{
+					num2 = num;
+				}
+				else
+				{
+					num2 = 1;
+				}
+				num = num2;
+			}
+			if (tblPr.BandRow != null && (bool)tblPr.BandRow == flag)
+			{
+				num |= 2;
+			}
+			if (tblPr.LastRow != null && (bool)tblPr.LastRow == flag)
+			{
+				num |= 4;
+			}
+			if (tblPr.FirstColumn != null && (bool)tblPr.FirstColumn == flag)
+			{
+				num |= 8;
+			}
+			if (tblPr.BandColumn != null && (bool)tblPr.BandColumn == flag)
+			{
+				num |= 0x10;
+			}
+			if (tblPr.LastColumn != null && (bool)tblPr.LastColumn == flag)
+			{
+				num |= 0x20;
+			}
+		}
+		return num;
+	}
+
+	internal static uint ze(TableCell TblCell, int nRow, int nCol, int nTotalRows, int nTotalCols, int nTableFlags)
+	{
+		uint num = 1u;
+		int num2 = nTableFlags & 1;
+		if (num2 != 0)
+		{
+			uint num3;
+			if (nRow != 0)
+			{
+				num3 = num;
+			}
+			else
+			{
+				num3 = 129u;
+			}
+			num = num3;
+		}
+		if ((nTableFlags & 4) != 0 && nRow == nTotalRows - 1)
+		{
+			num |= 0x200u;
+		}
+		int num4 = nTableFlags & 8;
+		if (num4 != 0 && nCol == 0)
+		{
+			num |= 0x40u;
+		}
+		if ((nTableFlags & 0x20) != 0 && nCol == nTotalCols - 1)
+		{
+			num |= 0x100u;
+		}
+		if ((nTableFlags & 0x10) != 0)
+		{
+			if (num4 != 0)
+			{
+				if ((nCol + 1) % 2 == 0)
+				{
+					num |= 4u;
+				}
+				else
+				{
+					num |= 0x10u;
+				}
+			}
+			else if (nCol % 2 == 0)
+			{
+				num |= 4u;
+			}
+			else
+			{
+				num |= 0x10u;
+			}
+		}
+		if ((nTableFlags & 2) != 0)
+		{
+			if (num2 != 0)
+			{
+				if ((nRow + 1) % 2 == 0)
+				{
+					num |= 2u;
+				}
+				else
+				{
+					num |= 8u;
+				}
+			}
+			else if (nRow % 2 == 0)
+			{
+				num |= 2u;
+			}
+			else
+			{
+				num |= 8u;
+			}
+		}
+		if (nRow == 0)
+		{
+			if (nCol == nTotalCols - 1)
+			{
+				num |= 0x400u;
+			}
+			if (nCol == 0)
+			{
+				num |= 0x800u;
+			}
+		}
+		if (nCol == 0 && nRow == nTotalRows - 1)
+		{
+			num |= 0x2000u;
+		}
+		if (nCol == nTotalCols - 1 && nRow == nTotalRows - 1)
+		{
+			num |= 0x1000u;
+		}
+		return num;
+	}
+
+	internal unsafe static int zl(OpenXmlElement Element, _PPTX_ELEMENT_TYPE* ElementType)
+	{
+		int num;
+		if (Element is DocumentFormat.OpenXml.Presentation.Shape || Element is DocumentFormat.OpenXml.Office.Drawing.Shape)
+		{
+			*(int*)ElementType = 0;
+			num = 1;
+		}
+		else if (Element is DocumentFormat.OpenXml.Presentation.ConnectionShape)
+		{
+			*(int*)ElementType = 1;
+			num = 1;
+		}
+		else
+		{
+			num = 0;
+		}
+		return num;
+	}
+
+	internal unsafe static void zs(double cx, double cy, float angle, L_POINTD* point)
+	{
+		float num = (float)Math.Sin((double)angle);
+		float num2 = (float)Math.Cos((double)angle);
+		double num3 = *(double*)point - cx;
+		double num4 = *(double*)((byte*)point + 8) - cy;
+		float num5 = (float)((double)num2 * num4 + (double)num * num3);
+		*(double*)point = (double)((float)((double)num3 * (double)num2 - (double)num4 * (double)num)) + cx;
+		*(double*)((byte*)point + 8) = (double)num5 + cy;
+	}
+
+	internal unsafe static void zx(double* matrix)
+	{
+		*matrix = 1.0;
+		matrix[8 / sizeof(double)] = 0.0;
+		matrix[16 / sizeof(double)] = 0.0;
+		matrix[24 / sizeof(double)] = 0.0;
+		matrix[32 / sizeof(double)] = 1.0;
+		matrix[40 / sizeof(double)] = 0.0;
+		matrix[48 / sizeof(double)] = 0.0;
+		matrix[56 / sizeof(double)] = 0.0;
+		matrix[64 / sizeof(double)] = 1.0;
+	}
+
+	internal static XDocument zy(OpenXmlPart part)
+	{
+		XDocument xDocument = part.Annotation<XDocument>();
+		if (xDocument != null)
+		{
+			return xDocument;
+		}
+		xDocument = XDocument.Load(XmlReader.Create(new StreamReader(part.GetStream())));
+		part.AddAnnotation(xDocument);
+		return xDocument;
+	}
+
+	internal static void zz(Pptx Pptx, OpenXmlPart part)
+	{
+		XDocument xDocument = Module1.zy(part);
+		if (xDocument.Root.FirstNode as XElement != null)
+		{
+			for (XElement xElement = (XElement)xDocument.Root.FirstNode; xElement != null; xElement = (XElement)xElement.NextNode)
+			{
+				if (xElement.Name.LocalName == "cSld")
+				{
+					for (XElement xElement2 = (XElement)xElement.FirstNode; xElement2 != null; xElement2 = (XElement)xElement2.NextNode)
+					{
+						if (xElement2.Name.LocalName == "spTree")
+						{
+							for (XElement xElement3 = (XElement)xElement2.FirstNode; xElement3 != null; xElement3 = (XElement)xElement3.NextNode)
+							{
+								if (xElement3.Name.LocalName == "sp")
+								{
+									XElement xElement4 = (XElement)xElement3.FirstNode;
+									while (xElement4 != null && xElement4.Name.LocalName != "txBody")
+									{
+										xElement4 = (XElement)xElement4.NextNode;
+									}
+									if (xElement4 == null)
+									{
+										continue;
+									}
+									for (XElement xElement5 = (XElement)xElement4.FirstNode; xElement5 != null; xElement5 = (XElement)xElement5.NextNode)
+									{
+										if (xElement5.Name.LocalName == "p")
+										{
+											for (XElement xElement6 = (XElement)xElement5.FirstNode; xElement6 != null; xElement6 = (XElement)xElement6.NextNode)
+											{
+												if (xElement6.Name.LocalName == "r")
+												{
+													Pptx.AllRunTexts.Add(xElement6.Value);
+												}
+											}
+										}
+									}
+								}
+							}
+							break;
+						}
+					}
+					break;
+				}
+			}
+		}
+	}
+}
