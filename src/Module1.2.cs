@@ -374,12 +374,12 @@ internal sealed partial class Module1
 			byte* chart = (byte*)pPieChart;
 			double startAngle = *(double*)(chart + 120);
 			int sectionIndex = 0;
-			if (0 < *(int*)(chart + 236))
+			if (0 < *(int*)(chart + 240))
 			{
 				int sectionOffset = 0;
 				do
 				{
-					byte* section = (byte*)(sectionOffset + *(int*)(chart + 232));
+					byte* section = sectionOffset + *(byte**)(chart + 232);
 					double endAngle = *(double*)(section + 16) + startAngle;
 					double radians = endAngle * 3.14159265 / 180.0;
 					double halfSpanY = *(double*)(chart + 168) * 0.5;
@@ -391,7 +391,7 @@ internal sealed partial class Module1
 					sectionIndex++;
 					sectionOffset += 72;
 				}
-				while (sectionIndex < *(int*)(chart + 236));
+				while (sectionIndex < *(int*)(chart + 240));
 			}
 		}
 	}
@@ -581,7 +581,7 @@ internal sealed partial class Module1
 		{
 			IntPtr hGlobal = Marshal.StringToHGlobalUni(StrSource);
 			char* source = (char*)hGlobal.ToPointer();
-			Module1.sk(pszDest, unchecked((uint)nDstLen), source);
+			Module1.wcscpy_s(pszDest, unchecked((uint)nDstLen), source);
 			Marshal.FreeHGlobal(new IntPtr(source));
 		}
 	}
@@ -803,7 +803,7 @@ internal sealed partial class Module1
 		}
 		if (Clr2Type.PresetColor != null)
 		{
-			return Module1.th(Clr2Type.PresetColor);
+			return Module1.xy(Clr2Type.PresetColor);
 		}
 		if (Clr2Type.RgbColorModelHex != null)
 		{
@@ -821,7 +821,7 @@ internal sealed partial class Module1
 		}
 		if (Clr2Type.RgbColorModelPercentage != null)
 		{
-			return Module1.ti(Clr2Type.RgbColorModelPercentage);
+			return Module1.xz(Clr2Type.RgbColorModelPercentage);
 		}
 		if (Clr2Type.SystemColor != null && Clr2Type.SystemColor.LastColor != null)
 		{
@@ -870,7 +870,7 @@ internal sealed partial class Module1
 			}
 			else if (SolidFilling.PresetColor != null)
 			{
-				*(int*)(brush + 4) = unchecked((int)Module1.th(SolidFilling.PresetColor));
+				*(int*)(brush + 4) = unchecked((int)Module1.xy(SolidFilling.PresetColor));
 			}
 			else if (SolidFilling.RgbColorModelHex != null)
 			{
@@ -889,7 +889,7 @@ internal sealed partial class Module1
 			}
 			else if (SolidFilling.RgbColorModelPercentage != null)
 			{
-				*(int*)(brush + 4) = unchecked((int)Module1.ti(SolidFilling.RgbColorModelPercentage));
+				*(int*)(brush + 4) = unchecked((int)Module1.xz(SolidFilling.RgbColorModelPercentage));
 			}
 			else if (SolidFilling.SchemeColor != null)
 			{
@@ -928,7 +928,7 @@ internal sealed partial class Module1
 				}
 				else if (firstStop.PresetColor != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)Module1.th(firstStop.PresetColor));
+					*(int*)(brush + 4) = unchecked((int)Module1.xy(firstStop.PresetColor));
 				}
 				else if (firstStop.RgbColorModelHex != null && firstStop.RgbColorModelHex.Val != null && firstStop.RgbColorModelHex.Val.HasValue && firstStop.RgbColorModelHex.Val.InnerText != null)
 				{
@@ -936,7 +936,7 @@ internal sealed partial class Module1
 				}
 				else if (firstStop.RgbColorModelPercentage != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)Module1.ti(firstStop.RgbColorModelPercentage));
+					*(int*)(brush + 4) = unchecked((int)Module1.xz(firstStop.RgbColorModelPercentage));
 				}
 				else if (firstStop.SchemeColor != null)
 				{

@@ -139,6 +139,7 @@ internal partial class Module1 {
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe char* wcstok_s(char* p0, char* p1, char** p2);
+    [DllImport("kernel32.dll", SetLastError=true, CallingConvention=CallingConvention.Cdecl)]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe void delete(void* p0, uint p1);
@@ -324,6 +325,10 @@ internal partial class Module1 {
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern unsafe int L_AutoBinaryBitmap(_BITMAPHANDLE* p0, uint p1);
+    [DllImport("kernel32.dll", SetLastError=true, CallingConvention=CallingConvention.StdCall)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal static extern unsafe int L_ColorResBitmap(_BITMAPHANDLE* p0, _BITMAPHANDLE* p1, uint p2, int p3, uint p4, nint p5, nint p6, uint p7, nint p8, nint p9);
     [DllImport("kernel32.dll", SetLastError=true, CallingConvention=CallingConvention.StdCall)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]

@@ -19,7 +19,7 @@ internal partial class Module1
         PresetGeometry presetGeometry = shapeProperties.GetFirstChild<PresetGeometry>();
         if (shapeProperties.GetFirstChild<GroupFill>() != null && grpSpPr != null)
         {
-            xg(Pptx, grpSpPr, pMyPptxBrush);
+            YY03200_3dpk(Pptx, grpSpPr, pMyPptxBrush);
         }
         else if (noFill != null)
         {
@@ -63,15 +63,15 @@ internal partial class Module1
                 OpenXmlElement node;
                 for (node = Dt.FirstChild; node != null; node = node.NextSibling())
                 {
-                    if (wu(node) != 0)
+                    if (YY02500_3dpk(node) != 0)
                     {
                         if (i == 0)
                         {
-                            ForeColor = wt(Pptx, node);
+                            ForeColor = YY02350_3dpk(Pptx, node);
                         }
                         else
                         {
-                            BackColor = wt(Pptx, node);
+                            BackColor = YY02350_3dpk(Pptx, node);
                         }
                         i++;
                     }
@@ -88,7 +88,7 @@ internal partial class Module1
             AlphaModulationFixed alphaModulationFixed = Blp.GetFirstChild<AlphaModulationFixed>();
             if (alphaModulationFixed != null)
             {
-                ushort AlphaValue = (ushort)((uint)((1.0 - we(alphaModulationFixed.Amount.InnerText)) * 255.0) & 65535u);
+                ushort AlphaValue = (ushort)((uint)((1.0 - ParsePercentage(alphaModulationFixed.Amount.InnerText)) * 255.0) & 65535u);
                 result = L_ColorResBitmap(&pMyPptxBrush->bHnd, &pMyPptxBrush->bHnd, 216u, 32, 518u, 0, 0, 0u, 0, 0);
                 if (result != 1)
                 {
@@ -294,7 +294,7 @@ internal partial class Module1
         DocumentFormat.OpenXml.Drawing.Alpha alpha = element.GetFirstChild<DocumentFormat.OpenXml.Drawing.Alpha>();
         if (alpha != null && alpha.Val != null && alpha.Val.InnerText != null)
         {
-            *AlphaVal = (byte)((uint)(we(alpha.Val.InnerText) * 255.0) & 255u);
+            *AlphaVal = (byte)((uint)(ParsePercentage(alpha.Val.InnerText) * 255.0) & 255u);
         }
         *rgb = (uint)((int)high << 8 | (int)middle) << 8 | (uint)low;
         return 1;
@@ -345,7 +345,7 @@ internal partial class Module1
                 DocumentFormat.OpenXml.Drawing.Alpha alpha = gradientStop.GetFirstChild<OpenXmlElement>().GetFirstChild<DocumentFormat.OpenXml.Drawing.Alpha>();
                 if (alpha != null && alpha.Val != null)
                 {
-                    byte alphaValue = (byte)((uint)we(alpha.Val.InnerText) & 255u);
+                    byte alphaValue = (byte)((uint)ParsePercentage(alpha.Val.InnerText) & 255u);
                     pMyPptxBrush->dwAlpha[pMyPptxBrush->colorCount] = alphaValue;
                 }
                 else
@@ -354,7 +354,7 @@ internal partial class Module1
                 }
                 if (gradientStop.Position != null)
                 {
-                    pMyPptxBrush->dPosition[pMyPptxBrush->colorCount] = we(gradientStop.Position.InnerText);
+                    pMyPptxBrush->dPosition[pMyPptxBrush->colorCount] = ParsePercentage(gradientStop.Position.InnerText);
                 }
                 pMyPptxBrush->dwPalette[pMyPptxBrush->colorCount] = color;
                 pMyPptxBrush->colorCount++;

@@ -216,12 +216,12 @@ internal partial class Module1
 			}
 			else if (openXmlElement is GradientFill)
 			{
-				xr(Pptx, openXmlElement as GradientFill, null, (_MYPPTXBRUSH*)((byte*)pMyRunProp + 120));
+				GetGradientBrush(Pptx, openXmlElement as GradientFill, null, (_MYPPTXBRUSH*)((byte*)pMyRunProp + 120));
 			}
 			else if (openXmlElement is Highlight)
 			{
 				Highlight highlight = (Highlight)openXmlElement;
-				*(int*)((byte*)pMyRunProp + 512) = (int)xu(Pptx, highlight);
+				*(int*)((byte*)pMyRunProp + 512) = (int)yg(Pptx, highlight);
 				*(int*)((byte*)pMyRunProp + 516) = 1;
 			}
 			else if (openXmlElement is SymbolFont)

@@ -9,11 +9,8 @@ using DocumentFormat.OpenXml.Presentation;
 using DocumentFormat.OpenXml.Drawing;
 using Drawing = DocumentFormat.OpenXml.Drawing;
 using System.Linq.Expressions;
-using ema;
 using PptxWindows;
-using PowerPointApiPacks;
 
-using OpenXmlPowerTools;
 
 partial class Module1
 {
@@ -44,7 +41,7 @@ partial class Module1
             }
             else
             {
-                MasterBodySp = yi(Pptx, PptxShape, 1);
+                MasterBodySp = YY02850_3dpk(Pptx, PptxShape, 1);
             }
 
             if (MasterBodySp != null && MasterBodySp.ShapeProperties != null && MasterBodySp.ShapeProperties.Transform2D != null
@@ -110,7 +107,7 @@ partial class Module1
             }
             else
             {
-                LayoutBodySp =    yi(Pptx, PptxShape, 0);
+                LayoutBodySp =    YY02850_3dpk(Pptx, PptxShape, 0);
             }
 
             if (LayoutBodySp != null && LayoutBodySp.ShapeProperties != null && LayoutBodySp.ShapeProperties.Transform2D != null
@@ -396,7 +393,7 @@ partial class Module1
         {
             if (Pptx.CurrentPlaceholder != null && Pptx.CurrentPlaceholder.Type != null)
             {
-                switch (Pptx.CurrentPlaceholder.Type)
+                switch ((PlaceholderValues)Pptx.CurrentPlaceholder.Type)
                 {
                     case PlaceholderValues.Title:
                         if (null != Pptx.MyPptxSlide.MasterPlaceholders.PhTitle.LayoutShape
@@ -476,8 +473,8 @@ partial class Module1
                 {
                     if (Pptx.MyPptxSlide.MasterPlaceholders.phOthers[i].Placeholder.Index != null
                         && Pptx.CurrentPlaceholder.Index != null
-                        && ((int)(Pptx.MyPptxSlide.MasterPlaceholders.phOthers[i].Placeholder.Index)
-                        == (int)(Pptx.CurrentPlaceholder.Index)))
+                        && ((int)(uint)(Pptx.MyPptxSlide.MasterPlaceholders.phOthers[i].Placeholder.Index)
+                        == (int)(uint)(Pptx.CurrentPlaceholder.Index)))
                     {
                         l = Pptx.MyPptxSlide.MasterPlaceholders.phOthers[i];
                         break;
@@ -535,7 +532,7 @@ partial class Module1
 
             if (Pptx.CurrentPlaceholder != null && Pptx.CurrentPlaceholder.Type != null)
             {
-                switch (Pptx.CurrentPlaceholder.Type)
+                switch ((PlaceholderValues)Pptx.CurrentPlaceholder.Type)
                 {
                     case PlaceholderValues.Title:
                         if (null != Pptx.MyPptxSlide.Placeholders.PhTitle.LayoutShape
@@ -621,8 +618,8 @@ partial class Module1
                     if (Pptx.MyPptxSlide.Placeholders.phOthers[i].Placeholder.Index != null
                         && Pptx.CurrentPlaceholder != null
                         && Pptx.CurrentPlaceholder.Index != null
-                        && ((int)(Pptx.MyPptxSlide.Placeholders.phOthers[i].Placeholder.Index)
-                        == (int)(Pptx.CurrentPlaceholder.Index)))
+                        && ((int)(uint)(Pptx.MyPptxSlide.Placeholders.phOthers[i].Placeholder.Index)
+                        == (int)(uint)(Pptx.CurrentPlaceholder.Index)))
                     {
                         l = Pptx.MyPptxSlide.Placeholders.phOthers[i];
                         break;

@@ -36,7 +36,7 @@ internal partial class Module1
             Alpha alpha1 = rgbColorModelHex.GetFirstChild<Alpha>();
             if (alpha1 != null && alpha1.Val != null)
             {
-                alpha = we(alpha1.Val.InnerText);
+                alpha = ParsePercentage(alpha1.Val.InnerText);
             }
             pMyPptxBrush->color = (((((uint)(alpha * 255d)) & 0xFF) << 8 | (iColor & 0xFF)) << 8 | ((iColor >> 8) & 0xFF)) << 8 | ((iColor >> 16) & 0xFF);
             return;
@@ -586,11 +586,11 @@ internal partial class Module1
             Alpha alpha1 = rgbColorModelHex.GetFirstChild<Alpha>();
             if (alpha1 != null && alpha1.Val != null)
             {
-                alpha = we(alpha1.Val.InnerText);
+                alpha = ParsePercentage(alpha1.Val.InnerText);
             }
             if (alphaOffset != null && alphaOffset.Val != null)
             {
-                alpha = we(alphaOffset.Val.InnerText) + alpha;
+                alpha = ParsePercentage(alphaOffset.Val.InnerText) + alpha;
             }
             iColor = (((((uint)(alpha * 255)) & 0xFF) << 8 | unchecked((uint)(iTestColor & 0xFF)))  << 8| unchecked((uint)(((iTestColor >> 8)) & 0xFF)))  << 8| unchecked((uint)(((iTestColor >> 16)) & 0xFF));
         }

@@ -1,3 +1,4 @@
+using System;
 using ChartsWindows;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Drawing.Charts;

@@ -5,9 +5,9 @@ using DocumentFormat.OpenXml.Presentation;
 using DocumentFormat.OpenXml.Drawing;
 using DocumentFormat.OpenXml;
 using ShapeProperties = DocumentFormat.OpenXml.Drawing.ShapeProperties;
+using PptxWindows;
+using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
 
-namespace PptxWindows
-{
     partial class Module1
     {
         unsafe internal static void YY01200_3dpk(PptxWindows.Pptx Pptx, _MYSHAPE* pMyShape, PptxWindows.PptxManagedRect GrpSpDimensions, PptxWindows.PptxManagedRect GrpSpChDimensions, int bIsGroupShape)
@@ -193,11 +193,11 @@ namespace PptxWindows
             if (element is HslColor)
             {
                 HslColor tmpFirstChild = (HslColor)element;
-                return (YY02200(Int32Value.ToInt32(tmpFirstChild.HueValue), Int32Value.ToInt32(tmpFirstChild.SatValue), Int32Value.ToInt32(tmpFirstChild.LumValue), 1));
+                return (xw(Int32Value.ToInt32(tmpFirstChild.HueValue), Int32Value.ToInt32(tmpFirstChild.SatValue), Int32Value.ToInt32(tmpFirstChild.LumValue), 1));
             }
             else if (element is PresetColor)
             {
-                return (YY01950((PresetColor)element));
+                return (xy((PresetColor)element));
             }
             else if (element is RgbColorModelHex)
             {
@@ -206,11 +206,11 @@ namespace PptxWindows
             }
             else if (element is RgbColorModelPercentage)
             {
-                return (YY01900((RgbColorModelPercentage)element));
+                return (xz((RgbColorModelPercentage)element));
             }
             else if (element is SchemeColor)
             {
-                return (YY15350_3dpk(Pptx, (SchemeColor)element, (SchemeColor)element));
+                return (ya(Pptx, (SchemeColor)element, (SchemeColor)element));
             }
             else if (element is SystemColor)
             {
@@ -233,8 +233,8 @@ namespace PptxWindows
             if (colorChange.ColorFrom != null && colorChange.ColorTo != null)
             {
                 uint clrFrom, clrTo;
-                clrFrom = YY11000_3dpk(pPptx, colorChange.ColorFrom);
-                clrTo = YY11000_3dpk(pPptx, colorChange.ColorTo);
+                clrFrom = yg(pPptx, colorChange.ColorFrom);
+                clrTo = yg(pPptx, colorChange.ColorTo);
                 bUseAlpha = true;
                 if (colorChange.UseAlpha != null && ((OpenXmlSimpleValue<bool>)colorChange.UseAlpha).HasValue == true)
                     bUseAlpha = (BooleanValue)colorChange.UseAlpha ? true : false;
@@ -333,7 +333,7 @@ namespace PptxWindows
                     } while (element != null);
                     if (colorCount >= 2)
                     {
-                        iResult = YY11100(pBitmap, color1, color2);
+                        iResult = wv(pBitmap, color1, color2);
                         if (iResult != PegConstants.SUCCESS)
                             return (iResult);
                     }
@@ -379,7 +379,7 @@ namespace PptxWindows
                         case PlaceholderValues.Body:
                             if (myPlaceholders.PhBody.LayoutShape != null)
                             {
-                                layoutShape = YY02900(Pptx, currentShape, bUseMaster);
+                                layoutShape = xc(Pptx, currentShape, bUseMaster);
                                 if (layoutShape != null)
                                 {
                                     return layoutShape;
@@ -433,7 +433,7 @@ namespace PptxWindows
                     }
                     else if (placeholderShape.Type == null && placeholderShape.Index != null)
                     {
-                        layoutShape = YY02900(Pptx, currentShape, bUseMaster);
+                        layoutShape = xc(Pptx, currentShape, bUseMaster);
                         if (layoutShape != null)
                         {
                             if (layoutShape.NonVisualShapeProperties.ApplicationNonVisualDrawingProperties != null && layoutShape.NonVisualShapeProperties.ApplicationNonVisualDrawingProperties.PlaceholderShape != null &&
@@ -480,19 +480,19 @@ namespace PptxWindows
             }
             else if (solidFill != null)
             {
-                YY22700(Pptx, solidFill, null, pMyPptxBrush);
+                xv(Pptx, solidFill, null, pMyPptxBrush);
             }
             else if (patternFill != null)
             {
-                YY22650(Pptx, patternFill, pMyPptxBrush);
+                GetPatternBrush(Pptx, patternFill, pMyPptxBrush);
             }
             else if (gradientFill != null)
             {
-                YY22550(Pptx, gradientFill, null, pMyPptxBrush);
+                GetGradientBrush(Pptx, gradientFill, null, pMyPptxBrush);
             }
             else if (ShapeStyle != null && ShapeStyle.FillReference != null && PresetGeometry != null && PresetGeometry.Preset != ShapeTypeValues.Arc)
             {
-                YY22500(Pptx, ShapeStyle.FillReference, pMyPptxBrush);
+                GetFillReferenceBrush(Pptx, ShapeStyle.FillReference, pMyPptxBrush);
             }
             else
             {
@@ -524,19 +524,19 @@ namespace PptxWindows
             }
             else if (solidFill != null)
             {
-                YY22700(Pptx, solidFill, null, pMyPptxBrush);
+                xv(Pptx, solidFill, null, pMyPptxBrush);
             }
             else if (patternFill != null)
             {
-                YY22650(Pptx, patternFill, pMyPptxBrush);
+                GetPatternBrush(Pptx, patternFill, pMyPptxBrush);
             }
             else if (gradientFill != null)
             {
-                YY22550(Pptx, gradientFill, null, pMyPptxBrush);
+                GetGradientBrush(Pptx, gradientFill, null, pMyPptxBrush);
             }
             else if (ShapeStyle != null && ShapeStyle.FillReference != null && PresetGeometry != null && PresetGeometry.Preset != ShapeTypeValues.Arc)
             {
-                YY22500(Pptx, ShapeStyle.FillReference, pMyPptxBrush);
+                GetFillReferenceBrush(Pptx, ShapeStyle.FillReference, pMyPptxBrush);
             }
             else
             {
@@ -545,4 +545,3 @@ namespace PptxWindows
             }
         }
     }
-}
