@@ -173,5 +173,23 @@ internal partial class Module1
         return (rgb & 0xFFFFFF) | ((uint)alphaVal << 24);
     }
 
-    internal static unsafe int vn(Pptx Pptx, ltdrw.Engine* engineDispatch, _MYSHAPE* pMyShape, OpenXmlElementList gradientStops, SchemeColor schColor) { throw new System.NotImplementedException(); }
+    // The gradient stops of a shape -> its palette and stop positions (at most 10); phClr takes schColor.
+    internal static unsafe int vn(Pptx Pptx, ltdrw.Engine* engineDispatch, _MYSHAPE* pMyShape, OpenXmlElementList gradientStops, SchemeColor schColor)
+    {
+        pMyShape->colorCount = 0;
+        foreach (OpenXmlElement element in gradientStops)
+        {
+            GradientStop gradientStop = element as GradientStop;
+            if (gradientStop == null || pMyShape->colorCount >= 10)
+            {
+                continue;
+            }
+            OpenXmlElement clr = gradientStop.FirstChild;
+            uint color = clr is SchemeColor ? ya(Pptx, (SchemeColor)clr, schColor) : YY02350_3dpk(Pptx, clr);
+            pMyShape->dwPalette[pMyShape->colorCount] = color;
+            pMyShape->dPosition[pMyShape->colorCount] = gradientStop.Position != null ? ParsePercentage(gradientStop.Position.InnerText) : 0.0;
+            pMyShape->colorCount++;
+        }
+        return 1;
+    }
 }
