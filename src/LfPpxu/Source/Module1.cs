@@ -66,9 +66,9 @@ internal partial class Module1
     
     internal static uint xw(double H, double S, double L, double A)
     {
-        H = H / 255d;
-        S = S / 255d;
-        L = L / 255d;
+        H = H / 21600000d;
+        S = S / 100000d;
+        L = L / 100000d;
         double tr;
         double tg;
         double tb;
