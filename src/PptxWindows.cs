@@ -181,7 +181,7 @@ internal partial class Module1
         }
         if (BgFillRef.RgbColorModelHex != null)
         {
-            pMyPptxBrush->dwBackForeColor = (uint)int.Parse(BgFillRef.RgbColorModelHex.Val.InnerText, NumberStyles.AllowHexSpecifier);
+            pMyPptxBrush->dwBackForeColor = YY02350_3dpk(Pptx, BgFillRef.RgbColorModelHex);
             return;
         }
         if (BgFillRef.RgbColorModelPercentage != null)
@@ -262,7 +262,7 @@ internal partial class Module1
         }
         if (FillRef.RgbColorModelHex != null)
         {
-            pMyPptxBrush->dwBackForeColor = (uint)int.Parse(FillRef.RgbColorModelHex.Val.InnerText, NumberStyles.AllowHexSpecifier);
+            pMyPptxBrush->dwBackForeColor = YY02350_3dpk(Pptx, FillRef.RgbColorModelHex);
             return;
         }
         if (FillRef.RgbColorModelPercentage != null)
