@@ -799,7 +799,7 @@ internal sealed partial class Module1
 			{
 				luminance = 0;
 			}
-			return Module1.HslToRgbInvariant(hue, saturation, luminance, 1.0);
+			return Module1.HslToRgbInvariant(hue / 21600000.0, saturation / 100000.0, luminance / 100000.0, 1.0);
 		}
 		if (Clr2Type.PresetColor != null)
 		{
