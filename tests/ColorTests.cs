@@ -57,6 +57,14 @@ public unsafe class ColorTests
     }
 
     [Fact]
+    public void ThemeColoursComeOutAsAabbggrr()
+    {
+        // the theme form (Color2Type): hsl(30°, 100%, 50%) and hex as in the solid fills
+        Assert.Equal(new uint[] { 0xFF007FFF, 0xFF4D50C0 }, new A.Color2Type[] { new A.Dark1Color(new A.HslColor { HueValue = 1800000, SatValue = 100000, LumValue = 50000 }),
+            new A.Accent2Color(new A.RgbColorModelHex { Val = "C0504D" }) }.Select(Module1.GetColor2TypeRgb));
+    }
+
+    [Fact]
     public void SchemeColoursGoThroughTheMastersColourMap()
     {
         Assert.Equal(new uint[] { 0xFF000000, 0xFFFFFFFF, 0xFFE1ECEE, 0xFF7D491F },
