@@ -47,9 +47,78 @@ internal partial class Module1
         return null;
     }
 
-    internal static void YY01700(Pptx Pptx, MySlide MyPptxSlide, CommonSlideData commonSlideData, int bIsMaster) { throw new System.NotImplementedException(); }
+    internal static unsafe void YY01700(Pptx Pptx, MySlide MyPptxSlide, CommonSlideData commonSlideData, int bIsMaster)
+    {
+        MyPlaceholders myPlaceholders = bIsMaster == 1 ? MyPptxSlide.MasterPlaceholders : MyPptxSlide.Placeholders;
+        if (commonSlideData == null || commonSlideData.ShapeTree == null)
+            return;
+        foreach (DocumentFormat.OpenXml.Presentation.Shape shape in commonSlideData.ShapeTree.Descendants<DocumentFormat.OpenXml.Presentation.Shape>())
+        {
+            PlaceholderShape placeholderShape = GetPlaceholderShape(shape);
+            if (placeholderShape == null)
+                continue;
+            MyPlaceholder myPlaceholder = null;
+            switch (placeholderShape.Type == null ? PlaceholderValues.Object : (PlaceholderValues)placeholderShape.Type)
+            {
+                case PlaceholderValues.Title: myPlaceholder = myPlaceholders.PhTitle; break;
+                case PlaceholderValues.Body: myPlaceholder = myPlaceholders.PhBody; break;
+                case PlaceholderValues.CenteredTitle: myPlaceholder = myPlaceholders.PhCenterTitle; break;
+                case PlaceholderValues.SubTitle: myPlaceholder = myPlaceholders.PhSubTitle; break;
+                case PlaceholderValues.DateAndTime: myPlaceholder = myPlaceholders.PhDateTime; break;
+                case PlaceholderValues.SlideNumber: myPlaceholder = myPlaceholders.PhSlideNumber; break;
+                case PlaceholderValues.Footer: myPlaceholder = myPlaceholders.PhFooter; break;
+                case PlaceholderValues.Header: myPlaceholder = myPlaceholders.phHeader; break;
+                default:
+                    myPlaceholder = new MyPlaceholder();
+                    myPlaceholders.phOthers.Add(myPlaceholder);
+                    break;
+            }
+            if (myPlaceholder.LayoutShape != null) // the first of a type keeps its slot; xc finds the others by idx
+                continue;
+            myPlaceholder.LayoutShape = shape;
+            myPlaceholder.Placeholder = placeholderShape;
+            if (shape.ShapeProperties != null && shape.ShapeProperties.Transform2D != null && shape.ShapeProperties.Transform2D.Offset != null && shape.ShapeProperties.Transform2D.Extents != null)
+            {
+                _PPTXRECT2 rcDimensions;
+                GetShapeDimensions(Pptx, &rcDimensions, shape.ShapeProperties);
+                myPlaceholder.bSizeFound = 1;
+                myPlaceholder.Left = rcDimensions.dLeft;
+                myPlaceholder.Top = rcDimensions.dTop;
+                myPlaceholder.Width = rcDimensions.dWidth;
+                myPlaceholder.Height = rcDimensions.dHeight;
+            }
+        }
+    }
 
-    internal static unsafe int YY01250_3dpk(Pptx Pptx, _MYSHAPE* pMyShape, PptxManagedRect GrpSpDimensions, PptxManagedRect GrpSpChDimensions, int bIsGroupShape, PlaceholderValues type) { throw new System.NotImplementedException(); }
+    internal static unsafe int YY01250_3dpk(Pptx Pptx, _MYSHAPE* pMyShape, PptxManagedRect GrpSpDimensions, PptxManagedRect GrpSpChDimensions, int bIsGroupShape, PlaceholderValues type)
+    {
+        MyPlaceholder myPlaceholder = null;
+        switch (type)
+        {
+            case PlaceholderValues.Title: myPlaceholder = Pptx.MyPptxSlide.MasterPlaceholders.PhTitle; break;
+            case PlaceholderValues.Body: myPlaceholder = Pptx.MyPptxSlide.MasterPlaceholders.PhBody; break;
+            case PlaceholderValues.SubTitle: myPlaceholder = Pptx.MyPptxSlide.MasterPlaceholders.PhSubTitle; break;
+        }
+        if (myPlaceholder == null || myPlaceholder.bSizeFound == 0)
+            return 0;
+        pMyShape->dLeft = myPlaceholder.Left;
+        pMyShape->dTop = myPlaceholder.Top;
+        pMyShape->dWidth = myPlaceholder.Width;
+        pMyShape->dHeight = myPlaceholder.Height;
+        if (bIsGroupShape != 0)
+            MapToGroupCoordinates((_PPTXRECT2*)pMyShape, GrpSpDimensions, GrpSpChDimensions);
+        return 1;
+    }
 
-    internal static unsafe int YY01550_3dpk(Pptx Pptx, _MYSHAPE* pMyShape, PptxManagedRect GrpSpDimensions, PptxManagedRect GrpSpChDimensions, int bIsGroupShape) { throw new System.NotImplementedException(); }
+    internal static unsafe int YY01550_3dpk(Pptx Pptx, _MYSHAPE* pMyShape, PptxManagedRect GrpSpDimensions, PptxManagedRect GrpSpChDimensions, int bIsGroupShape)
+    {
+        if (Pptx.CurrentPlaceholder == null || Pptx.CurrentPlaceholder.Index == null)
+            return 0;
+        DocumentFormat.OpenXml.Presentation.Shape layoutShape = FindPlaceholderByIndex(Pptx, (uint)Pptx.CurrentPlaceholder.Index, 0);
+        if (layoutShape == null || layoutShape.ShapeProperties == null || layoutShape.ShapeProperties.Transform2D == null
+            || layoutShape.ShapeProperties.Transform2D.Offset == null || layoutShape.ShapeProperties.Transform2D.Extents == null)
+            return 0;
+        GetShapeDimensions(Pptx, (_PPTXRECT2*)pMyShape, layoutShape.ShapeProperties);
+        return 1;
+    }
 }
