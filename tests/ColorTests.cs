@@ -48,12 +48,14 @@ public unsafe class ColorTests
                 0xFF007FFF, // hsl(30°, 100%, 50%): R 255, G 0.5*255 = 127, B 0
                 0xFF0B86B8, // dkGoldenrod B8860B
                 0xFFD7B395, // accent1 lumMod 60% lumOff 40%: L .5255*.6+.4 = .7153 (S .4545, H .5909) -> 95B3D7
+                0xFFD77800, // system highlight: GetSysColor(13) = RGB(0, 120, 215)
             },
             SolidColours(new A.RgbColorModelHex(new A.Alpha { Val = 50000 }) { Val = "FF8000" },
                 new A.RgbColorModelPercentage { RedPortion = 0, GreenPortion = 40000, BluePortion = 100000 },
                 new A.HslColor { HueValue = 1800000, SatValue = 100000, LumValue = 50000 },
                 new A.PresetColor { Val = A.PresetColorValues.DarkGoldenrod },
-                Scheme(A.SchemeColorValues.Accent1, new A.LuminanceModulation { Val = 60000 }, new A.LuminanceOffset { Val = 40000 })));
+                Scheme(A.SchemeColorValues.Accent1, new A.LuminanceModulation { Val = 60000 }, new A.LuminanceOffset { Val = 40000 }),
+                new A.SystemColor { Val = A.SystemColorValues.Highlight, LastColor = "3399FF" }));
     }
 
     [Fact]

@@ -50,7 +50,7 @@ public unsafe class FillTests
             Cxn(null, new A.SolidFill(new A.RgbColorModelHex { Val = "00B050" })),
             Cxn(null, Gradient()),
             Cxn(null, new A.PatternFill(new A.ForegroundColor(new A.PresetColor { Val = A.PresetColorValues.Lime }),
-                new A.BackgroundColor(new A.RgbColorModelHex { Val = "FFFFFF" })) { Preset = A.PresetPatternValues.DarkVertical }),
+                new A.BackgroundColor(new A.SystemColor { Val = A.SystemColorValues.Highlight })) { Preset = A.PresetPatternValues.DarkVertical }),
             Cxn(null, new A.GroupFill()),
             Cxn(new A.FillReference(new A.RgbColorModelHex { Val = "C0504D" }) { Index = 1 }),
             Cxn(new A.FillReference(new A.RgbColorModelHex { Val = "C0504D" }) { Index = 1 }, new A.NoFill()));
@@ -60,7 +60,8 @@ public unsafe class FillTests
             Assert.Equal(new object[] { 0, 1, 3, 45, 0xFF0000FFu }, new object[] { g->status, g->dwTextureReady, g->colorCount, g->linAng, g->dwBackForeColor });
             Assert.Equal(Gradient3, Stops(g->dwPalette, g->dPosition, 3));
         }
-        Assert.Equal(new object[] { 2, 1, 0xFF00FF00, 0xFFFFFFFF }, new object[] { b[2].status, b[2].patternValue, b[2].dwBackForeColor, b[2].backColor });
+        // back colour: GetSysColor(13) = RGB(0, 120, 215), alpha byte as the native call gives it
+        Assert.Equal(new object[] { 2, 1, 0xFF00FF00, 0xD77800u }, new object[] { b[2].status, b[2].patternValue, b[2].dwBackForeColor, b[2].backColor & 0xFFFFFF });
         Assert.Equal(0xFF4D50C0, b[3].color);
         Assert.Equal(new object[] { 0, 0, 0xFF4D50C0 }, new object[] { b[4].status, b[4].dwTextureReady, b[4].dwBackForeColor });
         Assert.Equal(1, b[5].status);
