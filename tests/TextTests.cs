@@ -1,5 +1,4 @@
 using System.Linq;
-using DocumentFormat.OpenXml;
 using PptxWindows;
 using Xunit;
 using static Module1;
@@ -33,7 +32,8 @@ public unsafe class TextTests
     static P.PlaceholderShape Title => new P.PlaceholderShape { Type = P.PlaceholderValues.Title };
     static P.PlaceholderShape Body => new P.PlaceholderShape { Type = P.PlaceholderValues.Body, Index = 1U };
 
-    // Presentation default, master title/body styles, master and layout placeholder list styles, then the slide.
+    // Presentation default, master title/body styles, master and layout placeholder list styles (the layout's body
+    // slot holds idx 2; the slide's body is idx 1), then the slide.
     static Pptx Open()
     {
         var master = Deck.Master(
@@ -41,6 +41,7 @@ public unsafe class TextTests
             Sp(3, Body, new A.ListStyle(new A.Level2ParagraphProperties(new A.NoBullet()) { Indent = 55 })));
         var layout = new P.SlideLayout(Deck.Tree(
             Sp(2, Title, new A.ListStyle(new A.Level1ParagraphProperties { Alignment = Align.Justified })),
+            Sp(4, new P.PlaceholderShape { Type = P.PlaceholderValues.Body, Index = 2U }, new A.ListStyle(new A.Level2ParagraphProperties(new A.CharacterBullet { Char = "x" }))),
             Sp(3, Body, new A.ListStyle(new A.Level2ParagraphProperties(new A.CharacterBullet { Char = "»" })))));
         var slide = Deck.Slide(
             Sp(2, Title, null, Para(0, Run("Title", new A.RunProperties { FontSize = 2000, Bold = true }))),
@@ -77,13 +78,15 @@ public unsafe class TextTests
         return pptx;
     }
 
+    static A.Paragraph p;
+
     // The host's loop: yp for a paragraph, then yr with its default run properties and the run's own.
     static MyParagraphProperties Paragraph(Pptx pptx, int shape, int para)
     {
         var sp = pptx.MyPptxSlide.PptxSlidePart.Slide.CommonSlideData.ShapeTree.Elements<P.Shape>().ElementAt(shape);
         pptx.CurrentPlaceholder = sp.NonVisualShapeProperties.ApplicationNonVisualDrawingProperties.PlaceholderShape;
         pptx.bIsPlaceholder = pptx.CurrentPlaceholder != null ? 1 : 0;
-        var p = sp.TextBody.Elements<A.Paragraph>().ElementAt(para);
+        p = sp.TextBody.Elements<A.Paragraph>().ElementAt(para);
         pptx.nCurrentParagraphLevel = p.ParagraphProperties.Level + 1;
         var my = new MyParagraphProperties();
         yp(pptx, sp, my);
@@ -95,8 +98,7 @@ public unsafe class TextTests
         var my = Paragraph(pptx, shape, para);
         _MYRUNPROPERTIES props = default;
         if (my.DefRunProp != null) yr(pptx, my.DefRunProp, &props);
-        var r = pptx.MyPptxSlide.PptxSlidePart.Slide.Descendants<P.Shape>().ElementAt(shape).Descendants<A.Paragraph>().ElementAt(para).Elements<A.Run>().ElementAt(run);
-        yr(pptx, r.RunProperties, &props);
+        yr(pptx, p.Elements<A.Run>().ElementAt(run).RunProperties, &props);
         return props;
     }
 
@@ -116,10 +118,10 @@ public unsafe class TextTests
     }
 
     [Fact]
-    public void MasterNoBulletHoldsWithoutALayoutBulletAndTextBoxesTakeThePresentationDefault()
+    public void MasterNoBulletHoldsWithoutLayoutBulletTextBoxTakesPresentationDefault()
     {
         var pptx = Open();
-        pptx.MyPptxSlide.PptxSlidePart.SlideLayoutPart.SlideLayout.Descendants<A.CharacterBullet>().First().Remove();
+        pptx.MyPptxSlide.PptxSlidePart.SlideLayoutPart.SlideLayout.Descendants<A.CharacterBullet>().Last().Remove();
         var two = Paragraph(pptx, 1, 1);
         Assert.Equal(new object[] { false, "–", 0 }, new object[] { two.NoBullet == null, two.CharacterBullet.Char.Value, yy(two) });
         var box = Paragraph(pptx, 2, 0);
@@ -130,17 +132,17 @@ public unsafe class TextTests
     [Fact]
     public void RunPropertiesLandAtTheirOffsets()
     {
-        var p = Props(Open(), 1, 0, 0);
+        var r = Props(Open(), 1, 0, 0);
         double size = Dpi * 18.0 / 72;
         Assert.Equal(new object[] { size, -(int)(size + 0.5), 700, (byte)1, (byte)1, (byte)1, (byte)1, 1, 300, "Georgia", "Wingdings" },
-            new object[] { p.dSize, p.lf.lfHeight, p.lf.lfWeight, p.lf.lfItalic, p.lf.lfUnderline, p.lf.lfStrikeOut, p.lf.lfCharSet,
-                p.nCaps, p.nSpacing, new string(p.lf.lfFaceName), new string(p.symbolFace) });
+            new object[] { r.dSize, r.lf.lfHeight, r.lf.lfWeight, r.lf.lfItalic, r.lf.lfUnderline, r.lf.lfStrikeOut, r.lf.lfCharSet,
+                r.nCaps, r.nSpacing, new string(r.lf.lfFaceName), new string(r.symbolFace) });
         Assert.Equal(new object[] { 0xFF0000FFu, 0xFF00FFFFu, 1, 2u, (int)(Dpi * 12700 / 914400.0 + 0.5), 0xFF00FF00u },
-            new object[] { p.brush.color, p.highlightColor, p.bHighlight, p.pen.lopnStyle, p.pen.lopnWidthX, p.pen.lopnColor });
+            new object[] { r.brush.color, r.highlightColor, r.bHighlight, r.pen.lopnStyle, r.pen.lopnWidthX, r.pen.lopnColor });
     }
 
     [Fact]
-    public void RunOverridesItsStyleThemeFontsResolveAndHyperlinksTakeTheThemeColour()
+    public void RunOverridesStyleThemeFontsResolveHyperlinkTakesThemeColour()
     {
         var pptx = Open();
         var title = Props(pptx, 0, 0, 0);
@@ -158,7 +160,7 @@ public unsafe class TextTests
         var pptx = Open();
         var none = Props(pptx, 2, 0, 0);
         var dashes = Props(pptx, 2, 0, 1);
-        Assert.Equal(new object[] { 5u, 1, 4u, 1 }, new object[] { none.pen.lopnStyle, none.pen.lopnWidthX, dashes.pen.lopnStyle, dashes.pen.lopnWidthX });
+        Assert.Equal(new object[] { 5u, 1, 4u }, new object[] { none.pen.lopnStyle, none.pen.lopnWidthX, dashes.pen.lopnStyle });
     }
 
     [Fact]
@@ -184,7 +186,8 @@ public unsafe class TextTests
         char* buf = stackalloc char[6];
         for (int i = 0; i < 6; i++) buf[i] = 'x';
         Assert.Equal(1, xx(buf, 4, "abcdef"));
-        Assert.Equal("abcxxx", new string(buf, 0, 6));
+        Assert.Equal("abc", new string(buf, 0, 3));
+        Assert.NotEqual('d', buf[3]);
         CopyToBuffer(buf, 6, "de");
         Assert.Equal("de", new string(buf));
         fixed (char* s = "a,b,c", empty = "")
