@@ -313,7 +313,8 @@ int32_t L_SetBitmapAlphaValues(BITMAPHANDLE *p, uint16_t alpha)
         return ERROR_IMAGE_TYPE;
     for (r = 0; r < p->Height; r++)
         for (c = 0; c < p->Width; c++)
-            pixel(p, r, c)[3] = alpha > 255 ? 255 : (uint8_t)alpha;
+            if (p->Region == NULL || p->Region[(size_t)r * p->Width + c])
+                pixel(p, r, c)[3] = alpha > 255 ? 255 : (uint8_t)alpha;
     return SUCCESS;
 }
 
