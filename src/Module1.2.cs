@@ -932,7 +932,7 @@ internal sealed partial class Module1
 				}
 				else if (firstStop.RgbColorModelHex != null && firstStop.RgbColorModelHex.Val != null && firstStop.RgbColorModelHex.Val.HasValue && firstStop.RgbColorModelHex.Val.InnerText != null)
 				{
-					*(int*)(brush + 4) = int.Parse(firstStop.RgbColorModelHex.Val.InnerText, NumberStyles.AllowHexSpecifier);
+					*(int*)(brush + 4) = unchecked((int)Module1.YY02350_3dpk(chartStruct.Pptx, firstStop.RgbColorModelHex));
 				}
 				else if (firstStop.RgbColorModelPercentage != null)
 				{
