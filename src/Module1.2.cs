@@ -944,9 +944,9 @@ internal sealed partial class Module1
 				}
 				else if (firstStop.SystemColor != null && firstStop.SystemColor.Val != null && firstStop.SystemColor.Val.HasValue)
 				{
-					uint blueAndAlpha = ((uint)(byte)(Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val, chartStruct.culture)) >> 16) | 4294967040u) << 8;
-					uint upperBytes = ((uint)(byte)(Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val, chartStruct.culture)) >> 8) | blueAndAlpha) << 8;
-					*(int*)(brush + 4) = unchecked((byte)Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val, chartStruct.culture)) | (int)upperBytes);
+					uint blueAndAlpha = ((uint)(byte)(Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val.Value, chartStruct.culture)) >> 16) | 4294967040u) << 8;
+					uint upperBytes = ((uint)(byte)(Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val.Value, chartStruct.culture)) >> 8) | blueAndAlpha) << 8;
+					*(int*)(brush + 4) = unchecked((byte)Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val.Value, chartStruct.culture)) | (int)upperBytes);
 				}
 			}
 			else
