@@ -223,13 +223,15 @@ public unsafe class ChartTests
         var hexGrad = grad.Replace("schemeClr val='tx2'", "srgbClr val='FF0000'");
         var gp = Gp("<lineChart><ser><dPt><idx val='0'/><marker><spPr><a:solidFill><a:srgbClr val='123456'><a:alpha val='50000'/></a:srgbClr></a:solidFill></spPr></marker>" +
             "<spPr>" + grad + "<a:ln w='12700'><a:solidFill><a:srgbClr val='0000FF'/></a:solidFill></a:ln></spPr></dPt>" +
-            "<dPt><idx val='1'/><marker><spPr>" + hexGrad + "</spPr></marker><spPr><a:noFill/><a:ln><a:noFill/></a:ln></spPr></dPt></ser></lineChart>", out var part);
+            "<dPt><idx val='1'/><marker><spPr>" + hexGrad + "</spPr></marker><spPr><a:noFill/><a:ln><a:noFill/></a:ln></spPr></dPt>" +
+            "<dPt><idx val='2'/><spPr>" + grad.Replace("schemeClr val='tx2'", "sysClr val='highlight'") + "</spPr></dPt></ser></lineChart>", out var part);
         var dPts = part.ChartSpace.Descendants<DataPoint>().ToArray();
-        PointFormat p0 = default, p1 = default;
+        PointFormat p0 = default, p1 = default, p2 = default;
         p1.spPr.areaFormat = p1.spPr.pattern = p1.spPr.lineExist = 9;
         uf(&p0, dPts[0], gp);
         uf(&p1, dPts[1], gp);
-        // tx2 is dk2 1F497D, FF0000 is 0xFF0000FF; a data point draws its gradient solid in the first stop's colour; 1 pt of line is 2 px.
+        uf(&p2, dPts[2], gp);
+        // tx2 is dk2 1F497D, FF0000 is 0xFF0000FF, the highlight system colour 0078D7; a data point draws its gradient solid in the first stop's colour; 1 pt of line is 2 px.
         Assert.Equal(new object[] { (int)Pattern.gradient, (int)Pattern.solid, 0xFF7D491Fu, 1, 2.0, 0xFFFF0000u },
             new object[] { p0.spPr.areaFormat, p0.spPr.pattern, p0.spPr.brush.lbColor, p0.spPr.lineExist, p0.spPr.lineWidth, p0.spPr.lineColor });
         // Alpha 50% is 0x7F.
@@ -237,6 +239,7 @@ public unsafe class ChartTests
             new object[] { p0.marker.shapePr.pattern, p0.marker.shapePr.brush.lbColor, p0.marker.shapePr.type, p0.spPr.type, p1.idx, p1.markerExist, p1.spPrExist });
         Assert.Equal(new object[] { (int)Pattern.none, (int)Pattern.none, 1u, 0, (int)Pattern.gradient, (int)Pattern.gradient, 0xFF0000FFu },
             new object[] { p1.spPr.areaFormat, p1.spPr.pattern, p1.spPr.brush.lbStyle, p1.spPr.lineExist, p1.marker.shapePr.areaFormat, p1.marker.shapePr.pattern, p1.marker.shapePr.brush.lbColor });
+        Assert.Equal(0xFFD77800u, p2.spPr.brush.lbColor);
     }
 
     [Fact]
