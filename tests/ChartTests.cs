@@ -275,4 +275,18 @@ public unsafe class ChartTests
         Assert.Equal(new object[] { 9.0, 5.0, 0, 1, 1, 1, "Calibri Light" }, new object[] { vert.bodyPr.rotation, vert.runProps.size, vert.runProps.bold,
             vert.runProps.italic, vert.runProps.underline, vert.runProps.strike, new string(vert.runProps.face) });
     }
+
+    [Fact]
+    public void PieLabelPointsSitOnTheEllipseWhereEachSectionEnds()
+    {
+        var sections = new byte[2 * 72];
+        fixed (byte* s = sections)
+        {
+            *(double*)(s + 16) = 90; *(double*)(s + 72 + 16) = 90;
+            var pie = new _PIE3DCHART { startAngle = 90, x = 10, y = 20, width = 100, height = 50, sections = s, sectionCount = 2 };
+            CalcPieLabelPoints(&pie);
+            // The box is x 10..110, y 20..70: 90° + 90° ends at its left, + 90° more at its top.
+            Assert.Equal(new[] { 10.0, 45.0, 60.0, 20.0 }, new[] { *(double*)(s + 48), *(double*)(s + 56), *(double*)(s + 120), *(double*)(s + 128) }.Select(v => Math.Round(v, 6)));
+        }
+    }
 }
