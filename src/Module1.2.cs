@@ -932,7 +932,7 @@ internal sealed partial class Module1
 				}
 				else if (firstStop.RgbColorModelHex != null && firstStop.RgbColorModelHex.Val != null && firstStop.RgbColorModelHex.Val.HasValue && firstStop.RgbColorModelHex.Val.InnerText != null)
 				{
-					*(int*)(brush + 4) = int.Parse(firstStop.RgbColorModelHex.Val.InnerText, NumberStyles.AllowHexSpecifier);
+					*(int*)(brush + 4) = unchecked((int)Module1.YY02350_3dpk(chartStruct.Pptx, firstStop.RgbColorModelHex));
 				}
 				else if (firstStop.RgbColorModelPercentage != null)
 				{
@@ -944,9 +944,9 @@ internal sealed partial class Module1
 				}
 				else if (firstStop.SystemColor != null && firstStop.SystemColor.Val != null && firstStop.SystemColor.Val.HasValue)
 				{
-					uint blueAndAlpha = ((uint)(byte)(Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val, chartStruct.culture)) >> 16) | 4294967040u) << 8;
-					uint upperBytes = ((uint)(byte)(Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val, chartStruct.culture)) >> 8) | blueAndAlpha) << 8;
-					*(int*)(brush + 4) = unchecked((byte)Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val, chartStruct.culture)) | (int)upperBytes);
+					uint blueAndAlpha = ((uint)(byte)(Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val.Value, chartStruct.culture)) >> 16) | 4294967040u) << 8;
+					uint upperBytes = ((uint)(byte)(Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val.Value, chartStruct.culture)) >> 8) | blueAndAlpha) << 8;
+					*(int*)(brush + 4) = unchecked((byte)Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val.Value, chartStruct.culture)) | (int)upperBytes);
 				}
 			}
 			else
