@@ -69,7 +69,7 @@ internal static unsafe class Program
                     Module1.YY01200_3dpk(pptx, &shape, grp ?? new PptxManagedRect(), grpCh ?? new PptxManagedRect(), grp != null ? 1 : 0);
                     box = new _PPTXRECT2 { dLeft = shape.dLeft, dTop = shape.dTop, dWidth = shape.dWidth, dHeight = shape.dHeight };
                 }
-                Print(indent, ph != null ? $"placeholder {(ph.Type != null ? ph.Type.InnerText : "idx " + ph.Index)}" : "shape", name, &box, grp, grpCh);
+                Print(indent, ph != null ? "placeholder " + (ph.Type?.InnerText ?? (ph.Index != null ? "idx " + ph.Index.Value : "obj")) : "shape", name, &box, grp, grpCh);
                 Console.WriteLine($"{indent}    fill: {Fill(sp.ShapeProperties, sp.ShapeStyle)}");
                 Runs(sp, indent + "    ");
             }
@@ -201,9 +201,10 @@ internal static unsafe class Program
         var type = plotArea?.ChildElements.FirstOrDefault(e => e.LocalName.EndsWith("Chart"));
         var rect = new L_RECTD { x = box->dLeft, y = box->dTop, width = box->dWidth, height = box->dHeight };
         var general = new ChartsWindows.GeneralProperties { dpi = Dpi, Pptx = pptx };
+        int calls = ChartRendererTrace.Calls;
         int result = Module1.DrawChartPart(general, null, chartPart, &rect, 1.0);
-        Console.WriteLine($"{indent}{type?.LocalName ?? "no chart"}: drawn by {ChartRenderer()} ({result})");
+        string renderer = ChartRendererTrace.Calls == calls ? "no renderer"
+            : ChartRendererTrace.Renderer == "tq" ? "tq, the 3-D pie renderer" : "uv, the chart renderer";
+        Console.WriteLine($"{indent}{type?.LocalName ?? "no chart"}: goes to {renderer} (result {result})");
     }
-
-    static string ChartRenderer() => "?";
 }
