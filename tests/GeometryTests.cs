@@ -177,6 +177,7 @@ public unsafe class GeometryTests
 
         Assert.Equal(Px(O), Place(p, slideOther));
         Assert.Same(other, Module1.YY02850_3dpk(p, slideOther, 0));
+        Assert.Null(Module1.YY02850_3dpk(p, Deck.Box(6, 0, 0, 1, 1), 0)); // a shape without placeholder properties
         var m = new _MYSHAPE { nLeftInset = 7 };
         Module1.yj(p, slideOther, &m);
         Assert.Equal(new[] { 0, 2 }, new[] { m.nLeftInset, m.nShapeAnchorPoint });

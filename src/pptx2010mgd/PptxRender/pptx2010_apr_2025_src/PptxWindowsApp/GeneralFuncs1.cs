@@ -413,7 +413,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                             break;
                     }
                 }
-                if (bSearchOthers == 1)
+                if (bSearchOthers == 1 && placeholderShape != null)
                 {
                     MyPlaceholder myPlaceholder = null;
                     for (int iPos = 0; iPos < myPlaceholders.phOthers.Count; iPos++)
