@@ -866,7 +866,7 @@ internal sealed partial class Module1
 				{
 					luminance = 0;
 				}
-				*(int*)(brush + 4) = unchecked((int)Module1.HslToRgbInvariant(hue, saturation, luminance, 1.0));
+				*(int*)(brush + 4) = unchecked((int)Module1.HslToRgbInvariant(hue / 21600000.0, saturation / 100000.0, luminance / 100000.0, 1.0));
 			}
 			else if (SolidFilling.PresetColor != null)
 			{
@@ -902,13 +902,13 @@ internal sealed partial class Module1
 				{
 					if (SolidFilling.SystemColor.LastColor != null && SolidFilling.SystemColor.LastColor.HasValue)
 					{
-						systemColor = Convert.ToInt32(SolidFilling.SystemColor.LastColor.Value, chartStruct.culture);
+						systemColor = Convert.ToInt32(SolidFilling.SystemColor.LastColor.Value, 16);
 					}
 				}
 				catch (Exception)
 				{
 				}
-				*(int*)(brush + 4) = unchecked((((byte)(systemColor >> 16) | -256) << 8 | (byte)(systemColor >> 8)) << 8 | (byte)systemColor);
+				*(int*)(brush + 4) = unchecked((((byte)systemColor | -256) << 8 | (byte)(systemColor >> 8)) << 8 | (byte)(systemColor >> 16));
 			}
 		}
 	}
@@ -924,7 +924,7 @@ internal sealed partial class Module1
 				*(int*)brush = 0;
 				if (firstStop.HslColor != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)Module1.HslToRgbInvariant((double)Int32Value.ToInt32(firstStop.HslColor.HueValue), (double)Int32Value.ToInt32(firstStop.HslColor.SatValue), (double)Int32Value.ToInt32(firstStop.HslColor.LumValue), 1.0));
+					*(int*)(brush + 4) = unchecked((int)Module1.HslToRgbInvariant((firstStop.HslColor.HueValue?.Value ?? 0) / 21600000.0, (firstStop.HslColor.SatValue?.Value ?? 0) / 100000.0, (firstStop.HslColor.LumValue?.Value ?? 0) / 100000.0, 1.0));
 				}
 				else if (firstStop.PresetColor != null)
 				{

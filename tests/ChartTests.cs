@@ -214,6 +214,8 @@ public unsafe class ChartTests
         }
         ud(El<DataLabels>("<lineChart><dLbls/></lineChart>"), &d, G);
         Assert.Equal(new[] { 1, 1, 1, 1, 1, 1, 1, 1 }, new[] { d.showDataLabel, d.showBubbleSize, d.showCategoryName, d.showLeaderLines, d.showLegendKey, d.showPercent, d.showSeriesName, d.showValue });
+        ud(El<DataLabels>("<lineChart><dLbls><delete val='1'/></dLbls></lineChart>"), &d, G);
+        Assert.Equal(0, d.showDataLabel);
     }
 
     [Fact]
@@ -224,7 +226,10 @@ public unsafe class ChartTests
         var gp = Gp("<lineChart><ser><dPt><idx val='0'/><marker><spPr><a:solidFill><a:srgbClr val='123456'><a:alpha val='50000'/></a:srgbClr></a:solidFill></spPr></marker>" +
             "<spPr>" + grad + "<a:ln w='12700'><a:solidFill><a:srgbClr val='0000FF'/></a:solidFill></a:ln></spPr></dPt>" +
             "<dPt><idx val='1'/><marker><spPr>" + hexGrad + "</spPr></marker><spPr><a:noFill/><a:ln><a:noFill/></a:ln></spPr></dPt>" +
-            "<dPt><idx val='2'/><spPr>" + grad.Replace("schemeClr val='tx2'", "sysClr val='highlight'") + "</spPr></dPt></ser></lineChart>", out var part);
+            "<dPt><idx val='2'/><spPr>" + grad.Replace("schemeClr val='tx2'", "sysClr val='highlight'") + "</spPr></dPt>" +
+            "<dPt><idx val='3'/><spPr><a:solidFill><a:sysClr val='window' lastClr='3399FF'/></a:solidFill></spPr></dPt>" +
+            "<dPt><idx val='4'/><spPr><a:solidFill><a:hslClr hue='1800000' sat='100000' lum='50000'/></a:solidFill></spPr></dPt>" +
+            "<dPt><idx val='5'/><spPr>" + grad.Replace("schemeClr val='tx2'", "hslClr sat='100000' lum='50000'") + "</spPr></dPt></ser></lineChart>", out var part);
         var dPts = part.ChartSpace.Descendants<DataPoint>().ToArray();
         PointFormat p0 = default, p1 = default, p2 = default;
         p1.spPr.areaFormat = p1.spPr.pattern = p1.spPr.lineExist = 9;
@@ -240,6 +245,10 @@ public unsafe class ChartTests
         Assert.Equal(new object[] { (int)Pattern.none, (int)Pattern.none, 1u, 0, (int)Pattern.gradient, (int)Pattern.gradient, 0xFF0000FFu },
             new object[] { p1.spPr.areaFormat, p1.spPr.pattern, p1.spPr.brush.lbStyle, p1.spPr.lineExist, p1.marker.shapePr.areaFormat, p1.marker.shapePr.pattern, p1.marker.shapePr.brush.lbColor });
         Assert.Equal(0xFFD77800u, p2.spPr.brush.lbColor);
+        // lastClr 3399FF; hsl(30°, 100%, 50%) is FF7F00; a gradient's hsl first stop without hue is hue 0, red.
+        var more = new uint[3];
+        for (int i = 0; i < 3; i++) { PointFormat p = default; uf(&p, dPts[i + 3], gp); more[i] = p.spPr.brush.lbColor; }
+        Assert.Equal(new[] { 0xFFFF9933u, 0xFF007FFFu, 0xFF0000FFu }, more);
     }
 
     [Fact]

@@ -259,7 +259,7 @@ unsafe partial class Module1
             (*dataLabels).showDataLabel = 1;
             if (deleteXml != null && deleteXml.Val != null && deleteXml.Val.HasValue)
             {
-                (*dataLabels).showDataLabel = deleteXml.Val ? 1 : 0;
+                (*dataLabels).showDataLabel = deleteXml.Val ? 0 : 1;
             }
             ShowBubbleSize showBubbleSizeXml = dLbls.GetFirstChild<ShowBubbleSize>();
             (*dataLabels).showBubbleSize = 1;
