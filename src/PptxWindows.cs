@@ -345,7 +345,7 @@ internal partial class Module1
                 DocumentFormat.OpenXml.Drawing.Alpha alpha = gradientStop.GetFirstChild<OpenXmlElement>().GetFirstChild<DocumentFormat.OpenXml.Drawing.Alpha>();
                 if (alpha != null && alpha.Val != null)
                 {
-                    byte alphaValue = (byte)((uint)ParsePercentage(alpha.Val.InnerText) & 255u);
+                    byte alphaValue = (byte)((uint)(ParsePercentage(alpha.Val.InnerText) * 255.0) & 255u);
                     pMyPptxBrush->dwAlpha[pMyPptxBrush->colorCount] = alphaValue;
                 }
                 else
@@ -415,7 +415,7 @@ internal partial class Module1
         }
         OpenXmlElementList childElements = gradientFill.GradientStopList.ChildElements;
         LinearGradientFill linearGradientFill = gradientFill.GetFirstChild<LinearGradientFill>();
-        if (null != linearGradientFill)
+        if (null != linearGradientFill && linearGradientFill.Angle != null)
         {
             pMyShape->objAngle = (int)linearGradientFill.Angle / 60000.0;
         }

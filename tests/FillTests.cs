@@ -29,9 +29,9 @@ public unsafe class FillTests
         }).ToArray();
     }
 
-    // Red at 0, lime at 30%, accent1 at 100%; 45°.
+    // Red (alpha 50%) at 0, lime at 30%, accent1 at 100%; 45°.
     static A.GradientFill Gradient() => new A.GradientFill(new A.GradientStopList(
-        new A.GradientStop(new A.RgbColorModelHex { Val = "FF0000" }) { Position = 0 },
+        new A.GradientStop(new A.RgbColorModelHex(new A.Alpha { Val = 50000 }) { Val = "FF0000" }) { Position = 0 },
         new A.GradientStop(new A.PresetColor { Val = A.PresetColorValues.Lime }) { Position = 30000 },
         new A.GradientStop(ColorTests.Scheme(A.SchemeColorValues.Accent1)) { Position = 100000 }),
         new A.LinearGradientFill { Angle = 2700000 });
@@ -57,7 +57,7 @@ public unsafe class FillTests
         Assert.Equal(new object[] { 0, 0xFF50B000 }, new object[] { b[0].status, b[0].color });
         fixed (_MYPPTXBRUSH* g = &b[1])
         {
-            Assert.Equal(new object[] { 0, 1, 3, 45, 0xFF0000FFu }, new object[] { g->status, g->dwTextureReady, g->colorCount, g->linAng, g->dwBackForeColor });
+            Assert.Equal(new object[] { 0, 1, 3, 45, 0xFF0000FFu, 127u }, new object[] { g->status, g->dwTextureReady, g->colorCount, g->linAng, g->dwBackForeColor, g->dwAlpha[0] });
             Assert.Equal(Gradient3, Stops(g->dwPalette, g->dPosition, 3));
         }
         // back colour: GetSysColor(13) = RGB(0, 120, 215), alpha byte as the native call gives it
@@ -126,11 +126,13 @@ public unsafe class FillTests
     {
         var styled = Deck.Box(3, 0, 0, 1, 1);
         styled.AppendChild(new ShapeStyle(new A.FillReference(ColorTests.Scheme(A.SchemeColorValues.Accent2)) { Index = 2 }));
-        var pptx = ColorTests.Open(Deck.Box(2, 0, 0, 1, 1, Gradient()), styled, Deck.Box(4, 0, 0, 1, 1, Accent2()));
+        var noAngle = Gradient();
+        noAngle.GetFirstChild<A.LinearGradientFill>().Angle = null;
+        var pptx = ColorTests.Open(Deck.Box(2, 0, 0, 1, 1, Gradient()), styled, Deck.Box(4, 0, 0, 1, 1, Accent2()), Deck.Box(5, 0, 0, 1, 1, noAngle));
         var shapes = pptx.MyPptxSlide.PptxSlidePart.Slide.Descendants<Shape>().ToArray();
-        var s = new _MYSHAPE[3];
-        var results = Enumerable.Range(0, 3).Select(i => { s[i].status = 1; fixed (_MYSHAPE* p = &s[i]) return Module1.ConvertShapeGradient(pptx, null, shapes[i], p); }).ToArray();
-        Assert.Equal(new[] { 1, 1, 0 }, results);
+        var s = new _MYSHAPE[4];
+        var results = Enumerable.Range(0, 4).Select(i => { s[i].status = 1; fixed (_MYSHAPE* p = &s[i]) return Module1.ConvertShapeGradient(pptx, null, shapes[i], p); }).ToArray();
+        Assert.Equal(new[] { 1, 1, 0, 1 }, results);
         fixed (_MYSHAPE* p = s)
         {
             Assert.Equal(new object[] { 3, 45.0 }, new object[] { p[0].colorCount, p[0].objAngle });
