@@ -196,7 +196,7 @@ internal partial class Module1
         }
         if (BgFillRef.SystemColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = Module1.GetSysColor(Convert.ToInt32((object)BgFillRef.SystemColor.Val.Value));
+            pMyPptxBrush->dwBackForeColor = Module1.GetSysColor(Convert.ToInt32((object)BgFillRef.SystemColor.Val.Value)) | 0xFF000000;
         }
     }
 
@@ -277,7 +277,7 @@ internal partial class Module1
         }
         if (FillRef.SystemColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = Module1.GetSysColor(Convert.ToInt32((object)FillRef.SystemColor.Val.Value));
+            pMyPptxBrush->dwBackForeColor = Module1.GetSysColor(Convert.ToInt32((object)FillRef.SystemColor.Val.Value)) | 0xFF000000;
         }
     }
 
@@ -338,7 +338,7 @@ internal partial class Module1
             }
             else if (gradientStop.SystemColor != null)
             {
-                color = Module1.GetSysColor(Convert.ToInt32((object)gradientStop.SystemColor.Val.Value));
+                color = Module1.GetSysColor(Convert.ToInt32((object)gradientStop.SystemColor.Val.Value)) | 0xFF000000;
             }
             if (pMyPptxBrush->colorCount < 10)
             {
@@ -501,7 +501,7 @@ internal partial class Module1
         }
         if (ClrType.SystemColor != null)
         {
-            return Module1.GetSysColor(Convert.ToInt32((object)ClrType.SystemColor.Val.Value));
+            return Module1.GetSysColor(Convert.ToInt32((object)ClrType.SystemColor.Val.Value)) | 0xFF000000;
         }
         return Pptx.MyPptxSlide.clBackColor;
     }

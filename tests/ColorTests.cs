@@ -56,6 +56,7 @@ public unsafe class ColorTests
                 new A.PresetColor { Val = A.PresetColorValues.DarkGoldenrod },
                 Scheme(A.SchemeColorValues.Accent1, new A.LuminanceModulation { Val = 60000 }, new A.LuminanceOffset { Val = 40000 }),
                 new A.SystemColor { Val = A.SystemColorValues.Highlight, LastColor = "3399FF" }));
+        Assert.Equal(0xFFD77800u, Module1.yh(null, new A.OuterShadow(new A.SystemColor { Val = A.SystemColorValues.Highlight })));
     }
 
     [Fact]

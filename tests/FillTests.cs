@@ -60,8 +60,8 @@ public unsafe class FillTests
             Assert.Equal(new object[] { 0, 1, 3, 45, 0xFF0000FFu, 127u }, new object[] { g->status, g->dwTextureReady, g->colorCount, g->linAng, g->dwBackForeColor, g->dwAlpha[0] });
             Assert.Equal(Gradient3, Stops(g->dwPalette, g->dPosition, 3));
         }
-        // back colour: GetSysColor(13) = RGB(0, 120, 215), alpha byte as the native call gives it
-        Assert.Equal(new object[] { 2, 1, 0xFF00FF00, 0xD77800u }, new object[] { b[2].status, b[2].patternValue, b[2].dwBackForeColor, b[2].backColor & 0xFFFFFF });
+        // back colour: GetSysColor(13) = RGB(0, 120, 215), opaque like the other colours
+        Assert.Equal(new object[] { 2, 1, 0xFF00FF00, 0xFFD77800u }, new object[] { b[2].status, b[2].patternValue, b[2].dwBackForeColor, b[2].backColor });
         Assert.Equal(0xFF4D50C0, b[3].color);
         Assert.Equal(new object[] { 0, 0, 0xFF4D50C0 }, new object[] { b[4].status, b[4].dwTextureReady, b[4].dwBackForeColor });
         Assert.Equal(1, b[5].status);

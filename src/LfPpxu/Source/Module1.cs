@@ -608,7 +608,7 @@ internal partial class Module1
         }
         else
         {
-            iColor = GetSysColor(systemColor.Val == null ? 0 : Convert.ToInt32( systemColor.Val.Value));
+            iColor = GetSysColor(systemColor.Val == null ? 0 : Convert.ToInt32( systemColor.Val.Value)) | 0xFF000000;
         }
         return iColor;
     }
@@ -650,7 +650,7 @@ internal partial class Module1
         }
         else
         {
-            Clr = GetSysColor( Convert.ToInt32( systemColor.Val.Value));
+            Clr = GetSysColor( Convert.ToInt32( systemColor.Val.Value)) | 0xFF000000;
         }
         return Clr;
     }

@@ -214,7 +214,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             }
             else if (element is SystemColor)
             {
-                return ((uint)GetSysColor(Convert.ToInt32((object)((SystemColor)element).Val.Value)));
+                return ((uint)GetSysColor(Convert.ToInt32((object)((SystemColor)element).Val.Value)) | 0xFF000000);
             }
 
             return (0xFFFFFF);
