@@ -1002,7 +1002,7 @@ internal sealed partial class Module1
 		{
 			return -13;
 		}
-		if (bodyPrElement.Vertical == null && (bodyPrElement.UpRight == null || !((OpenXmlSimpleValue<bool>)bodyPrElement.UpRight).HasValue || ((OpenXmlSimpleValue<bool>)bodyPrElement.UpRight).Value != true) && bodyPrElement.Rotation != null && ((OpenXmlSimpleValue<int>)bodyPrElement.Rotation).HasValue)
+		if ((bodyPrElement.Vertical == null || bodyPrElement.Vertical.Value == TextVerticalValues.Horizontal) && (bodyPrElement.UpRight == null || !((OpenXmlSimpleValue<bool>)bodyPrElement.UpRight).HasValue || ((OpenXmlSimpleValue<bool>)bodyPrElement.UpRight).Value != true) && bodyPrElement.Rotation != null && ((OpenXmlSimpleValue<int>)bodyPrElement.Rotation).HasValue && ((OpenXmlSimpleValue<int>)bodyPrElement.Rotation).Value != -60000000)
 		{
 			double rotation = (double)((OpenXmlSimpleValue<int>)bodyPrElement.Rotation).Value / 60000.0;
 			*(double*)((byte*)bodyPr + 32) = rotation;

@@ -283,6 +283,12 @@ public unsafe class ChartTests
         // Vertical text keeps its rotation; an absent size stays; +mj-lt is the theme's major font.
         Assert.Equal(new object[] { 9.0, 5.0, 0, 1, 1, 1, "Calibri Light" }, new object[] { vert.bodyPr.rotation, vert.runProps.size, vert.runProps.bold,
             vert.runProps.italic, vert.runProps.underline, vert.runProps.strike, new string(vert.runProps.face) });
+        // vert='horz' is plain horizontal text: its rotation is read; Office's rot -60000000 (no set angle) leaves it.
+        _TextProps horz = default, auto = default;
+        auto.bodyPr.rotation = 9;
+        ReadTextProperties(El<TextProperties>("<catAx><txPr><a:bodyPr rot='-5400000' vert='horz'/><a:p/></txPr></catAx>"), &horz, gp);
+        ReadTextProperties(El<TextProperties>("<catAx><txPr><a:bodyPr rot='-60000000' vert='horz'/><a:p/></txPr></catAx>"), &auto, gp);
+        Assert.Equal(new[] { 270.0, 9.0 }, new[] { horz.bodyPr.rotation, auto.bodyPr.rotation });
     }
 
     [Fact]
