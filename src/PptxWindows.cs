@@ -437,6 +437,8 @@ internal partial class Module1
             case PresetPatternValues.LightVertical:
             case PresetPatternValues.DarkVertical:
             case PresetPatternValues.DashedVertical:
+            case PresetPatternValues.Vertical:
+            case PresetPatternValues.NarrowVertical:
                 pMyPptxBrush->status = 2;
                 pMyPptxBrush->dwBackForeColor = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
                 pMyPptxBrush->patternValue = 1;
@@ -452,6 +454,8 @@ internal partial class Module1
             case PresetPatternValues.LightDownwardDiagonal:
             case PresetPatternValues.DarkDownwardDiagonal:
             case PresetPatternValues.DashedDownwardDiagonal:
+            case PresetPatternValues.DownwardDiagonal:
+            case PresetPatternValues.WideDownwardDiagonal:
                 pMyPptxBrush->status = 2;
                 pMyPptxBrush->dwBackForeColor = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
                 pMyPptxBrush->patternValue = 3;
@@ -459,6 +463,8 @@ internal partial class Module1
             case PresetPatternValues.LightUpwardDiagonal:
             case PresetPatternValues.DarkUpwardDiagonal:
             case PresetPatternValues.DashedUpwardDiagonal:
+            case PresetPatternValues.UpwardDiagonal:
+            case PresetPatternValues.WideUpwardDiagonal:
                 pMyPptxBrush->status = 2;
                 pMyPptxBrush->dwBackForeColor = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
                 pMyPptxBrush->patternValue = 2;

@@ -84,8 +84,9 @@ public unsafe class FillTests
     public void PatternFamiliesGiveTheHatchStyle()
     {
         var pptx = ColorTests.Open();
-        Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 0 }, new[] { A.PresetPatternValues.LightHorizontal, A.PresetPatternValues.DashedVertical,
-                A.PresetPatternValues.DarkUpwardDiagonal, A.PresetPatternValues.LightDownwardDiagonal, A.PresetPatternValues.SmallGrid,
+        Assert.Equal(new[] { 0, 1, 1, 2, 2, 3, 3, 4, 5, 0 }, new[] { A.PresetPatternValues.LightHorizontal, A.PresetPatternValues.DashedVertical,
+                A.PresetPatternValues.NarrowVertical, A.PresetPatternValues.DarkUpwardDiagonal, A.PresetPatternValues.WideUpwardDiagonal,
+                A.PresetPatternValues.LightDownwardDiagonal, A.PresetPatternValues.DownwardDiagonal, A.PresetPatternValues.SmallGrid,
                 A.PresetPatternValues.DiagonalCross, A.PresetPatternValues.Percent50 }
             .Select(p =>
             {
