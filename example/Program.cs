@@ -41,7 +41,7 @@ internal static unsafe class Program
             pptx.MyPptxSlide.PptxSlideMasterPart = slidePart.SlideLayoutPart.SlideMasterPart;
             pptx.MyPptxSlide.nWidth = (int)(size.Cx.Value * (long)Dpi / 914400);
             pptx.MyPptxSlide.nHeight = (int)(size.Cy.Value * (long)Dpi / 914400);
-            Module1.YY01400_3dpk(pptx, pptx.MyPptxSlide);
+            Module1.LoadPlaceholders(pptx, pptx.MyPptxSlide);
             Console.WriteLine($"page {page} of {count} visible slides, {pptx.MyPptxSlide.nWidth} x {pptx.MyPptxSlide.nHeight} px");
             Walk(slidePart.Slide.CommonSlideData.ShapeTree, null, null, "");
         }
@@ -66,7 +66,7 @@ internal static unsafe class Program
                 else if (ph != null)
                 {
                     _MYSHAPE shape = default;
-                    Module1.YY01200_3dpk(pptx, &shape, grp ?? new PptxManagedRect(), grpCh ?? new PptxManagedRect(), grp != null ? 1 : 0);
+                    Module1.GetPlaceholderDimensions(pptx, &shape, grp ?? new PptxManagedRect(), grpCh ?? new PptxManagedRect(), grp != null ? 1 : 0);
                     box = new _PPTXRECT2 { dLeft = shape.dLeft, dTop = shape.dTop, dWidth = shape.dWidth, dHeight = shape.dHeight };
                 }
                 Print(indent, ph != null ? "placeholder " + (ph.Type?.InnerText ?? (ph.Index != null ? "idx " + ph.Index.Value : "obj")) : "shape", name, &box, grp, grpCh);
@@ -135,7 +135,7 @@ internal static unsafe class Program
         }
         if (spPr?.GetFirstChild<A.SolidFill>() is A.SolidFill solid)
         {
-            Module1.xv(pptx, solid, null, &brush);
+            Module1.GetSolidFillBrush(pptx, solid, null, &brush);
             return $"solid 0x{brush.color:X8}";
         }
         if (spPr?.GetFirstChild<A.GradientFill>() is A.GradientFill gradient)
@@ -166,17 +166,17 @@ internal static unsafe class Program
         {
             pptx.nCurrentParagraphLevel = (paragraph.ParagraphProperties?.Level?.Value ?? 0) + 1;
             var paragraphProperties = new MyParagraphProperties();
-            Module1.yp(pptx, sp, paragraphProperties);
+            Module1.GetParagraphProperties(pptx, sp, paragraphProperties);
             foreach (var run in paragraph.Elements<A.Run>())
             {
                 _MYRUNPROPERTIES props = default;
                 if (paragraphProperties.DefRunProp != null)
                 {
-                    Module1.yr(pptx, paragraphProperties.DefRunProp, &props);
+                    Module1.GetRunProperties(pptx, paragraphProperties.DefRunProp, &props);
                 }
                 if (run.RunProperties != null)
                 {
-                    Module1.yr(pptx, run.RunProperties, &props);
+                    Module1.GetRunProperties(pptx, run.RunProperties, &props);
                 }
                 string face = new string(props.lf.lfFaceName);
                 Console.WriteLine($"{indent}\"{run.Text?.Text}\": {props.dSize:0.#} px, {(face.Length > 0 ? face : "default face")}, colour 0x{props.brush.color:X8}");
@@ -186,12 +186,12 @@ internal static unsafe class Program
 
     static void Table(A.Table table, string indent)
     {
-        int flags = Module1.zc(table.TableProperties);
+        int flags = Module1.GetTableFlags(table.TableProperties);
         var rows = table.Elements<A.TableRow>().ToList();
         for (int r = 0; r < rows.Count; r++)
         {
             var cells = rows[r].Elements<A.TableCell>().ToList();
-            Console.WriteLine(indent + $"row {r}: " + string.Join(" ", cells.Select((cell, c) => "0x" + Module1.ze(cell, r, c, rows.Count, cells.Count, flags).ToString("X4"))));
+            Console.WriteLine(indent + $"row {r}: " + string.Join(" ", cells.Select((cell, c) => "0x" + Module1.GetTableCellFlags(cell, r, c, rows.Count, cells.Count, flags).ToString("X4"))));
         }
     }
 
@@ -204,7 +204,7 @@ internal static unsafe class Program
         int calls = ChartRendererTrace.Calls;
         int result = Module1.DrawChartPart(general, null, chartPart, &rect, 1.0);
         string renderer = ChartRendererTrace.Calls == calls ? "no renderer"
-            : ChartRendererTrace.Renderer == "tq" ? "tq, the 3-D pie renderer" : "uv, the chart renderer";
+            : ChartRendererTrace.Renderer == "DrawPie3DChart" ? "DrawPie3DChart, the 3-D pie renderer" : "DrawChart, the chart renderer";
         Console.WriteLine($"{indent}{type?.LocalName ?? "no chart"}: goes to {renderer} (result {result})");
     }
 }

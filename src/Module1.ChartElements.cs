@@ -5,7 +5,7 @@ using DocumentFormat.OpenXml.Drawing.Charts;
 
 unsafe partial class Module1
 {
-    internal static unsafe int tw(
+    internal static unsafe int ReadLayout(
         Layout layoutXml,
         _LAYOUT* layout)
     {
@@ -127,7 +127,7 @@ unsafe partial class Module1
     }
 
     /* This function is extracting the axis tick mark properties. */
-    internal static unsafe void tz(
+    internal static unsafe void ReadTickMark(
         Axis* axis,
         OpenXmlElement tickMarkNode,
         Axis._TickMark* tickMark)
@@ -179,7 +179,7 @@ unsafe partial class Module1
         }
     }
     /* This function is extraction axis tick label position. */
-    internal static unsafe void ua(
+    internal static unsafe void ReadTickLabelPosition(
         Axis* axis,
         TickLabelPosition tickLblPosNode)
     {
@@ -206,7 +206,7 @@ unsafe partial class Module1
     }
 
     /* This function is capturing the axis scaling properties. */
-    internal static unsafe void ub(
+    internal static unsafe void ReadScaling(
         Axis* axis,
         Scaling scalingXml)
     {
@@ -245,7 +245,7 @@ unsafe partial class Module1
     }
 
     /* This function is extracting the data label. */
-    internal static unsafe int ud(
+    internal static unsafe int ReadDataLabels(
         DataLabels dLbls,
         _DLBLS* dataLabels,
         GeneralProperties generalProperties)
@@ -322,7 +322,7 @@ unsafe partial class Module1
         return -13;
     }
     /* This function is extracting the marker from chart xml. */
-    internal static unsafe int ue(
+    internal static unsafe int ReadMarker(
         Marker markerXml,
         _Marker* marker,
         GeneralProperties generalProperties)
@@ -344,7 +344,7 @@ unsafe partial class Module1
             ChartShapeProperties spPrXml = markerXml.GetFirstChild<ChartShapeProperties>();
             if (spPrXml != null)
             {
-                ret = tv(spPrXml,
+                ret = ReadShapeProperties(spPrXml,
                     &marker->shapePr,
                     generalProperties);
                 if (ret != 1)
@@ -413,7 +413,7 @@ unsafe partial class Module1
     }
 
     /* This function is extracting data point format. */
-    internal static unsafe int uf(
+    internal static unsafe int ReadDataPoint(
         PointFormat* pointFormat,
         DataPoint dPt,
         GeneralProperties generalProps)
@@ -444,7 +444,7 @@ unsafe partial class Module1
             if (markerXml != null)
             {
                 pointFormat->markerExist = 1;
-                ret = ue(
+                ret = ReadMarker(
                     markerXml,
                     &pointFormat->marker,
                     generalProps);
@@ -456,7 +456,7 @@ unsafe partial class Module1
             if (spPrXml != null)
             {
                 pointFormat->spPrExist = 1;
-                ret = tv(spPrXml,
+                ret = ReadShapeProperties(spPrXml,
                     &pointFormat->spPr,
                     generalProps);
                 if (ret != 1)
@@ -469,7 +469,7 @@ unsafe partial class Module1
         return -13;
     }
     /* This function is extracting the data from "val" xml node. */
-    internal static unsafe int ui(
+    internal static unsafe int ReadChartValues(
         ChartData* chartData,
         OpenXmlCompositeElement valsXml,
         int dataRef,
@@ -494,7 +494,7 @@ unsafe partial class Module1
                     valXml = (NumberLiteral)valsXml;
                 if (valXml != null)
                 {
-                    ret = ug(
+                    ret = ReadNumberCache(
                         chartData,
                         valXml,
                         formulaXml,
@@ -515,7 +515,7 @@ unsafe partial class Module1
                     cacheXml = valsXml;
                 if (cacheXml != null)
                 {
-                    ret = uh(
+                    ret = ReadStringCache(
                         chartData,
                         cacheXml,
                         formulaXml,
@@ -528,7 +528,7 @@ unsafe partial class Module1
         return -13;
     }
     /* This function returns bar chart properties from chart xml. */
-    internal static unsafe int uo(
+    internal static unsafe int LoadBarChart(
         OpenXmlCompositeElement chartElement,
         _BarChart* barChart,
         GeneralProperties generalProperties)
@@ -578,7 +578,7 @@ unsafe partial class Module1
             if (dataLabelsXml != null)
             {
                 (*barChart).dataLabelsExist = 1;
-                ret = ud(
+                ret = ReadDataLabels(
                     dataLabelsXml,
                     &barChart->dataLabels,
                     generalProperties);

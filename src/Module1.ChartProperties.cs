@@ -10,14 +10,14 @@ using DocumentFormat.OpenXml.Packaging;
 internal partial class Module1
 {
     /* This function resolves a scheme colour of a chart through the presentation's colour map and theme.
-       A chart has no style colour of its own, so the colour stands for itself (as xv does). */
-    internal static uint tk(GeneralProperties generalProperties, SchemeColor schemeColor)
+       A chart has no style colour of its own, so the colour stands for itself (as GetSolidFillBrush does). */
+    internal static uint GetChartSchemeColor(GeneralProperties generalProperties, SchemeColor schemeColor)
     {
-        return ya(generalProperties.Pptx, schemeColor, schemeColor);
+        return GetSchemeColor(generalProperties.Pptx, schemeColor, schemeColor);
     }
 
     /* This function is extracting the default run properties (a:defRPr) of a chart text. */
-    internal static unsafe int ts(DefaultRunProperties defRPr, _RunProps* runProps, GeneralProperties generalProperties)
+    internal static unsafe int ReadDefaultRunProperties(DefaultRunProperties defRPr, _RunProps* runProps, GeneralProperties generalProperties)
     {
         if (defRPr != null && generalProperties != null)
         {
@@ -83,7 +83,7 @@ internal partial class Module1
     }
 
     /* This function is extracting the fill and line of a chart element (c:spPr). */
-    internal static unsafe int tv(ChartShapeProperties spPr, _ShapePr* shapePr, GeneralProperties generalProperties)
+    internal static unsafe int ReadShapeProperties(ChartShapeProperties spPr, _ShapePr* shapePr, GeneralProperties generalProperties)
     {
         if (spPr != null && generalProperties != null)
         {
@@ -130,7 +130,7 @@ internal partial class Module1
 
     /* This function is extracting a number cache or literal (c:numCache, c:numLit) into chart data.
        A point that is missing stays NaN; with numToStr the texts of the numbers are kept as well. */
-    internal static unsafe int ug(ChartData* chartData, NumberDataType numXml, Formula formulaXml, int numToStr, GeneralProperties generalProperties)
+    internal static unsafe int ReadNumberCache(ChartData* chartData, NumberDataType numXml, Formula formulaXml, int numToStr, GeneralProperties generalProperties)
     {
         if (numXml != null && generalProperties != null)
         {
@@ -191,7 +191,7 @@ internal partial class Module1
 
     /* This function is extracting a string cache or literal (c:strCache, c:strLit, c:multiLvlStrCache) into
        chart data, one text a point. Of several levels the first, the innermost, names the points. */
-    internal static unsafe int uh(ChartData* chartData, OpenXmlCompositeElement strXml, Formula formulaXml, int multiLevel, GeneralProperties generalProperties)
+    internal static unsafe int ReadStringCache(ChartData* chartData, OpenXmlCompositeElement strXml, Formula formulaXml, int multiLevel, GeneralProperties generalProperties)
     {
         if (strXml != null && generalProperties != null)
         {
@@ -250,7 +250,7 @@ internal partial class Module1
     }
 
     /* This function frees what a title owns: its text. */
-    internal static unsafe void sm(ChartsWindows.Title* title)
+    internal static unsafe void FreeTitle(ChartsWindows.Title* title)
     {
         if ((*title).text != null)
         {
@@ -260,7 +260,7 @@ internal partial class Module1
     }
 
     /* This function frees what chart data owns: values, texts and format code. */
-    internal static unsafe void sr(ChartData* chartData)
+    internal static unsafe void FreeChartData(ChartData* chartData)
     {
         if ((*chartData).texts != null)
         {

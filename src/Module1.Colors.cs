@@ -6,7 +6,7 @@ using System.Globalization;
 
 internal partial class Module1
 {
-    internal static unsafe void xv(Pptx Pptx, OpenXmlCompositeElement SolidFilling, SchemeColor schColor, _MYPPTXBRUSH* pMyPptxBrush)
+    internal static unsafe void GetSolidFillBrush(Pptx Pptx, OpenXmlCompositeElement SolidFilling, SchemeColor schColor, _MYPPTXBRUSH* pMyPptxBrush)
     {
         pMyPptxBrush->pRes = 0;
         if (SolidFilling == null)
@@ -18,14 +18,14 @@ internal partial class Module1
         HslColor hslColor = SolidFilling.GetFirstChild<HslColor>();
         if (hslColor != null)
         {
-            pMyPptxBrush->color = xw(Int32Value.ToInt32(hslColor.HueValue), Int32Value.ToInt32(hslColor.SatValue), Int32Value.ToInt32(hslColor.LumValue), 1d);
+            pMyPptxBrush->color = GetHslColor(Int32Value.ToInt32(hslColor.HueValue), Int32Value.ToInt32(hslColor.SatValue), Int32Value.ToInt32(hslColor.LumValue), 1d);
             return;
         }
         SchemeColor schemeColor = SolidFilling.GetFirstChild<SchemeColor>();
         PresetColor presetColor = SolidFilling.GetFirstChild<PresetColor>();
         if (presetColor != null)
         {
-            pMyPptxBrush->color = xy(presetColor);
+            pMyPptxBrush->color = GetPresetColor(presetColor);
             return;
         }
         RgbColorModelHex rgbColorModelHex = SolidFilling.GetFirstChild<RgbColorModelHex>();
@@ -44,7 +44,7 @@ internal partial class Module1
         RgbColorModelPercentage rgbColorModelPercentage = SolidFilling.GetFirstChild<RgbColorModelPercentage>();
         if (rgbColorModelPercentage != null)
         {
-            pMyPptxBrush->color = xz(rgbColorModelPercentage);
+            pMyPptxBrush->color = GetRgbPercentageColor(rgbColorModelPercentage);
             return;
         }
         if (schemeColor != null)
@@ -53,7 +53,7 @@ internal partial class Module1
             {
                 schColor = schemeColor;
             }
-            pMyPptxBrush->color = ya(Pptx, schColor, schemeColor);
+            pMyPptxBrush->color = GetSchemeColor(Pptx, schColor, schemeColor);
             return;
         }
         if (systemColor != null)
@@ -64,7 +64,7 @@ internal partial class Module1
         }
     }
     
-    internal static uint xw(double H, double S, double L, double A)
+    internal static uint GetHslColor(double H, double S, double L, double A)
     {
         H = H / 21600000d;
         S = S / 100000d;
@@ -147,7 +147,7 @@ internal partial class Module1
         return iColor;
     }
     
-    internal static unsafe int xx(char* pszText, int length, string sText)
+    internal static unsafe int CopyTextToBuffer(char* pszText, int length, string sText)
     {
         int i;
         int ns;
@@ -179,7 +179,7 @@ internal partial class Module1
         return 1;
     }
     
-    internal static uint xz(RgbColorModelPercentage pSCRGB)
+    internal static uint GetRgbPercentageColor(RgbColorModelPercentage pSCRGB)
     {
         int BlueValue;
         
@@ -190,46 +190,46 @@ internal partial class Module1
         return ((((iColor << 8)) | ( unchecked((uint)GreenValue) & 0xFF)) << 8) | ( unchecked((uint)RedValue) & 0xFF);
     }
     
-    internal static SchemeColorValues yb(Pptx Pptx, SchemeColor SchemColor, SchemeColor StyleSchemeColor)
+    internal static SchemeColorValues MapSchemeColor(Pptx Pptx, SchemeColor SchemColor, SchemeColor StyleSchemeColor)
     {
         SchemeColorValues ClrMapColor = SchemColor.Val.Value;
         switch (SchemColor.Val.Value)
         {
             case SchemeColorValues.Background1:
-                ClrMapColor = (yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Background1.InnerText));
+                ClrMapColor = (ParseSchemeColorName(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Background1.InnerText));
                 break;
             case SchemeColorValues.Text1:
-                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Text1.InnerText);
+                ClrMapColor = ParseSchemeColorName(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Text1.InnerText);
                 break;
             case SchemeColorValues.Background2:
-                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Background2.InnerText);
+                ClrMapColor = ParseSchemeColorName(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Background2.InnerText);
                 break;
             case SchemeColorValues.Text2:
-                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Text2.InnerText);
+                ClrMapColor = ParseSchemeColorName(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Text2.InnerText);
                 break;
             case SchemeColorValues.Accent1:
-                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent1.InnerText);
+                ClrMapColor = ParseSchemeColorName(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent1.InnerText);
                 break;
             case SchemeColorValues.Accent2:
-                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent2.InnerText);
+                ClrMapColor = ParseSchemeColorName(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent2.InnerText);
                 break;
             case SchemeColorValues.Accent3:
-                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent3.InnerText);
+                ClrMapColor = ParseSchemeColorName(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent3.InnerText);
                 break;
             case SchemeColorValues.Accent4:
-                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent4.InnerText);
+                ClrMapColor = ParseSchemeColorName(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent4.InnerText);
                 break;
             case SchemeColorValues.Accent5:
-                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent5.InnerText);
+                ClrMapColor = ParseSchemeColorName(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent5.InnerText);
                 break;
             case SchemeColorValues.Accent6:
-                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent6.InnerText);
+                ClrMapColor = ParseSchemeColorName(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Accent6.InnerText);
                 break;
             case SchemeColorValues.Hyperlink:
-                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Hyperlink.InnerText);
+                ClrMapColor = ParseSchemeColorName(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.Hyperlink.InnerText);
                 break;
             case SchemeColorValues.FollowedHyperlink:
-                ClrMapColor = yd(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.FollowedHyperlink.InnerText);
+                ClrMapColor = ParseSchemeColorName(Pptx.MyPptxSlide.PptxSlideMasterPart.SlideMaster.ColorMap.FollowedHyperlink.InnerText);
                 break;
             case SchemeColorValues.PhColor:
                 if (StyleSchemeColor != null)
@@ -257,46 +257,46 @@ internal partial class Module1
         return ClrMapColor;
     }
     
-    internal static SchemeColorValues yc(SchemeColor SchemColor, SchemeColor StyleSchemeColor, OverrideColorMapping overrideColorMapping)
+    internal static SchemeColorValues MapSchemeColorOverride(SchemeColor SchemColor, SchemeColor StyleSchemeColor, OverrideColorMapping overrideColorMapping)
     {
         SchemeColorValues ClrMapColor = SchemColor.Val.Value;
         switch (SchemColor.Val.Value)
         {
             case SchemeColorValues.Background1:
-                ClrMapColor = yd(overrideColorMapping.Background1.InnerText);
+                ClrMapColor = ParseSchemeColorName(overrideColorMapping.Background1.InnerText);
                 break;
             case SchemeColorValues.Text1:
-                ClrMapColor = yd(overrideColorMapping.Text1.InnerText);
+                ClrMapColor = ParseSchemeColorName(overrideColorMapping.Text1.InnerText);
                 break;
             case SchemeColorValues.Background2:
-                ClrMapColor = yd(overrideColorMapping.Background2.InnerText);
+                ClrMapColor = ParseSchemeColorName(overrideColorMapping.Background2.InnerText);
                 break;
             case SchemeColorValues.Text2:
-                ClrMapColor = yd(overrideColorMapping.Text2.InnerText);
+                ClrMapColor = ParseSchemeColorName(overrideColorMapping.Text2.InnerText);
                 break;
             case SchemeColorValues.Accent1:
-                ClrMapColor = yd(overrideColorMapping.Accent1.InnerText);
+                ClrMapColor = ParseSchemeColorName(overrideColorMapping.Accent1.InnerText);
                 break;
             case SchemeColorValues.Accent2:
-                ClrMapColor = yd(overrideColorMapping.Accent2.InnerText);
+                ClrMapColor = ParseSchemeColorName(overrideColorMapping.Accent2.InnerText);
                 break;
             case SchemeColorValues.Accent3:
-                ClrMapColor = yd(overrideColorMapping.Accent3.InnerText);
+                ClrMapColor = ParseSchemeColorName(overrideColorMapping.Accent3.InnerText);
                 break;
             case SchemeColorValues.Accent4:
-                ClrMapColor = yd(overrideColorMapping.Accent4.InnerText);
+                ClrMapColor = ParseSchemeColorName(overrideColorMapping.Accent4.InnerText);
                 break;
             case SchemeColorValues.Accent5:
-                ClrMapColor = yd(overrideColorMapping.Accent5.InnerText);
+                ClrMapColor = ParseSchemeColorName(overrideColorMapping.Accent5.InnerText);
                 break;
             case SchemeColorValues.Accent6:
-                ClrMapColor = yd(overrideColorMapping.Accent6.InnerText);
+                ClrMapColor = ParseSchemeColorName(overrideColorMapping.Accent6.InnerText);
                 break;
             case SchemeColorValues.Hyperlink:
-                ClrMapColor = yd(overrideColorMapping.Hyperlink.InnerText);
+                ClrMapColor = ParseSchemeColorName(overrideColorMapping.Hyperlink.InnerText);
                 break;
             case SchemeColorValues.FollowedHyperlink:
-                ClrMapColor = yd(overrideColorMapping.FollowedHyperlink.InnerText);
+                ClrMapColor = ParseSchemeColorName(overrideColorMapping.FollowedHyperlink.InnerText);
                 break;
             case SchemeColorValues.PhColor:
                 if (StyleSchemeColor != null)
@@ -324,7 +324,7 @@ internal partial class Module1
         return ClrMapColor;
     }
     
-    internal static SchemeColorValues yd(string StrColor)
+    internal static SchemeColorValues ParseSchemeColorName(string StrColor)
     {
         SchemeColorValues ClrMapColor = SchemeColorValues.Text1;
         if ((StrColor == "bg1"))
@@ -403,7 +403,7 @@ internal partial class Module1
         return ClrMapColor;
     }
     
-    internal static unsafe void ye(uint rgb, double* pH, double* pS, double* pL)
+    internal static unsafe void ColorToHsl(uint rgb, double* pH, double* pS, double* pL)
     {
         double R, G, B;
         
@@ -521,7 +521,7 @@ internal partial class Module1
         }
     }
     
-    internal static uint yf(Pptx Pptx, Color2Type Clr2Type)
+    internal static uint GetColor2TypeValue(Pptx Pptx, Color2Type Clr2Type)
     {
         uint iColor;
         HslColor hslColor = Clr2Type.HslColor;
@@ -531,11 +531,11 @@ internal partial class Module1
         SystemColor systemColor = Clr2Type.SystemColor;
         if (hslColor != null)
         {
-            iColor = xw(Int32Value.ToInt32(hslColor.HueValue), Int32Value.ToInt32(hslColor.SatValue), Int32Value.ToInt32(hslColor.LumValue), 1d);
+            iColor = GetHslColor(Int32Value.ToInt32(hslColor.HueValue), Int32Value.ToInt32(hslColor.SatValue), Int32Value.ToInt32(hslColor.LumValue), 1d);
         }
         else if (presetColor != null)
         {
-            iColor = xy(presetColor);
+            iColor = GetPresetColor(presetColor);
         }
         else if (rgbColorModelHex != null)
         {
@@ -545,7 +545,7 @@ internal partial class Module1
         }
         else if (rgbColorModelPercentage != null)
         {
-            iColor = xz(rgbColorModelPercentage);
+            iColor = GetRgbPercentageColor(rgbColorModelPercentage);
         }
         else if (systemColor == null)
         {
@@ -560,7 +560,7 @@ internal partial class Module1
         return iColor;
     }
     
-    internal static uint yg(Pptx Pptx, ColorType ClrType)
+    internal static uint GetColorTypeAlphaValue(Pptx Pptx, ColorType ClrType)
     {
         uint iColor;
         
@@ -572,11 +572,11 @@ internal partial class Module1
         SystemColor systemColor = ClrType.SystemColor;
         if (hslColor != null)
         {
-            iColor = xw(Int32Value.ToInt32(hslColor.HueValue), Int32Value.ToInt32(hslColor.SatValue), Int32Value.ToInt32(hslColor.LumValue), 1d);
+            iColor = GetHslColor(Int32Value.ToInt32(hslColor.HueValue), Int32Value.ToInt32(hslColor.SatValue), Int32Value.ToInt32(hslColor.LumValue), 1d);
         }
         else if (presetColor != null)
         {
-            iColor = xy(presetColor);
+            iColor = GetPresetColor(presetColor);
         }
         else if (rgbColorModelHex != null)
         {
@@ -596,11 +596,11 @@ internal partial class Module1
         }
         else if (rgbColorModelPercentage != null)
         {
-            iColor = xz(rgbColorModelPercentage);
+            iColor = GetRgbPercentageColor(rgbColorModelPercentage);
         }
         else if (schemeColor != null)
         {
-            iColor = ya(Pptx, schemeColor, schemeColor);
+            iColor = GetSchemeColor(Pptx, schemeColor, schemeColor);
         }
         else if (systemColor == null)
         {
@@ -613,7 +613,7 @@ internal partial class Module1
         return iColor;
     }
     
-    internal static uint yh(Pptx Pptx, OuterShadow ClrType)
+    internal static uint GetOuterShadowColor(Pptx Pptx, OuterShadow ClrType)
     {
         uint Clr;
         
@@ -625,11 +625,11 @@ internal partial class Module1
         SystemColor systemColor = ClrType.SystemColor;
         if (hslColor != null)
         {
-            Clr = xw(Int32Value.ToInt32(hslColor.HueValue), Int32Value.ToInt32(hslColor.SatValue), Int32Value.ToInt32(hslColor.LumValue), 1d);
+            Clr = GetHslColor(Int32Value.ToInt32(hslColor.HueValue), Int32Value.ToInt32(hslColor.SatValue), Int32Value.ToInt32(hslColor.LumValue), 1d);
         }
         else if (presetColor != null)
         {
-            Clr = xy(presetColor);
+            Clr = GetPresetColor(presetColor);
         }
         else if (rgbColorModelHex != null)
         {
@@ -638,11 +638,11 @@ internal partial class Module1
         }
         else if (rgbColorModelPercentage != null)
         {
-            Clr = xz(rgbColorModelPercentage);
+            Clr = GetRgbPercentageColor(rgbColorModelPercentage);
         }
         else if (schemeColor != null)
         {
-            Clr = ya(Pptx, schemeColor, schemeColor);
+            Clr = GetSchemeColor(Pptx, schemeColor, schemeColor);
         }
         else if (systemColor == null)
         {

@@ -4,7 +4,7 @@ internal partial class Module1
 {
     // a:duotone on a bitmap: each pixel's grey level blends color1 (dark end) to color2 (light end).
     // Colours come as 0xAABBGGRR; the pixels are 0x00BBGGRR.
-    internal static unsafe int wv(_BITMAPHANDLE* pBitmap, uint color1, uint color2)
+    internal static unsafe int ApplyDuotone(_BITMAPHANDLE* pBitmap, uint color1, uint color2)
     {
         int iResult = PegConstants.SUCCESS;
         uint pixel, grey, color;

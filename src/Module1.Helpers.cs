@@ -803,7 +803,7 @@ internal sealed partial class Module1
 		}
 		if (Clr2Type.PresetColor != null)
 		{
-			return Module1.xy(Clr2Type.PresetColor);
+			return Module1.GetPresetColor(Clr2Type.PresetColor);
 		}
 		if (Clr2Type.RgbColorModelHex != null)
 		{
@@ -821,7 +821,7 @@ internal sealed partial class Module1
 		}
 		if (Clr2Type.RgbColorModelPercentage != null)
 		{
-			return Module1.xz(Clr2Type.RgbColorModelPercentage);
+			return Module1.GetRgbPercentageColor(Clr2Type.RgbColorModelPercentage);
 		}
 		if (Clr2Type.SystemColor != null && Clr2Type.SystemColor.LastColor != null)
 		{
@@ -870,7 +870,7 @@ internal sealed partial class Module1
 			}
 			else if (SolidFilling.PresetColor != null)
 			{
-				*(int*)(brush + 4) = unchecked((int)Module1.xy(SolidFilling.PresetColor));
+				*(int*)(brush + 4) = unchecked((int)Module1.GetPresetColor(SolidFilling.PresetColor));
 			}
 			else if (SolidFilling.RgbColorModelHex != null)
 			{
@@ -889,11 +889,11 @@ internal sealed partial class Module1
 			}
 			else if (SolidFilling.RgbColorModelPercentage != null)
 			{
-				*(int*)(brush + 4) = unchecked((int)Module1.xz(SolidFilling.RgbColorModelPercentage));
+				*(int*)(brush + 4) = unchecked((int)Module1.GetRgbPercentageColor(SolidFilling.RgbColorModelPercentage));
 			}
 			else if (SolidFilling.SchemeColor != null)
 			{
-				*(int*)(brush + 4) = unchecked((int)Module1.tk(chartStruct, SolidFilling.SchemeColor));
+				*(int*)(brush + 4) = unchecked((int)Module1.GetChartSchemeColor(chartStruct, SolidFilling.SchemeColor));
 			}
 			else if (SolidFilling.SystemColor != null)
 			{
@@ -928,19 +928,19 @@ internal sealed partial class Module1
 				}
 				else if (firstStop.PresetColor != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)Module1.xy(firstStop.PresetColor));
+					*(int*)(brush + 4) = unchecked((int)Module1.GetPresetColor(firstStop.PresetColor));
 				}
 				else if (firstStop.RgbColorModelHex != null && firstStop.RgbColorModelHex.Val != null && firstStop.RgbColorModelHex.Val.HasValue && firstStop.RgbColorModelHex.Val.InnerText != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)Module1.YY02350_3dpk(chartStruct.Pptx, firstStop.RgbColorModelHex));
+					*(int*)(brush + 4) = unchecked((int)Module1.GetElementColor(chartStruct.Pptx, firstStop.RgbColorModelHex));
 				}
 				else if (firstStop.RgbColorModelPercentage != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)Module1.xz(firstStop.RgbColorModelPercentage));
+					*(int*)(brush + 4) = unchecked((int)Module1.GetRgbPercentageColor(firstStop.RgbColorModelPercentage));
 				}
 				else if (firstStop.SchemeColor != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)Module1.tk(chartStruct, firstStop.SchemeColor));
+					*(int*)(brush + 4) = unchecked((int)Module1.GetChartSchemeColor(chartStruct, firstStop.SchemeColor));
 				}
 				else if (firstStop.SystemColor != null && firstStop.SystemColor.Val != null && firstStop.SystemColor.Val.HasValue)
 				{
@@ -1034,7 +1034,7 @@ internal sealed partial class Module1
 				DefaultRunProperties runProperties = paragraph.ParagraphProperties.GetFirstChild<DefaultRunProperties>();
 				if (runProperties != null)
 				{
-					result = Module1.ts(runProperties, (_RunProps*)((byte*)textProps + 48), generalProps);
+					result = Module1.ReadDefaultRunProperties(runProperties, (_RunProps*)((byte*)textProps + 48), generalProps);
 				}
 			}
 			return result;

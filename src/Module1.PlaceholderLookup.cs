@@ -31,7 +31,7 @@ internal partial class Module1
         return null;
     }
 
-    internal static DocumentFormat.OpenXml.Presentation.Shape xc(Pptx Pptx, DocumentFormat.OpenXml.Presentation.Shape shape, int bUseMaster)
+    internal static DocumentFormat.OpenXml.Presentation.Shape FindPlaceholderByShapeIndex(Pptx Pptx, DocumentFormat.OpenXml.Presentation.Shape shape, int bUseMaster)
     {
         PlaceholderShape placeholderShape = GetPlaceholderShape(shape);
         if (placeholderShape == null || placeholderShape.Index == null)
@@ -39,15 +39,15 @@ internal partial class Module1
         return FindPlaceholderByIndex(Pptx, (uint)placeholderShape.Index, bUseMaster);
     }
 
-    internal static ListStyle wn(Pptx Pptx, DocumentFormat.OpenXml.Presentation.Shape shape, int bUseMaster)
+    internal static ListStyle GetPlaceholderListStyle(Pptx Pptx, DocumentFormat.OpenXml.Presentation.Shape shape, int bUseMaster)
     {
-        DocumentFormat.OpenXml.Presentation.Shape bodyShape = xc(Pptx, shape, bUseMaster);
+        DocumentFormat.OpenXml.Presentation.Shape bodyShape = FindPlaceholderByShapeIndex(Pptx, shape, bUseMaster);
         if (bodyShape != null && bodyShape.TextBody != null)
             return bodyShape.TextBody.ListStyle;
         return null;
     }
 
-    internal static unsafe void YY01700(Pptx Pptx, MySlide MyPptxSlide, CommonSlideData commonSlideData, int bIsMaster)
+    internal static unsafe void CollectPlaceholders(Pptx Pptx, MySlide MyPptxSlide, CommonSlideData commonSlideData, int bIsMaster)
     {
         MyPlaceholders myPlaceholders = bIsMaster == 1 ? MyPptxSlide.MasterPlaceholders : MyPptxSlide.Placeholders;
         if (commonSlideData == null || commonSlideData.ShapeTree == null)
@@ -73,7 +73,7 @@ internal partial class Module1
                     myPlaceholders.phOthers.Add(myPlaceholder);
                     break;
             }
-            if (myPlaceholder.LayoutShape != null) // the first of a type keeps its slot; xc finds the others by idx
+            if (myPlaceholder.LayoutShape != null) // the first of a type keeps its slot; FindPlaceholderByShapeIndex finds the others by idx
                 continue;
             myPlaceholder.LayoutShape = shape;
             myPlaceholder.Placeholder = placeholderShape;
@@ -90,7 +90,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int YY01250_3dpk(Pptx Pptx, _MYSHAPE* pMyShape, PptxManagedRect GrpSpDimensions, PptxManagedRect GrpSpChDimensions, int bIsGroupShape, PlaceholderValues type)
+    internal static unsafe int GetMasterPlaceholderDimensions(Pptx Pptx, _MYSHAPE* pMyShape, PptxManagedRect GrpSpDimensions, PptxManagedRect GrpSpChDimensions, int bIsGroupShape, PlaceholderValues type)
     {
         MyPlaceholder myPlaceholder = null;
         switch (type)
@@ -110,7 +110,7 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe int YY01550_3dpk(Pptx Pptx, _MYSHAPE* pMyShape, PptxManagedRect GrpSpDimensions, PptxManagedRect GrpSpChDimensions, int bIsGroupShape)
+    internal static unsafe int GetLayoutBodyDimensions(Pptx Pptx, _MYSHAPE* pMyShape, PptxManagedRect GrpSpDimensions, PptxManagedRect GrpSpChDimensions, int bIsGroupShape)
     {
         if (Pptx.CurrentPlaceholder == null || Pptx.CurrentPlaceholder.Index == null)
             return 0;

@@ -10,7 +10,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
 
     partial class Module1
     {
-        unsafe internal static void YY01200_3dpk(PptxWindows.Pptx Pptx, _MYSHAPE* pMyShape, PptxWindows.PptxManagedRect GrpSpDimensions, PptxWindows.PptxManagedRect GrpSpChDimensions, int bIsGroupShape)
+        unsafe internal static void GetPlaceholderDimensions(PptxWindows.Pptx Pptx, _MYSHAPE* pMyShape, PptxWindows.PptxManagedRect GrpSpDimensions, PptxWindows.PptxManagedRect GrpSpChDimensions, int bIsGroupShape)
         {
             if (Pptx.CurrentPlaceholder != null && Pptx.CurrentPlaceholder.Type != null)
             {
@@ -30,7 +30,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                         }
                         else
                         {
-                            if (YY01250_3dpk(Pptx, pMyShape, GrpSpDimensions, GrpSpChDimensions, bIsGroupShape, PlaceholderValues.Title) != 1)
+                            if (GetMasterPlaceholderDimensions(Pptx, pMyShape, GrpSpDimensions, GrpSpChDimensions, bIsGroupShape, PlaceholderValues.Title) != 1)
                             {
                                 pMyShape->dLeft = Pptx.MyPptxSlide.nWidth * .054;
                                 pMyShape->dWidth = Pptx.MyPptxSlide.nWidth * .892;
@@ -43,7 +43,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                         myPlaceholder = Pptx.MyPptxSlide.Placeholders.PhBody;
                         if (myPlaceholder != null && myPlaceholder.bSizeFound != 0)
                         {
-                            if (YY01550_3dpk(Pptx, pMyShape, GrpSpDimensions, GrpSpChDimensions, bIsGroupShape) != 1)
+                            if (GetLayoutBodyDimensions(Pptx, pMyShape, GrpSpDimensions, GrpSpChDimensions, bIsGroupShape) != 1)
                             {
                                 pMyShape->dLeft = myPlaceholder.Left;
                                 pMyShape->dTop = myPlaceholder.Top;
@@ -53,7 +53,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                         }
                         else
                         {
-                            if (YY01250_3dpk(Pptx, pMyShape, GrpSpDimensions, GrpSpChDimensions, bIsGroupShape, PlaceholderValues.Body) != 1)
+                            if (GetMasterPlaceholderDimensions(Pptx, pMyShape, GrpSpDimensions, GrpSpChDimensions, bIsGroupShape, PlaceholderValues.Body) != 1)
                             {
                                 pMyShape->dLeft = Pptx.MyPptxSlide.nWidth * .054;
                                 pMyShape->dWidth = Pptx.MyPptxSlide.nWidth * .892;
@@ -98,7 +98,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                         }
                         else
                         {
-                            if (YY01250_3dpk(Pptx, pMyShape, GrpSpDimensions, GrpSpChDimensions, bIsGroupShape, PlaceholderValues.SubTitle) != 1)
+                            if (GetMasterPlaceholderDimensions(Pptx, pMyShape, GrpSpDimensions, GrpSpChDimensions, bIsGroupShape, PlaceholderValues.SubTitle) != 1)
                             {
                                 //Default settings
                                 pMyShape->dLeft = Pptx.MyPptxSlide.nWidth * .150;
@@ -161,7 +161,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                 }
                 else
                 {
-                    if (YY01250_3dpk(Pptx, pMyShape, GrpSpDimensions, GrpSpChDimensions, bIsGroupShape, PlaceholderValues.Body) != 1)
+                    if (GetMasterPlaceholderDimensions(Pptx, pMyShape, GrpSpDimensions, GrpSpChDimensions, bIsGroupShape, PlaceholderValues.Body) != 1)
                     {
                         //Default settings
                         pMyShape->dLeft = Pptx.MyPptxSlide.nWidth * .054;
@@ -172,7 +172,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                 }
             }
         }
-        internal static void YY01400_3dpk(PptxWindows.Pptx Pptx, PptxWindows.MySlide MyPptxSlide)
+        internal static void LoadPlaceholders(PptxWindows.Pptx Pptx, PptxWindows.MySlide MyPptxSlide)
         {
             SlideLayout slideLayout = MyPptxSlide.PptxSlidePart.SlideLayoutPart.SlideLayout;
             SlideMaster slideMaster = MyPptxSlide.PptxSlideMasterPart.SlideMaster;
@@ -180,24 +180,24 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             if (null != slideLayout)
             {
                 commonSlideData = slideLayout.CommonSlideData;
-                YY01700(Pptx, MyPptxSlide, commonSlideData, 0);
+                CollectPlaceholders(Pptx, MyPptxSlide, commonSlideData, 0);
             }
             if (null != slideMaster)
             {
                 commonSlideData = slideMaster.CommonSlideData;
-                YY01700(Pptx, MyPptxSlide, commonSlideData, 1);
+                CollectPlaceholders(Pptx, MyPptxSlide, commonSlideData, 1);
             }
         }
-        internal static uint YY02350_3dpk(PptxWindows.Pptx Pptx, OpenXmlElement element)
+        internal static uint GetElementColor(PptxWindows.Pptx Pptx, OpenXmlElement element)
         {
             if (element is HslColor)
             {
                 HslColor tmpFirstChild = (HslColor)element;
-                return (xw(Int32Value.ToInt32(tmpFirstChild.HueValue), Int32Value.ToInt32(tmpFirstChild.SatValue), Int32Value.ToInt32(tmpFirstChild.LumValue), 1));
+                return (GetHslColor(Int32Value.ToInt32(tmpFirstChild.HueValue), Int32Value.ToInt32(tmpFirstChild.SatValue), Int32Value.ToInt32(tmpFirstChild.LumValue), 1));
             }
             else if (element is PresetColor)
             {
-                return (xy((PresetColor)element));
+                return (GetPresetColor((PresetColor)element));
             }
             else if (element is RgbColorModelHex)
             {
@@ -206,11 +206,11 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             }
             else if (element is RgbColorModelPercentage)
             {
-                return (xz((RgbColorModelPercentage)element));
+                return (GetRgbPercentageColor((RgbColorModelPercentage)element));
             }
             else if (element is SchemeColor)
             {
-                return (ya(Pptx, (SchemeColor)element, (SchemeColor)element));
+                return (GetSchemeColor(Pptx, (SchemeColor)element, (SchemeColor)element));
             }
             else if (element is SystemColor)
             {
@@ -219,13 +219,13 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
 
             return (0xFFFFFF);
         }
-        internal static int YY02500_3dpk(OpenXmlElement element)
+        internal static int IsColorElement(OpenXmlElement element)
         {
             if (element is HslColor || element is PresetColor || element is RgbColorModelHex || element is RgbColorModelPercentage || element is SchemeColor || element is SystemColor)
                 return (1);
             return (0);
         }
-        unsafe internal static int YY02600_3dpk(PptxWindows.Pptx pPptx, _BITMAPHANDLE* pBitmap, ColorChange colorChange)
+        unsafe internal static int ApplyColorChange(PptxWindows.Pptx pPptx, _BITMAPHANDLE* pBitmap, ColorChange colorChange)
         {
             bool bUseAlpha;
             int iResult = PegConstants.SUCCESS;
@@ -233,8 +233,8 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             if (colorChange.ColorFrom != null && colorChange.ColorTo != null)
             {
                 uint clrFrom, clrTo;
-                clrFrom = yg(pPptx, colorChange.ColorFrom);
-                clrTo = yg(pPptx, colorChange.ColorTo);
+                clrFrom = GetColorTypeAlphaValue(pPptx, colorChange.ColorFrom);
+                clrTo = GetColorTypeAlphaValue(pPptx, colorChange.ColorTo);
                 bUseAlpha = true;
                 if (colorChange.UseAlpha != null && ((OpenXmlSimpleValue<bool>)colorChange.UseAlpha).HasValue == true)
                     bUseAlpha = (BooleanValue)colorChange.UseAlpha ? true : false;
@@ -264,7 +264,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             }
             return (iResult);
         }
-        unsafe internal static int YY02750_3dpk(DocumentFormat.OpenXml.Presentation.Picture Pict, _BITMAPHANDLE* pBitmap, PptxWindows.Pptx Pptx)
+        unsafe internal static int ApplyPictureEffects(DocumentFormat.OpenXml.Presentation.Picture Pict, _BITMAPHANDLE* pBitmap, PptxWindows.Pptx Pptx)
         {
             int iResult = PegConstants.SUCCESS;
             DocumentFormat.OpenXml.OpenXmlElement element;
@@ -321,19 +321,19 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                 {
                     do
                     {
-                        if (YY02500_3dpk(element) != 0)
+                        if (IsColorElement(element) != 0)
                         {
                             if (colorCount == 0)
-                                color1 = YY02350_3dpk(Pptx, element);
+                                color1 = GetElementColor(Pptx, element);
                             else
-                                color2 = YY02350_3dpk(Pptx, element);
+                                color2 = GetElementColor(Pptx, element);
                             colorCount++;
                         }
                         element = element.NextSibling();
                     } while (element != null);
                     if (colorCount >= 2)
                     {
-                        iResult = wv(pBitmap, color1, color2);
+                        iResult = ApplyDuotone(pBitmap, color1, color2);
                         if (iResult != PegConstants.SUCCESS)
                             return (iResult);
                     }
@@ -341,11 +341,11 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             }
             if (colorChange != null)
             {
-                iResult = YY02600_3dpk(Pptx, pBitmap, colorChange);
+                iResult = ApplyColorChange(Pptx, pBitmap, colorChange);
             }
             return (iResult);
         }
-        unsafe internal static DocumentFormat.OpenXml.Presentation.Shape YY02850_3dpk(PptxWindows.Pptx Pptx, DocumentFormat.OpenXml.Presentation.Shape currentShape, int bUseMaster)
+        unsafe internal static DocumentFormat.OpenXml.Presentation.Shape GetPlaceholderLayoutShape(PptxWindows.Pptx Pptx, DocumentFormat.OpenXml.Presentation.Shape currentShape, int bUseMaster)
         {
             DocumentFormat.OpenXml.Presentation.Shape layoutShape = null;
             PptxWindows.MyPlaceholders myPlaceholders;
@@ -379,7 +379,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                         case PlaceholderValues.Body:
                             if (myPlaceholders.PhBody.LayoutShape != null)
                             {
-                                layoutShape = xc(Pptx, currentShape, bUseMaster);
+                                layoutShape = FindPlaceholderByShapeIndex(Pptx, currentShape, bUseMaster);
                                 if (layoutShape != null)
                                 {
                                     return layoutShape;
@@ -433,7 +433,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                     }
                     else if (placeholderShape.Type == null && placeholderShape.Index != null)
                     {
-                        layoutShape = xc(Pptx, currentShape, bUseMaster);
+                        layoutShape = FindPlaceholderByShapeIndex(Pptx, currentShape, bUseMaster);
                         if (layoutShape != null)
                         {
                             if (layoutShape.NonVisualShapeProperties.ApplicationNonVisualDrawingProperties != null && layoutShape.NonVisualShapeProperties.ApplicationNonVisualDrawingProperties.PlaceholderShape != null &&
@@ -449,14 +449,14 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
 
             return (layoutShape);
         }
-        unsafe internal static int YY02900(PptxWindows.Pptx Pptx, _MYSHAPE* pMyShape, string FormulaString)
+        unsafe internal static int GetFormulaValue(PptxWindows.Pptx Pptx, _MYSHAPE* pMyShape, string FormulaString)
         {
             string[] words = FormulaString.Split(' ');
             if (words[0] == "val")
                 return (Convert.ToInt32(words[1]));
             return (-1);
         }
-        unsafe internal static void YY03200_3dpk(PptxWindows.Pptx Pptx, DocumentFormat.OpenXml.Presentation.GroupShapeProperties grpSpPr, _MYPPTXBRUSH* pMyPptxBrush)
+        unsafe internal static void GetGroupFillBrush(PptxWindows.Pptx Pptx, DocumentFormat.OpenXml.Presentation.GroupShapeProperties grpSpPr, _MYPPTXBRUSH* pMyPptxBrush)
         {
             DocumentFormat.OpenXml.Presentation.ShapeStyle ShapeStyle;
             DocumentFormat.OpenXml.Drawing.PresetGeometry PresetGeometry;
@@ -480,7 +480,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             }
             else if (solidFill != null)
             {
-                xv(Pptx, solidFill, null, pMyPptxBrush);
+                GetSolidFillBrush(Pptx, solidFill, null, pMyPptxBrush);
             }
             else if (patternFill != null)
             {
@@ -500,7 +500,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                 pMyPptxBrush->solidBrush = 0;
             }
         }
-        unsafe internal static void YY03200_3dpk(PptxWindows.Pptx Pptx, DocumentFormat.OpenXml.Office.Drawing.GroupShapeProperties grpSpPr, _MYPPTXBRUSH* pMyPptxBrush)
+        unsafe internal static void GetGroupFillBrush(PptxWindows.Pptx Pptx, DocumentFormat.OpenXml.Office.Drawing.GroupShapeProperties grpSpPr, _MYPPTXBRUSH* pMyPptxBrush)
         {
             DocumentFormat.OpenXml.Office.Drawing.ShapeStyle ShapeStyle;
             DocumentFormat.OpenXml.Drawing.PresetGeometry PresetGeometry;
@@ -524,7 +524,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             }
             else if (solidFill != null)
             {
-                xv(Pptx, solidFill, null, pMyPptxBrush);
+                GetSolidFillBrush(Pptx, solidFill, null, pMyPptxBrush);
             }
             else if (patternFill != null)
             {

@@ -4,7 +4,7 @@ using PptxWindows;
 internal partial class Module1
 {
     // a:ln of a text run → the run's pen: PS_NULL for noFill, else width in pixels, solid colour and dash style.
-    internal static unsafe void yt(Pptx Pptx, Outline outline, tagLOGPEN* pLogPen)
+    internal static unsafe void GetRunOutlinePen(Pptx Pptx, Outline outline, tagLOGPEN* pLogPen)
     {
         if (outline.Width != null)
         {
@@ -15,7 +15,7 @@ internal partial class Module1
         if (solidFill != null)
         {
             _MYPPTXBRUSH brush = default;
-            xv(Pptx, solidFill, null, &brush);
+            GetSolidFillBrush(Pptx, solidFill, null, &brush);
             pLogPen->lopnColor = brush.color;
         }
         PresetDash presetDash = outline.GetFirstChild<PresetDash>();

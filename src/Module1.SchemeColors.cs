@@ -54,7 +54,7 @@ internal partial class Module1
 
     // Preset colour -> 0xFFBBGGRR. A name that is not a preset colour (or none) gives opaque black,
     // as GetColor2TypeRgb answers when a colour has no value.
-    internal static uint xy(PresetColor presetColor)
+    internal static uint GetPresetColor(PresetColor presetColor)
     {
         if (PresetColors == null)
         {
@@ -77,13 +77,13 @@ internal partial class Module1
     // Scheme colour -> 0xAABBGGRR: through the master's colour map (phClr takes the style colour, which is
     // mapped in turn), from the theme's colour scheme, then the colour's lumMod/lumOff/tint/shade/alpha
     // (the style colour's first when it stands for phClr).
-    internal static unsafe uint ya(Pptx Pptx, SchemeColor SchemColor, SchemeColor StyleSchemeColor)
+    internal static unsafe uint GetSchemeColor(Pptx Pptx, SchemeColor SchemColor, SchemeColor StyleSchemeColor)
     {
-        SchemeColorValues ClrMapColor = yb(Pptx, SchemColor, StyleSchemeColor);
+        SchemeColorValues ClrMapColor = MapSchemeColor(Pptx, SchemColor, StyleSchemeColor);
         OpenXmlElement[] transforms = { SchemColor, null };
         if (SchemColor.Val.Value == SchemeColorValues.PhColor && ClrMapColor != SchemeColorValues.PhColor)
         {
-            ClrMapColor = yb(Pptx, StyleSchemeColor, StyleSchemeColor);
+            ClrMapColor = MapSchemeColor(Pptx, StyleSchemeColor, StyleSchemeColor);
             transforms[0] = StyleSchemeColor;
             transforms[1] = SchemColor;
         }
@@ -114,7 +114,7 @@ internal partial class Module1
         {
             return Pptx.MyPptxSlide.clBackColor;
         }
-        uint rgb = yf(Pptx, clr2Type);
+        uint rgb = GetColor2TypeValue(Pptx, clr2Type);
         byte alphaVal = (byte)(rgb >> 24);
         double H = 0, S = 0, L = 0;
         int bHsl = 0;
@@ -174,7 +174,7 @@ internal partial class Module1
     }
 
     // The gradient stops of a shape -> its palette and stop positions (at most 10); phClr takes schColor.
-    internal static unsafe int vn(Pptx Pptx, ltdrw.Engine* engineDispatch, _MYSHAPE* pMyShape, OpenXmlElementList gradientStops, SchemeColor schColor)
+    internal static unsafe int GetGradientStops(Pptx Pptx, ltdrw.Engine* engineDispatch, _MYSHAPE* pMyShape, OpenXmlElementList gradientStops, SchemeColor schColor)
     {
         pMyShape->colorCount = 0;
         foreach (OpenXmlElement element in gradientStops)
@@ -185,7 +185,7 @@ internal partial class Module1
                 continue;
             }
             OpenXmlElement clr = gradientStop.FirstChild;
-            uint color = clr is SchemeColor ? ya(Pptx, (SchemeColor)clr, schColor) : YY02350_3dpk(Pptx, clr);
+            uint color = clr is SchemeColor ? GetSchemeColor(Pptx, (SchemeColor)clr, schColor) : GetElementColor(Pptx, clr);
             pMyShape->dwPalette[pMyShape->colorCount] = color;
             pMyShape->dPosition[pMyShape->colorCount] = gradientStop.Position != null ? ParsePercentage(gradientStop.Position.InnerText) : 0.0;
             pMyShape->colorCount++;

@@ -9,7 +9,7 @@ using PptxWindows;
 
 internal partial class Module1
 {
-	internal static void yq(MyParagraphProperties MyPfProp, TextParagraphPropertiesType SrcPfProp)
+	internal static void CopyParagraphProperties(MyParagraphProperties MyPfProp, TextParagraphPropertiesType SrcPfProp)
 	{
 		if (SrcPfProp != null)
 		{
@@ -126,7 +126,7 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void yr(Pptx Pptx, TextCharacterPropertiesType RunProp, _MYRUNPROPERTIES* pMyRunProp)
+	internal unsafe static void GetRunProperties(Pptx Pptx, TextCharacterPropertiesType RunProp, _MYRUNPROPERTIES* pMyRunProp)
 	{
 		*((byte*)pMyRunProp + 31) = 1;
 		*(int*)((byte*)pMyRunProp + 104) = 0;
@@ -156,7 +156,7 @@ internal partial class Module1
 		}
 		if (RunProp.Outline != null)
 		{
-			yt(Pptx, RunProp.Outline, (tagLOGPEN*)((byte*)pMyRunProp + 104));
+			GetRunOutlinePen(Pptx, RunProp.Outline, (tagLOGPEN*)((byte*)pMyRunProp + 104));
 		}
 		if (RunProp.Capital != null)
 		{
@@ -212,7 +212,7 @@ internal partial class Module1
 			}
 			else if (openXmlElement is SolidFill)
 			{
-				xv(Pptx, openXmlElement as SolidFill, null, (_MYPPTXBRUSH*)((byte*)pMyRunProp + 120));
+				GetSolidFillBrush(Pptx, openXmlElement as SolidFill, null, (_MYPPTXBRUSH*)((byte*)pMyRunProp + 120));
 			}
 			else if (openXmlElement is GradientFill)
 			{
@@ -221,7 +221,7 @@ internal partial class Module1
 			else if (openXmlElement is Highlight)
 			{
 				Highlight highlight = (Highlight)openXmlElement;
-				*(int*)((byte*)pMyRunProp + 512) = (int)yg(Pptx, highlight);
+				*(int*)((byte*)pMyRunProp + 512) = (int)GetColorTypeAlphaValue(Pptx, highlight);
 				*(int*)((byte*)pMyRunProp + 516) = 1;
 			}
 			else if (openXmlElement is SymbolFont)
@@ -249,14 +249,14 @@ internal partial class Module1
 			if (openXmlElement is HyperlinkOnClick && themePart2.Theme.ThemeElements.ColorScheme.Hyperlink != null)
 			{
 				*(int*)((byte*)pMyRunProp + 124) = 0;
-				*(int*)((byte*)pMyRunProp + 128) = (int)yf(Pptx, themePart2.Theme.ThemeElements.ColorScheme.Hyperlink);
+				*(int*)((byte*)pMyRunProp + 128) = (int)GetColor2TypeValue(Pptx, themePart2.Theme.ThemeElements.ColorScheme.Hyperlink);
 				*((byte*)pMyRunProp + 29) = 1;
 			}
 			openXmlElement = openXmlElement.NextSibling();
 		}
 	}
 
-	internal static int yy(MyParagraphProperties MyParagProperties)
+	internal static int HasBullet(MyParagraphProperties MyParagProperties)
 	{
 		int num;
 		if (MyParagProperties != null && MyParagProperties.NoBullet == null && (MyParagProperties.CharacterBullet != null || MyParagProperties.BulletAutoNum != null || MyParagProperties.PictureBullet != null))
@@ -270,7 +270,7 @@ internal partial class Module1
 		return num;
 	}
 
-	internal static int zc(TableProperties tblPr)
+	internal static int GetTableFlags(TableProperties tblPr)
 	{
 		bool flag = true;
 		int num = 0;
@@ -313,7 +313,7 @@ internal partial class Module1
 		return num;
 	}
 
-	internal static uint ze(TableCell TblCell, int nRow, int nCol, int nTotalRows, int nTotalCols, int nTableFlags)
+	internal static uint GetTableCellFlags(TableCell TblCell, int nRow, int nCol, int nTotalRows, int nTotalCols, int nTableFlags)
 	{
 		uint num = 1u;
 		int num2 = nTableFlags & 1;
@@ -409,7 +409,7 @@ internal partial class Module1
 		return num;
 	}
 
-	internal unsafe static int zl(OpenXmlElement Element, _PPTX_ELEMENT_TYPE* ElementType)
+	internal unsafe static int GetElementType(OpenXmlElement Element, _PPTX_ELEMENT_TYPE* ElementType)
 	{
 		int num;
 		if (Element is DocumentFormat.OpenXml.Presentation.Shape || Element is DocumentFormat.OpenXml.Office.Drawing.Shape)
@@ -429,7 +429,7 @@ internal partial class Module1
 		return num;
 	}
 
-	internal unsafe static void zs(double cx, double cy, float angle, L_POINTD* point)
+	internal unsafe static void RotatePoint(double cx, double cy, float angle, L_POINTD* point)
 	{
 		float num = (float)Math.Sin((double)angle);
 		float num2 = (float)Math.Cos((double)angle);
@@ -440,7 +440,7 @@ internal partial class Module1
 		*(double*)((byte*)point + 8) = (double)num5 + cy;
 	}
 
-	internal unsafe static void zx(double* matrix)
+	internal unsafe static void InitIdentityMatrix(double* matrix)
 	{
 		*matrix = 1.0;
 		matrix[8 / sizeof(double)] = 0.0;
@@ -453,7 +453,7 @@ internal partial class Module1
 		matrix[64 / sizeof(double)] = 1.0;
 	}
 
-	internal static XDocument zy(OpenXmlPart part)
+	internal static XDocument GetXDocument(OpenXmlPart part)
 	{
 		XDocument xDocument = part.Annotation<XDocument>();
 		if (xDocument != null)
@@ -465,9 +465,9 @@ internal partial class Module1
 		return xDocument;
 	}
 
-	internal static void zz(Pptx Pptx, OpenXmlPart part)
+	internal static void CollectRunTexts(Pptx Pptx, OpenXmlPart part)
 	{
-		XDocument xDocument = Module1.zy(part);
+		XDocument xDocument = Module1.GetXDocument(part);
 		if (xDocument.Root.FirstNode as XElement != null)
 		{
 			for (XElement xElement = (XElement)xDocument.Root.FirstNode; xElement != null; xElement = (XElement)xElement.NextNode)

@@ -15,7 +15,7 @@ using PptxWindows;
 partial class Module1
 {
     //一 获取文本框位置以及内边距
-    unsafe internal static int yj(PptxWindows.Pptx Pptx, DocumentFormat.OpenXml.Presentation.Shape PptxShape, PptxWindows._MYSHAPE* pMyShape)
+    unsafe internal static int GetTextBoxInsets(PptxWindows.Pptx Pptx, DocumentFormat.OpenXml.Presentation.Shape PptxShape, PptxWindows._MYSHAPE* pMyShape)
     {
         int bisPlaceholderInheritFromLayout = 1;
 
@@ -27,7 +27,7 @@ partial class Module1
             if (PptxShape.NonVisualShapeProperties.ApplicationNonVisualDrawingProperties.PlaceholderShape.Type == null
                 && PptxShape.NonVisualShapeProperties.ApplicationNonVisualDrawingProperties.PlaceholderShape.Index != null)
             {
-                MasterBodySp = xc(Pptx, PptxShape, 1);
+                MasterBodySp = FindPlaceholderByShapeIndex(Pptx, PptxShape, 1);
                 if (null != MasterBodySp)
                 {
                     if (MasterBodySp.NonVisualShapeProperties.ApplicationNonVisualDrawingProperties != null &&
@@ -41,7 +41,7 @@ partial class Module1
             }
             else
             {
-                MasterBodySp = YY02850_3dpk(Pptx, PptxShape, 1);
+                MasterBodySp = GetPlaceholderLayoutShape(Pptx, PptxShape, 1);
             }
 
             if (MasterBodySp != null && MasterBodySp.ShapeProperties != null && MasterBodySp.ShapeProperties.Transform2D != null
@@ -93,7 +93,7 @@ partial class Module1
             if (PptxShape.NonVisualShapeProperties.ApplicationNonVisualDrawingProperties.PlaceholderShape.Type == null
                && PptxShape.NonVisualShapeProperties.ApplicationNonVisualDrawingProperties.PlaceholderShape.Index != null)
             {
-                LayoutBodySp = xc(Pptx, PptxShape, 0);
+                LayoutBodySp = FindPlaceholderByShapeIndex(Pptx, PptxShape, 0);
                 if (null != LayoutBodySp)
                 {
                     if (LayoutBodySp.NonVisualShapeProperties.ApplicationNonVisualDrawingProperties != null &&
@@ -107,7 +107,7 @@ partial class Module1
             }
             else
             {
-                LayoutBodySp =    YY02850_3dpk(Pptx, PptxShape, 0);
+                LayoutBodySp =    GetPlaceholderLayoutShape(Pptx, PptxShape, 0);
             }
 
             if (LayoutBodySp != null && LayoutBodySp.ShapeProperties != null && LayoutBodySp.ShapeProperties.Transform2D != null
@@ -201,7 +201,7 @@ partial class Module1
     }
     //二 判断字符宽度是半角还是全角,半角返回0,全角返回1
 
-    unsafe static internal int ym(char* pwszText, int textLen)
+    unsafe static internal int IsFullWidthText(char* pwszText, int textLen)
     {
         if (null == pwszText)
             return 0;
@@ -233,7 +233,7 @@ partial class Module1
         return rData;
     }
 
-    static internal void yp(PptxWindows.Pptx Pptx, DocumentFormat.OpenXml.Presentation.Shape PptxShape, MyParagraphProperties MyParagProp)
+    static internal void GetParagraphProperties(PptxWindows.Pptx Pptx, DocumentFormat.OpenXml.Presentation.Shape PptxShape, MyParagraphProperties MyParagProp)
     {
         ListStyle lStyle = null;
 
@@ -275,7 +275,7 @@ partial class Module1
                         break;
                 }
 
-                yq(MyParagProp, textParaProp);
+                CopyParagraphProperties(MyParagProp, textParaProp);
             }
         }
 
@@ -322,7 +322,7 @@ partial class Module1
                             break;
                     }
 
-                    yq(MyParagProp, textParaProp);
+                    CopyParagraphProperties(MyParagProp, textParaProp);
 
                     if (null != textParaProp)
                     {
@@ -374,7 +374,7 @@ partial class Module1
                         break;
                 }
 
-                yq(MyParagProp, textParaProp);
+                CopyParagraphProperties(MyParagProp, textParaProp);
 
                 if (null != textParaProp)
                 {
@@ -408,7 +408,7 @@ partial class Module1
                             && null != Pptx.MyPptxSlide.MasterPlaceholders.PhBody.LayoutShape.TextBody
                             && null != Pptx.MyPptxSlide.MasterPlaceholders.PhBody.LayoutShape.TextBody.ListStyle)
                         {
-                            lStyle = wn(Pptx, PptxShape, 1);
+                            lStyle = GetPlaceholderListStyle(Pptx, PptxShape, 1);
 
                             if (null == lStyle)
                             {
@@ -522,7 +522,7 @@ partial class Module1
                         break;
                 }
 
-                yq(MyParagProp, textParaProp);
+                CopyParagraphProperties(MyParagProp, textParaProp);
             }
         }
 
@@ -547,7 +547,7 @@ partial class Module1
                             && null != Pptx.MyPptxSlide.Placeholders.PhBody.LayoutShape.TextBody
                             && null != Pptx.MyPptxSlide.Placeholders.PhBody.LayoutShape.TextBody.ListStyle)
                         {
-                            lStyle = wn(Pptx, PptxShape, 0);
+                            lStyle = GetPlaceholderListStyle(Pptx, PptxShape, 0);
 
                             if (null == lStyle)
                             {
@@ -667,7 +667,7 @@ partial class Module1
                         break;
                 }
 
-                yq(MyParagProp, textParaProp);
+                CopyParagraphProperties(MyParagProp, textParaProp);
             }
         }
     }

@@ -26,7 +26,7 @@ internal partial class Module1
 			if (firstChild3 != null)
 			{
 				*(int*)((byte*)lineChart + 4) = 1;
-				num = Module1.ud(firstChild3, (ChartsWindows._DLBLS*)((byte*)lineChart + 16), generalProperties);
+				num = Module1.ReadDataLabels(firstChild3, (ChartsWindows._DLBLS*)((byte*)lineChart + 16), generalProperties);
 			}
 			return num;
 		}
@@ -48,7 +48,7 @@ internal partial class Module1
 			if (firstChild2 != null)
 			{
 				*(int*)((byte*)pieChart + 8) = 1;
-				num = Module1.ud(firstChild2, (ChartsWindows._DLBLS*)((byte*)pieChart + 16), generalProperties);
+				num = Module1.ReadDataLabels(firstChild2, (ChartsWindows._DLBLS*)((byte*)pieChart + 16), generalProperties);
 			}
 			DocumentFormat.OpenXml.Drawing.Charts.FirstSliceAngle firstChild3 = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.FirstSliceAngle>();
 			if (firstChild3 != null && (object)firstChild3.Val != null && firstChild3.Val.HasValue == value)
@@ -97,7 +97,7 @@ internal partial class Module1
 			if (firstChild != null)
 			{
 				*(int*)((byte*)radarChart + 8) = 1;
-				num = Module1.ud(firstChild, (ChartsWindows._DLBLS*)((byte*)radarChart + 16), generalProperties);
+				num = Module1.ReadDataLabels(firstChild, (ChartsWindows._DLBLS*)((byte*)radarChart + 16), generalProperties);
 			}
 			return num;
 		}
@@ -143,7 +143,7 @@ internal partial class Module1
 			if (firstChild != null)
 			{
 				*(int*)((byte*)scatterChart + 8) = 1;
-				num = Module1.ud(firstChild, (ChartsWindows._DLBLS*)((byte*)scatterChart + 16), generalProperties);
+				num = Module1.ReadDataLabels(firstChild, (ChartsWindows._DLBLS*)((byte*)scatterChart + 16), generalProperties);
 			}
 			return num;
 		}
@@ -233,11 +233,11 @@ internal partial class Module1
 					DocumentFormat.OpenXml.Drawing.Charts.AreaChart firstChild10 = firstChild2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.AreaChart>();
 					if (firstChild3 != null)
 					{
-						result = Module1.tq(generalProps, engineDispatch, chartpart.ChartSpace, chartRect, scale);
+						result = Module1.DrawPie3DChart(generalProps, engineDispatch, chartpart.ChartSpace, chartRect, scale);
 					}
 					else if (firstChild8 != null || firstChild9 != null || firstChild10 != null || firstChild7 != null || firstChild5 != null || firstChild6 != null || firstChild4 != null)
 					{
-						result = Module1.uv(chartpart.ChartSpace, generalProps, engineDispatch, chartRect);
+						result = Module1.DrawChart(chartpart.ChartSpace, generalProps, engineDispatch, chartRect);
 					}
 				}
 			}
@@ -250,7 +250,7 @@ internal partial class Module1
 		if (p != null)
 		{
 			Module1.L_ResourceRemove(RESOURCE_TYPE.RESOURCE_CLASS, (void*)p, line, fileName);
-			Module1.sm(p);
+			Module1.FreeTitle(p);
 			Module1.delete((void*)p, 328u);
 		}
 	}
@@ -260,7 +260,7 @@ internal partial class Module1
 		if (p != null)
 		{
 			Module1.L_ResourceRemove(RESOURCE_TYPE.RESOURCE_CLASS, (void*)p, line, fileName);
-			Module1.sr(p);
+			Module1.FreeChartData(p);
 			Module1.delete((void*)p, 48u);
 		}
 	}

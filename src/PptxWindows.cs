@@ -19,7 +19,7 @@ internal partial class Module1
         PresetGeometry presetGeometry = shapeProperties.GetFirstChild<PresetGeometry>();
         if (shapeProperties.GetFirstChild<GroupFill>() != null && grpSpPr != null)
         {
-            YY03200_3dpk(Pptx, grpSpPr, pMyPptxBrush);
+            GetGroupFillBrush(Pptx, grpSpPr, pMyPptxBrush);
         }
         else if (noFill != null)
         {
@@ -27,7 +27,7 @@ internal partial class Module1
         }
         else if (solidFill != null)
         {
-            xv(Pptx, solidFill, null, pMyPptxBrush);
+            GetSolidFillBrush(Pptx, solidFill, null, pMyPptxBrush);
         }
         else if (patternFill != null)
         {
@@ -63,22 +63,22 @@ internal partial class Module1
                 OpenXmlElement node;
                 for (node = Dt.FirstChild; node != null; node = node.NextSibling())
                 {
-                    if (YY02500_3dpk(node) != 0)
+                    if (IsColorElement(node) != 0)
                     {
                         if (i == 0)
                         {
-                            ForeColor = YY02350_3dpk(Pptx, node);
+                            ForeColor = GetElementColor(Pptx, node);
                         }
                         else
                         {
-                            BackColor = YY02350_3dpk(Pptx, node);
+                            BackColor = GetElementColor(Pptx, node);
                         }
                         i++;
                     }
                 }
                 if (i >= 2)
                 {
-                    result = wv(&pMyPptxBrush->bHnd, ForeColor, BackColor);
+                    result = ApplyDuotone(&pMyPptxBrush->bHnd, ForeColor, BackColor);
                     if (result != 1)
                     {
                         return result;
@@ -171,27 +171,27 @@ internal partial class Module1
         }
         if (BgFillRef.HslColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = xw(Int32Value.ToInt32(BgFillRef.HslColor.HueValue), Int32Value.ToInt32(BgFillRef.HslColor.SatValue), Int32Value.ToInt32(BgFillRef.HslColor.LumValue), 1.0);
+            pMyPptxBrush->dwBackForeColor = GetHslColor(Int32Value.ToInt32(BgFillRef.HslColor.HueValue), Int32Value.ToInt32(BgFillRef.HslColor.SatValue), Int32Value.ToInt32(BgFillRef.HslColor.LumValue), 1.0);
             return;
         }
         if (BgFillRef.PresetColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = xy(BgFillRef.PresetColor);
+            pMyPptxBrush->dwBackForeColor = GetPresetColor(BgFillRef.PresetColor);
             return;
         }
         if (BgFillRef.RgbColorModelHex != null)
         {
-            pMyPptxBrush->dwBackForeColor = YY02350_3dpk(Pptx, BgFillRef.RgbColorModelHex);
+            pMyPptxBrush->dwBackForeColor = GetElementColor(Pptx, BgFillRef.RgbColorModelHex);
             return;
         }
         if (BgFillRef.RgbColorModelPercentage != null)
         {
-            pMyPptxBrush->dwBackForeColor = xz(BgFillRef.RgbColorModelPercentage);
+            pMyPptxBrush->dwBackForeColor = GetRgbPercentageColor(BgFillRef.RgbColorModelPercentage);
             return;
         }
         if (BgFillRef.SchemeColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = ya(Pptx, BgFillRef.SchemeColor, BgFillRef.SchemeColor);
+            pMyPptxBrush->dwBackForeColor = GetSchemeColor(Pptx, BgFillRef.SchemeColor, BgFillRef.SchemeColor);
             return;
         }
         if (BgFillRef.SystemColor != null)
@@ -252,27 +252,27 @@ internal partial class Module1
         }
         if (FillRef.HslColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = xw(Int32Value.ToInt32(FillRef.HslColor.HueValue), Int32Value.ToInt32(FillRef.HslColor.SatValue), Int32Value.ToInt32(FillRef.HslColor.LumValue), 1.0);
+            pMyPptxBrush->dwBackForeColor = GetHslColor(Int32Value.ToInt32(FillRef.HslColor.HueValue), Int32Value.ToInt32(FillRef.HslColor.SatValue), Int32Value.ToInt32(FillRef.HslColor.LumValue), 1.0);
             return;
         }
         if (FillRef.PresetColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = xy(FillRef.PresetColor);
+            pMyPptxBrush->dwBackForeColor = GetPresetColor(FillRef.PresetColor);
             return;
         }
         if (FillRef.RgbColorModelHex != null)
         {
-            pMyPptxBrush->dwBackForeColor = YY02350_3dpk(Pptx, FillRef.RgbColorModelHex);
+            pMyPptxBrush->dwBackForeColor = GetElementColor(Pptx, FillRef.RgbColorModelHex);
             return;
         }
         if (FillRef.RgbColorModelPercentage != null)
         {
-            pMyPptxBrush->dwBackForeColor = xz(FillRef.RgbColorModelPercentage);
+            pMyPptxBrush->dwBackForeColor = GetRgbPercentageColor(FillRef.RgbColorModelPercentage);
             return;
         }
         if (FillRef.SchemeColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = ya(Pptx, FillRef.SchemeColor, FillRef.SchemeColor);
+            pMyPptxBrush->dwBackForeColor = GetSchemeColor(Pptx, FillRef.SchemeColor, FillRef.SchemeColor);
             return;
         }
         if (FillRef.SystemColor != null)
@@ -317,11 +317,11 @@ internal partial class Module1
             pMyPptxBrush->status = 0;
             if (gradientStop.HslColor != null)
             {
-                color = xw(Int32Value.ToInt32(gradientStop.HslColor.HueValue), Int32Value.ToInt32(gradientStop.HslColor.SatValue), Int32Value.ToInt32(gradientStop.HslColor.LumValue), 1.0);
+                color = GetHslColor(Int32Value.ToInt32(gradientStop.HslColor.HueValue), Int32Value.ToInt32(gradientStop.HslColor.SatValue), Int32Value.ToInt32(gradientStop.HslColor.LumValue), 1.0);
             }
             else if (gradientStop.PresetColor != null)
             {
-                color = xy(gradientStop.PresetColor);
+                color = GetPresetColor(gradientStop.PresetColor);
             }
             else if (gradientStop.RgbColorModelHex != null)
             {
@@ -330,11 +330,11 @@ internal partial class Module1
             }
             else if (gradientStop.RgbColorModelPercentage != null)
             {
-                color = xz(gradientStop.RgbColorModelPercentage);
+                color = GetRgbPercentageColor(gradientStop.RgbColorModelPercentage);
             }
             else if (gradientStop.SchemeColor != null)
             {
-                color = ya(Pptx, gradientStop.SchemeColor, schColor);
+                color = GetSchemeColor(Pptx, gradientStop.SchemeColor, schColor);
             }
             else if (gradientStop.SystemColor != null)
             {
@@ -419,7 +419,7 @@ internal partial class Module1
         {
             pMyShape->objAngle = (int)linearGradientFill.Angle / 60000.0;
         }
-        return vn(Pptx, engineDispatch, pMyShape, childElements, schemeColor);
+        return GetGradientStops(Pptx, engineDispatch, pMyShape, childElements, schemeColor);
     }
 
     internal unsafe static void GetPatternBrush(PptxWindows.Pptx Pptx, PatternFill PatFill, PptxWindows._MYPPTXBRUSH* pMyPptxBrush)
@@ -486,11 +486,11 @@ internal partial class Module1
     {
         if (ClrType.HslColor != null)
         {
-            return xw(Int32Value.ToInt32(ClrType.HslColor.HueValue), Int32Value.ToInt32(ClrType.HslColor.SatValue), Int32Value.ToInt32(ClrType.HslColor.LumValue), 1.0);
+            return GetHslColor(Int32Value.ToInt32(ClrType.HslColor.HueValue), Int32Value.ToInt32(ClrType.HslColor.SatValue), Int32Value.ToInt32(ClrType.HslColor.LumValue), 1.0);
         }
         if (ClrType.PresetColor != null)
         {
-            return xy(ClrType.PresetColor);
+            return GetPresetColor(ClrType.PresetColor);
         }
         if (ClrType.RgbColorModelHex != null)
         {
@@ -499,11 +499,11 @@ internal partial class Module1
         }
         if (ClrType.RgbColorModelPercentage != null)
         {
-            return xz(ClrType.RgbColorModelPercentage);
+            return GetRgbPercentageColor(ClrType.RgbColorModelPercentage);
         }
         if (ClrType.SchemeColor != null)
         {
-            return ya(Pptx, ClrType.SchemeColor, ClrType.SchemeColor);
+            return GetSchemeColor(Pptx, ClrType.SchemeColor, ClrType.SchemeColor);
         }
         if (ClrType.SystemColor != null)
         {

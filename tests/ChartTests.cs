@@ -51,9 +51,9 @@ public unsafe class ChartTests
         _LineChart line; _LAYOUT layout; Axis ax; _Marker marker; _TextProps tp = default;
         ChartData cat = default, val = default;
         cat.dataType = (int)ChartDataType.str;
-        Assert.Equal(new[] { 1, 1, 1, 1, 1, 1 }, new[] { LoadLineChart(lineXml, &line, gp), tw(plot.Layout, &layout), ue(ser.Marker, &marker, gp),
-            ui(&cat, ser.GetFirstChild<CategoryAxisData>().StringReference, 1, 0, 0, gp),
-            ui(&val, ser.GetFirstChild<Values>().NumberReference, 1, 0, 0, gp), ReadTextProperties(plot.GetFirstChild<CategoryAxis>().TextProperties, &tp, gp) });
+        Assert.Equal(new[] { 1, 1, 1, 1, 1, 1 }, new[] { LoadLineChart(lineXml, &line, gp), ReadLayout(plot.Layout, &layout), ReadMarker(ser.Marker, &marker, gp),
+            ReadChartValues(&cat, ser.GetFirstChild<CategoryAxisData>().StringReference, 1, 0, 0, gp),
+            ReadChartValues(&val, ser.GetFirstChild<Values>().NumberReference, 1, 0, 0, gp), ReadTextProperties(plot.GetFirstChild<CategoryAxis>().TextProperties, &tp, gp) });
         var grouping = GetSeriesGrouping(lineXml, _CHARTTYPE.LINE);
         InitAxisMode(&ax, _CHARTTYPE.LINE, 1, grouping);
 
@@ -70,7 +70,7 @@ public unsafe class ChartTests
 
         tagLOGBRUSH b;
         Assert.All(new[] { LoadLineChart(null, null, gp), LoadPieChart(null, null, gp), LoadRadarChart(null, null, gp), LoadScatterChart(null, null, gp),
-            uo(null, null, gp), tw(null, null), ud(null, null, gp), ue(null, null, gp), uf(null, null, gp), ui(null, null, 1, 0, 0, gp),
+            LoadBarChart(null, null, gp), ReadLayout(null, null), ReadDataLabels(null, null, gp), ReadMarker(null, null, gp), ReadDataPoint(null, null, gp), ReadChartValues(null, null, 1, 0, 0, gp),
             FillShapeBrush(gp, null, &b), ReadTextProperties(null, null, gp), ReadBodyProperties(null, null) }, r => Assert.Equal(-13, r));
     }
 
@@ -80,12 +80,12 @@ public unsafe class ChartTests
         var rect = new L_RECTD { x = 1, y = 2, width = 300, height = 200 };
         var gp = Gp("<pie3DChart/>", out var part);
         Assert.Equal(1, DrawChartPart(gp, null, part, &rect, 2.0));
-        Assert.Equal(new object[] { "tq", "pie3DChart", 300.0, 2.0 }, new object[] { Trace.Renderer, Trace.ChartType, Trace.Rect.width, Trace.Scale });
+        Assert.Equal(new object[] { "DrawPie3DChart", "pie3DChart", 300.0, 2.0 }, new object[] { Trace.Renderer, Trace.ChartType, Trace.Rect.width, Trace.Scale });
         foreach (var type in new[] { "scatterChart", "radarChart", "areaChart", "lineChart", "barChart", "bar3DChart", "pieChart" })
         {
             part.ChartSpace = Cs("<" + type + "/>");
             DrawChartPart(gp, null, part, &rect, 1.0);
-            Assert.Equal(new object[] { "uv", type, 200.0 }, new object[] { Trace.Renderer, Trace.ChartType, Trace.Rect.height });
+            Assert.Equal(new object[] { "DrawChart", type, 200.0 }, new object[] { Trace.Renderer, Trace.ChartType, Trace.Rect.height });
         }
         int calls = Trace.Calls;
         part.ChartSpace = Cs("<surfaceChart/>");
@@ -120,8 +120,8 @@ public unsafe class ChartTests
             var ownTitle = new[] { (IntPtr)title, (IntPtr)title->text };
             var backTitle = Delete(title, p => DeleteTitle(2, null, (Title*)p), 328, 12);
             var data = InitChartData((ChartData*)Marshal.AllocHGlobal(48));
-            ui(data, numRef, 1, 0, 1, G);
-            // sr frees the texts, their array, the values, then the format code: 6- to 16-byte blocks share a bin.
+            ReadChartValues(data, numRef, 1, 0, 1, G);
+            // FreeChartData frees the texts, their array, the values, then the format code: 6- to 16-byte blocks share a bin.
             var ownData = new[] { (IntPtr)data, (IntPtr)data->formatCode, (IntPtr)data->values, (IntPtr)data->texts, (IntPtr)data->texts[1], (IntPtr)data->texts[0] };
             return new[] { ownTitle, backTitle, ownData, Delete(data, p => DeleteChartData(3, null, (ChartData*)p), 48, 8, 8, 8, 8, 8) };
         }
@@ -151,8 +151,8 @@ public unsafe class ChartTests
         }
         LoadPieChart(El<PieChart>("<pieChart><varyColors val='1'/><dLbls><showPercent val='0'/></dLbls><firstSliceAng val='90'/></pieChart>"), &pie, G);
         Assert.Equal(new[] { 1, 1, 90, 0, 1 }, new[] { pie.varyColors, pie.dataLabelsExist, pie.firstSliceAngle, pie.dataLabels.showPercent, pie.dataLabels.showCategoryName });
-        uo(El<BarChart>("<barChart><barDir val='bar'/><gapWidth val='80'/><overlap val='-20'/></barChart>"), &bar, G);
-        uo(El<BarChart>("<barChart><barDir val='col'/></barChart>"), &col, G);
+        LoadBarChart(El<BarChart>("<barChart><barDir val='bar'/><gapWidth val='80'/><overlap val='-20'/></barChart>"), &bar, G);
+        LoadBarChart(El<BarChart>("<barChart><barDir val='col'/></barChart>"), &col, G);
         Assert.Equal(new[] { (int)_Orientation.horizontal, 80, -20, 1, 150 }, new[] { bar.orientation, bar.gapWidth, bar.overlap, bar.varyColors, col.gapWidth });
 
         Assert.Equal(new[] { _SeriesGrouping.PERCENT_STACKED, _SeriesGrouping.CLUSTERED, _SeriesGrouping.STACKED, _SeriesGrouping.STANDARD, _SeriesGrouping.STANDARD },
@@ -169,8 +169,8 @@ public unsafe class ChartTests
     public void LayoutModesCodeWidthAndHeightTheOtherWayRound()
     {
         _LAYOUT auto = default, factor = default;
-        tw(El<Layout>("<layout/>"), &auto);
-        tw(El<Layout>("<layout><manualLayout><layoutTarget val='outer'/><xMode val='factor'/><yMode val='factor'/><wMode val='factor'/>" +
+        ReadLayout(El<Layout>("<layout/>"), &auto);
+        ReadLayout(El<Layout>("<layout><manualLayout><layoutTarget val='outer'/><xMode val='factor'/><yMode val='factor'/><wMode val='factor'/>" +
             "<hMode val='factor'/><x val='0'/><y val='0'/><w val='1'/><h val='1'/></manualLayout></layout>"), &factor);
         Assert.Equal(new[] { 1, 1, 1, 1, 2, 2 }, new[] { auto.autoLayout, auto.layoutTarget, auto.xMode, auto.yMode, auto.wMode, auto.hMode });
         Assert.Equal(new[] { 0, 2, 2, 2, 1, 1 }, new[] { factor.autoLayout, factor.layoutTarget, factor.xMode, factor.yMode, factor.wMode, factor.hMode });
@@ -185,17 +185,17 @@ public unsafe class ChartTests
         for (int i = 0; i < 4; i++)
         {
             var axXml = El<ValueAxis>("<valAx><majorTickMark val='" + marks[i] + "'/><minorTickMark val='" + marks[i] + "'/><tickLblPos val='" + positions[i] + "'/></valAx>");
-            tz(&ax, axXml.MajorTickMark, &ax.majorTickMark);
-            tz(&ax, axXml.MinorTickMark, &ax.minorTickMark);
-            ua(&ax, axXml.TickLabelPosition);
+            ReadTickMark(&ax, axXml.MajorTickMark, &ax.majorTickMark);
+            ReadTickMark(&ax, axXml.MinorTickMark, &ax.minorTickMark);
+            ReadTickLabelPosition(&ax, axXml.TickLabelPosition);
             var mark = new[] { Axis._TickMark.cross, Axis._TickMark.inside, Axis._TickMark.none, Axis._TickMark.outside }[i];
             Assert.Equal(new object[] { mark, mark, new[] { Axis._TickLabelPos.none, Axis._TickLabelPos.high, Axis._TickLabelPos.low, Axis._TickLabelPos.nextTo }[i] },
                 new object[] { ax.majorTickMark, ax.minorTickMark, ax.tickLabelPos });
         }
-        tz(&ax, new MajorTickMark(), &ax.majorTickMark);
-        ub(&log, El<Scaling>("<valAx><scaling><logBase val='10'/><orientation val='maxMin'/><max val='100'/><min val='1'/></scaling></valAx>"));
+        ReadTickMark(&ax, new MajorTickMark(), &ax.majorTickMark);
+        ReadScaling(&log, El<Scaling>("<valAx><scaling><logBase val='10'/><orientation val='maxMin'/><max val='100'/><min val='1'/></scaling></valAx>"));
         ax.min = 3;
-        ub(&ax, new Scaling());
+        ReadScaling(&ax, new Scaling());
         Assert.Equal(new object[] { 10.0, 1.0, 1, 100.0, 1, (int)Axis._Orient.maxmin }, new object[] { log.logBase, log.min, log.setMin, log.max, log.setMax, log.orientation });
         Assert.Equal(new object[] { Axis._TickMark.outside, 3.0, 0, 0, 0.0 }, new object[] { ax.majorTickMark, ax.min, ax.setMin, ax.setMax, ax.logBase });
     }
@@ -204,17 +204,17 @@ public unsafe class ChartTests
     public void MarkersAndDataLabelsDefaultWhenAbsent()
     {
         _Marker m = default; _DLBLS d;
-        ue(El<Marker>("<lineChart><ser><marker/></ser></lineChart>"), &m, G);
+        ReadMarker(El<Marker>("<lineChart><ser><marker/></ser></lineChart>"), &m, G);
         // 7 pt at 144 dpi: (int)(14 + 0.5) px.
         Assert.Equal(new[] { (int)_MarkerType.automatic, 14, (int)SimpleShape.marker, 1 }, new[] { m.symbol, m.sizePixel, m.shapePr.type, m.shapePr.forMarker });
         foreach (var name in Enum.GetNames(typeof(_MarkerType)).Skip(1))
         {
-            ue(El<Marker>("<lineChart><ser><marker><symbol val='" + name + "'/></marker></ser></lineChart>"), &m, G);
+            ReadMarker(El<Marker>("<lineChart><ser><marker><symbol val='" + name + "'/></marker></ser></lineChart>"), &m, G);
             Assert.Equal((int)Enum.Parse(typeof(_MarkerType), name), m.symbol);
         }
-        ud(El<DataLabels>("<lineChart><dLbls/></lineChart>"), &d, G);
+        ReadDataLabels(El<DataLabels>("<lineChart><dLbls/></lineChart>"), &d, G);
         Assert.Equal(new[] { 1, 1, 1, 1, 1, 1, 1, 1 }, new[] { d.showDataLabel, d.showBubbleSize, d.showCategoryName, d.showLeaderLines, d.showLegendKey, d.showPercent, d.showSeriesName, d.showValue });
-        ud(El<DataLabels>("<lineChart><dLbls><delete val='1'/></dLbls></lineChart>"), &d, G);
+        ReadDataLabels(El<DataLabels>("<lineChart><dLbls><delete val='1'/></dLbls></lineChart>"), &d, G);
         Assert.Equal(0, d.showDataLabel);
     }
 
@@ -233,9 +233,9 @@ public unsafe class ChartTests
         var dPts = part.ChartSpace.Descendants<DataPoint>().ToArray();
         PointFormat p0 = default, p1 = default, p2 = default;
         p1.spPr.areaFormat = p1.spPr.pattern = p1.spPr.lineExist = 9;
-        uf(&p0, dPts[0], gp);
-        uf(&p1, dPts[1], gp);
-        uf(&p2, dPts[2], gp);
+        ReadDataPoint(&p0, dPts[0], gp);
+        ReadDataPoint(&p1, dPts[1], gp);
+        ReadDataPoint(&p2, dPts[2], gp);
         // tx2 is dk2 1F497D, FF0000 is 0xFF0000FF, the highlight system colour 0078D7; a data point draws its gradient solid in the first stop's colour; 1 pt of line is 2 px.
         Assert.Equal(new object[] { (int)Pattern.gradient, (int)Pattern.solid, 0xFF7D491Fu, 1, 2.0, 0xFFFF0000u },
             new object[] { p0.spPr.areaFormat, p0.spPr.pattern, p0.spPr.brush.lbColor, p0.spPr.lineExist, p0.spPr.lineWidth, p0.spPr.lineColor });
@@ -247,7 +247,7 @@ public unsafe class ChartTests
         Assert.Equal(0xFFD77800u, p2.spPr.brush.lbColor);
         // lastClr 3399FF; hsl(30°, 100%, 50%) is FF7F00; a gradient's hsl first stop without hue is hue 0, red.
         var more = new uint[3];
-        for (int i = 0; i < 3; i++) { PointFormat p = default; uf(&p, dPts[i + 3], gp); more[i] = p.spPr.brush.lbColor; }
+        for (int i = 0; i < 3; i++) { PointFormat p = default; ReadDataPoint(&p, dPts[i + 3], gp); more[i] = p.spPr.brush.lbColor; }
         Assert.Equal(new[] { 0xFFFF9933u, 0xFF007FFFu, 0xFF0000FFu }, more);
     }
 
@@ -256,12 +256,12 @@ public unsafe class ChartTests
     {
         ChartData num = default, lit = default, multi = default, str = default;
         multi.dataType = str.dataType = (int)ChartDataType.str;
-        ui(&num, El<NumberReference>("<lineChart><ser><val><numRef><numCache><ptCount val='4'/><pt idx='3'><v>1E3</v></pt><pt idx='0'><v>10</v></pt>" +
+        ReadChartValues(&num, El<NumberReference>("<lineChart><ser><val><numRef><numCache><ptCount val='4'/><pt idx='3'><v>1E3</v></pt><pt idx='0'><v>10</v></pt>" +
             "<pt idx='2'><v>2.5</v></pt></numCache></numRef></val></ser></lineChart>"), 1, 0, 1, G);
-        ui(&lit, El<NumberLiteral>("<lineChart><ser><val><numLit><pt idx='1'><v>7</v></pt></numLit></val></ser></lineChart>"), 0, 0, 0, G);
-        ui(&multi, El<MultiLevelStringReference>("<lineChart><ser><cat><multiLvlStrRef><multiLvlStrCache><ptCount val='2'/><lvl><pt idx='0'><v>Jan</v></pt>" +
+        ReadChartValues(&lit, El<NumberLiteral>("<lineChart><ser><val><numLit><pt idx='1'><v>7</v></pt></numLit></val></ser></lineChart>"), 0, 0, 0, G);
+        ReadChartValues(&multi, El<MultiLevelStringReference>("<lineChart><ser><cat><multiLvlStrRef><multiLvlStrCache><ptCount val='2'/><lvl><pt idx='0'><v>Jan</v></pt>" +
             "<pt idx='1'><v>Feb</v></pt></lvl><lvl><pt idx='0'><v>2024</v></pt></lvl></multiLvlStrCache></multiLvlStrRef></cat></ser></lineChart>"), 1, 1, 0, G);
-        ui(&str, El<StringLiteral>("<lineChart><ser><cat><strLit><ptCount val='3'/><pt idx='2'><v>C</v></pt></strLit></cat></ser></lineChart>"), 0, 0, 0, G);
+        ReadChartValues(&str, El<StringLiteral>("<lineChart><ser><cat><strLit><ptCount val='3'/><pt idx='2'><v>C</v></pt></strLit></cat></ser></lineChart>"), 0, 0, 0, G);
         // A missing point stays NaN, without text; without ptCount the count is one past the highest idx.
         Assert.Equal(new object[] { 4, 10.0, double.NaN, 2.5, 1000.0, 2.5, 1000.0 },
             new object[] { num.pointCount, num.values[0], num.values[1], num.values[2], num.values[3], num.minValue, num.maxValue });

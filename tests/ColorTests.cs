@@ -25,7 +25,7 @@ public unsafe class ColorTests
 
     internal static A.SchemeColor Scheme(A.SchemeColorValues val, params OpenXmlElement[] mods) => new A.SchemeColor(mods) { Val = val };
 
-    // Each shape filled solid with one colour; xv gives each one its colour.
+    // Each shape filled solid with one colour; GetSolidFillBrush gives each one its colour.
     static uint[] SolidColours(params OpenXmlElement[] colours)
     {
         var pptx = Open(colours.Select((c, i) => Deck.Box((uint)i + 2, 0, 0, 1, 1, new A.SolidFill(c))).ToArray());
@@ -35,7 +35,7 @@ public unsafe class ColorTests
     static uint Solid(Pptx pptx, A.SolidFill fill)
     {
         var brush = new _MYPPTXBRUSH();
-        Module1.xv(pptx, fill, null, &brush);
+        Module1.GetSolidFillBrush(pptx, fill, null, &brush);
         return brush.color;
     }
 
@@ -56,7 +56,7 @@ public unsafe class ColorTests
                 new A.PresetColor { Val = A.PresetColorValues.DarkGoldenrod },
                 Scheme(A.SchemeColorValues.Accent1, new A.LuminanceModulation { Val = 60000 }, new A.LuminanceOffset { Val = 40000 }),
                 new A.SystemColor { Val = A.SystemColorValues.Highlight, LastColor = "3399FF" }));
-        Assert.Equal(0xFFD77800u, Module1.yh(null, new A.OuterShadow(new A.SystemColor { Val = A.SystemColorValues.Highlight })));
+        Assert.Equal(0xFFD77800u, Module1.GetOuterShadowColor(null, new A.OuterShadow(new A.SystemColor { Val = A.SystemColorValues.Highlight })));
     }
 
     [Fact]
@@ -88,7 +88,7 @@ public unsafe class ColorTests
             },
             new[] { Scheme(A.SchemeColorValues.Accent1, new A.Tint { Val = 50000 }), Scheme(A.SchemeColorValues.Accent1, new A.Shade { Val = 50000 }),
                 Scheme(A.SchemeColorValues.Accent1, new A.Alpha { Val = 25000 }), Scheme(A.SchemeColorValues.Accent3, new A.LuminanceModulation { Val = 50000 }) }
-            .Select(c => Module1.ya(pptx, c, c)));
+            .Select(c => Module1.GetSchemeColor(pptx, c, c)));
     }
 
     [Fact]
@@ -97,6 +97,6 @@ public unsafe class ColorTests
         var unknown = new A.PresetColor();
         unknown.SetAttribute(new OpenXmlAttribute("val", "", "notAColour"));
         Assert.Equal(new uint[] { 0xFF000000, 0xFF000000, 0xFF00FF00 },
-            new[] { unknown, new A.PresetColor(), new A.PresetColor { Val = A.PresetColorValues.Lime } }.Select(Module1.xy));
+            new[] { unknown, new A.PresetColor(), new A.PresetColor { Val = A.PresetColorValues.Lime } }.Select(Module1.GetPresetColor));
     }
 }

@@ -74,9 +74,9 @@ public unsafe class FillTests
         Assert.Equal(new[] { 1, 1, 1 }, b.Select(x => x.status));
         var pptx = ColorTests.Open();
         _MYPPTXBRUSH none, noFill, dspNoFill;
-        Module1.YY03200_3dpk(pptx, new GroupShapeProperties(), &none);
-        Module1.YY03200_3dpk(pptx, new GroupShapeProperties(new A.NoFill()), &noFill);
-        Module1.YY03200_3dpk(pptx, new DocumentFormat.OpenXml.Office.Drawing.GroupShapeProperties(new A.NoFill()), &dspNoFill);
+        Module1.GetGroupFillBrush(pptx, new GroupShapeProperties(), &none);
+        Module1.GetGroupFillBrush(pptx, new GroupShapeProperties(new A.NoFill()), &noFill);
+        Module1.GetGroupFillBrush(pptx, new DocumentFormat.OpenXml.Office.Drawing.GroupShapeProperties(new A.NoFill()), &dspNoFill);
         Assert.Equal(new[] { -1, 0, 1, 1 }, new[] { none.clrBrush, none.solidBrush, noFill.solidBrush, dspNoFill.solidBrush });
     }
 

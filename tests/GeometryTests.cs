@@ -21,7 +21,7 @@ public unsafe class GeometryTests
         p.MyPptxSlide.PptxSlideMasterPart = p.MyPptxSlide.PptxSlidePart.SlideLayoutPart.SlideMasterPart;
         p.MyPptxSlide.nWidth = (int)(Deck.SlideCx * dpiX / 914400);
         p.MyPptxSlide.nHeight = (int)(Deck.SlideCy * dpiY / 914400);
-        Module1.YY01400_3dpk(p, p.MyPptxSlide);
+        Module1.LoadPlaceholders(p, p.MyPptxSlide);
         return p;
     }
 
@@ -53,7 +53,7 @@ public unsafe class GeometryTests
     {
         p.CurrentPlaceholder = s.NonVisualShapeProperties.ApplicationNonVisualDrawingProperties.PlaceholderShape;
         var m = new _MYSHAPE();
-        Module1.YY01200_3dpk(p, &m, g, c, grouped);
+        Module1.GetPlaceholderDimensions(p, &m, g, c, grouped);
         return new[] { m.dLeft, m.dTop, m.dWidth, m.dHeight };
     }
 
@@ -67,7 +67,7 @@ public unsafe class GeometryTests
         var grp = Group(GroupXfrm(), Deck.Box(4, 914400, 1828800, 1828800, 914400));
         var p = Open(96, 96, null, null, Deck.Slide(Deck.Box(2, 457200, 914400, 2743200, 1371600), grp, new ConnectionShape()));
         var tree = p.MyPptxSlide.PptxSlidePart.Slide.CommonSlideData.ShapeTree;
-        Assert.Equal(new[] { 9, 9, 10, 9, 11 }, tree.ChildElements.Select(e => { var t = (_PPTX_ELEMENT_TYPE)9; return Module1.zl(e, &t) * 10 + (int)t; }));
+        Assert.Equal(new[] { 9, 9, 10, 9, 11 }, tree.ChildElements.Select(e => { var t = (_PPTX_ELEMENT_TYPE)9; return Module1.GetElementType(e, &t) * 10 + (int)t; }));
 
         _PPTXRECT2 rc;
         Module1.GetShapeDimensions(p, &rc, tree.GetFirstChild<Shape>().ShapeProperties);
@@ -96,7 +96,7 @@ public unsafe class GeometryTests
         p.SmartArtPart = p.MyPptxSlide.PptxSlidePart.AddNewPart<DiagramPersistLayoutPart>("rIdD");
         Assert.Same(p.SmartArtPart, Module1.GetCurrentPart(p));
         var t = (_PPTX_ELEMENT_TYPE)9;
-        Assert.Equal(new[] { 1, 0 }, new[] { Module1.zl(child, &t), (int)t });
+        Assert.Equal(new[] { 1, 0 }, new[] { Module1.GetElementType(child, &t), (int)t });
 
         PptxManagedRect g = new PptxManagedRect(), c = new PptxManagedRect();
         Assert.Equal(0, Module1.GetGroupDimensions(p, grp, g, c, 1));
@@ -110,13 +110,13 @@ public unsafe class GeometryTests
     [Fact]
     public void GuideValueRotationAndIdentityMatrix()
     {
-        Assert.Equal(new[] { 25000, -1 }, new[] { Module1.YY02900(null, null, "val 25000"), Module1.YY02900(null, null, "*/ w 1 2") });
+        Assert.Equal(new[] { 25000, -1 }, new[] { Module1.GetFormulaValue(null, null, "val 25000"), Module1.GetFormulaValue(null, null, "*/ w 1 2") });
         var pt = new L_POINTD { x = 20, y = 10 };
-        Module1.zs(10, 10, (float)(Math.PI / 2), &pt); // a quarter turn about (10, 10)
+        Module1.RotatePoint(10, 10, (float)(Math.PI / 2), &pt); // a quarter turn about (10, 10)
         Assert.Equal(10, pt.x, 5);
         Assert.Equal(20, pt.y, 5);
         var m = Enumerable.Repeat(7.0, 9).ToArray();
-        fixed (double* pm = m) Module1.zx(pm);
+        fixed (double* pm = m) Module1.InitIdentityMatrix(pm);
         Assert.Equal(new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 }, m);
     }
 
@@ -131,10 +131,10 @@ public unsafe class GeometryTests
         var p = Open(Dx, Dy, Deck.Master(masterTitle), new SlideLayout(Deck.Tree(layoutTitle)), Deck.Slide(title));
 
         Assert.Equal(Px(L), Place(p, title));
-        Assert.Same(layoutTitle, Module1.YY02850_3dpk(p, title, 0));
-        Assert.Same(masterTitle, Module1.YY02850_3dpk(p, title, 1));
+        Assert.Same(layoutTitle, Module1.GetPlaceholderLayoutShape(p, title, 0));
+        Assert.Same(masterTitle, Module1.GetPlaceholderLayoutShape(p, title, 1));
         var m = new _MYSHAPE();
-        Module1.yj(p, title, &m);
+        Module1.GetTextBoxInsets(p, title, &m);
         Assert.Equal(new[] { 91440, 45720, 0, 0, 1 }, new[] { m.nLeftInset, m.nTopInset, m.nRightInset, m.nBottomInset, m.nShapeAnchorPoint });
     }
 
@@ -171,15 +171,15 @@ public unsafe class GeometryTests
         var p = Open(Dx, Dy, master, layout, Deck.Slide(slideBody, slideOther));
 
         Assert.Equal(Px(B2), Place(p, slideBody));
-        Assert.Same(body2, Module1.YY02850_3dpk(p, slideBody, 0));
-        Assert.Same(body2.TextBody.ListStyle, Module1.wn(p, slideBody, 0));
-        Assert.Null(Module1.wn(p, slideBody, 1));
+        Assert.Same(body2, Module1.GetPlaceholderLayoutShape(p, slideBody, 0));
+        Assert.Same(body2.TextBody.ListStyle, Module1.GetPlaceholderListStyle(p, slideBody, 0));
+        Assert.Null(Module1.GetPlaceholderListStyle(p, slideBody, 1));
 
         Assert.Equal(Px(O), Place(p, slideOther));
-        Assert.Same(other, Module1.YY02850_3dpk(p, slideOther, 0));
-        Assert.Null(Module1.YY02850_3dpk(p, Deck.Box(6, 0, 0, 1, 1), 0)); // a shape without placeholder properties
+        Assert.Same(other, Module1.GetPlaceholderLayoutShape(p, slideOther, 0));
+        Assert.Null(Module1.GetPlaceholderLayoutShape(p, Deck.Box(6, 0, 0, 1, 1), 0)); // a shape without placeholder properties
         var m = new _MYSHAPE { nLeftInset = 7 };
-        Module1.yj(p, slideOther, &m);
+        Module1.GetTextBoxInsets(p, slideOther, &m);
         Assert.Equal(new[] { 0, 2 }, new[] { m.nLeftInset, m.nShapeAnchorPoint });
     }
 
@@ -192,7 +192,7 @@ public unsafe class GeometryTests
         var box = Deck.Box(2, 0, 0, 914400, 914400);
         var p = Open(Dx, Dy, null, null, Deck.Slide(box), theme);
         var m = new _MYSHAPE();
-        Assert.Equal(1, Module1.yj(p, box, &m));
+        Assert.Equal(1, Module1.GetTextBoxInsets(p, box, &m));
         Assert.Equal(new[] { 36000, 18000, 72000, 9000 }, new[] { m.nLeftInset, m.nTopInset, m.nRightInset, m.nBottomInset });
     }
 }

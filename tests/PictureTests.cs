@@ -43,7 +43,7 @@ public unsafe class PictureTests
     {
         var (pptx, pic) = Picture("<a:grayscl/>" + Duotone);
         var brush = new _MYPPTXBRUSH { dwFlags = 1, bHnd = Bitmap() };
-        Assert.Equal(1, Module1.YY02750_3dpk(pic, &brush.bHnd, pptx));
+        Assert.Equal(1, Module1.ApplyPictureEffects(pic, &brush.bHnd, pptx));
         Assert.Equal(new uint[] { 0x800000, 0x00FFFF, 0x427C7C }, Read(&brush.bHnd));
 
         // alphaModFix 50%: the bitmap goes to 32 bpp with alpha (1 - 0.5) * 255 = 127.
@@ -74,7 +74,7 @@ public unsafe class PictureTests
     {
         var (pptx, pic) = Picture(effects);
         var b = Bitmap();
-        Assert.Equal(1, Module1.YY02750_3dpk(pic, &b, pptx));
+        Assert.Equal(1, Module1.ApplyPictureEffects(pic, &b, pptx));
         Assert.Equal(new[] { p0, p1, p2 }, Read(&b));
     }
 
@@ -96,7 +96,7 @@ public unsafe class PictureTests
         // A handle without pixel data: the library answers -13.
         var brush = new _MYPPTXBRUSH { dwFlags = 1, bHnd = new _BITMAPHANDLE { Width = 1, Height = 1, uBitsPerPixel = 24 } };
         var (pptx, pic) = Picture("<a:grayscl/>");
-        Assert.Equal(-13, Module1.YY02750_3dpk(pic, &brush.bHnd, pptx));
+        Assert.Equal(-13, Module1.ApplyPictureEffects(pic, &brush.bHnd, pptx));
         Assert.Equal(-13, Module1.ApplyBlipEffects(pptx, Blip(Duotone), &brush));
         Assert.Equal(-13, Module1.ReverseBitmap(&brush.bHnd));
     }

@@ -18,10 +18,10 @@ public class TableTests
             new P.Transform(new A.Offset { X = 0, Y = 0 }, new A.Extents { Cx = 914400 * cols, Cy = 370840 * rows }),
             new A.Graphic(new A.GraphicData(tbl) { Uri = "http://schemas.openxmlformats.org/drawingml/2006/table" }));
         var table = Deck.Create(Deck.Slide(frame)).PresentationPart.SlideParts.First().Slide.Descendants<A.Table>().First();
-        int flags = zc(table.TableProperties);
+        int flags = GetTableFlags(table.TableProperties);
         var rowList = table.Elements<A.TableRow>().ToList();
         return rowList.Select((row, r) => row.Elements<A.TableCell>().Select((cell, c) =>
-            ze(cell, r, c, rowList.Count, cols, flags)).ToArray()).ToArray();
+            GetTableCellFlags(cell, r, c, rowList.Count, cols, flags)).ToArray()).ToArray();
     }
 
     [Fact]

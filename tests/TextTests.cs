@@ -74,13 +74,13 @@ public unsafe class TextTests
         CopyPptxOptions(pptx.Options, &options);
         pptx.MyPptxSlide.PptxSlidePart = GetVisibleSlidePart(pptx, &options);
         pptx.MyPptxSlide.PptxSlideMasterPart = pptx.MyPptxSlide.PptxSlidePart.SlideLayoutPart.SlideMasterPart;
-        YY01400_3dpk(pptx, pptx.MyPptxSlide);
+        LoadPlaceholders(pptx, pptx.MyPptxSlide);
         return pptx;
     }
 
     static A.Paragraph p;
 
-    // The host's loop: yp for a paragraph, then yr with its default run properties and the run's own.
+    // The host's loop: GetParagraphProperties for a paragraph, then GetRunProperties with its default run properties and the run's own.
     static MyParagraphProperties Paragraph(Pptx pptx, int shape, int para)
     {
         var sp = pptx.MyPptxSlide.PptxSlidePart.Slide.CommonSlideData.ShapeTree.Elements<P.Shape>().ElementAt(shape);
@@ -89,7 +89,7 @@ public unsafe class TextTests
         p = sp.TextBody.Elements<A.Paragraph>().ElementAt(para);
         pptx.nCurrentParagraphLevel = p.ParagraphProperties.Level + 1;
         var my = new MyParagraphProperties();
-        yp(pptx, sp, my);
+        GetParagraphProperties(pptx, sp, my);
         return my;
     }
 
@@ -97,8 +97,8 @@ public unsafe class TextTests
     {
         var my = Paragraph(pptx, shape, para);
         _MYRUNPROPERTIES props = default;
-        if (my.DefRunProp != null) yr(pptx, my.DefRunProp, &props);
-        yr(pptx, p.Elements<A.Run>().ElementAt(run).RunProperties, &props);
+        if (my.DefRunProp != null) GetRunProperties(pptx, my.DefRunProp, &props);
+        GetRunProperties(pptx, p.Elements<A.Run>().ElementAt(run).RunProperties, &props);
         return props;
     }
 
@@ -108,13 +108,13 @@ public unsafe class TextTests
         var pptx = Open();
         var title = Paragraph(pptx, 0, 0);
         Assert.Equal(new object[] { Align.Justified, 11, 22, 4400, 0 }, new object[] { title.ParagProp.Alignment.Value,
-            title.ParagProp.Indent.Value, title.ParagProp.RightMargin.Value, title.DefRunProp.FontSize.Value, yy(title) });
+            title.ParagProp.Indent.Value, title.ParagProp.RightMargin.Value, title.DefRunProp.FontSize.Value, HasBullet(title) });
         var one = Paragraph(pptx, 1, 0);
         Assert.Equal(new object[] { 33, "•", "Arial", 2800, 1 }, new object[] { one.ParagProp.LeftMargin.Value, one.CharacterBullet.Char.Value,
-            one.BulletFont.Typeface.Value, one.DefRunProp.FontSize.Value, yy(one) });
+            one.BulletFont.Typeface.Value, one.DefRunProp.FontSize.Value, HasBullet(one) });
         var two = Paragraph(pptx, 1, 1);
         Assert.Equal(new object[] { 44, 55, "»", true, null, 1 }, new object[] { two.ParagProp.LeftMargin.Value, two.ParagProp.Indent.Value,
-            two.CharacterBullet.Char.Value, two.NoBullet == null, two.BulletFont, yy(two) });
+            two.CharacterBullet.Char.Value, two.NoBullet == null, two.BulletFont, HasBullet(two) });
     }
 
     [Fact]
@@ -123,7 +123,7 @@ public unsafe class TextTests
         var pptx = Open();
         pptx.MyPptxSlide.PptxSlidePart.SlideLayoutPart.SlideLayout.Descendants<A.CharacterBullet>().Last().Remove();
         var two = Paragraph(pptx, 1, 1);
-        Assert.Equal(new object[] { false, "–", 0 }, new object[] { two.NoBullet == null, two.CharacterBullet.Char.Value, yy(two) });
+        Assert.Equal(new object[] { false, "–", 0 }, new object[] { two.NoBullet == null, two.CharacterBullet.Char.Value, HasBullet(two) });
         var box = Paragraph(pptx, 2, 0);
         Assert.Equal(new object[] { Align.Right, null, null, null }, new object[] { box.ParagProp.Alignment.Value,
             box.ParagProp.LeftMargin, box.CharacterBullet, box.DefRunProp });
@@ -167,7 +167,7 @@ public unsafe class TextTests
     public void AllRunTextsOfTheSlideAreCollected()
     {
         var pptx = Open();
-        zz(pptx, pptx.MyPptxSlide.PptxSlidePart);
+        CollectRunTexts(pptx, pptx.MyPptxSlide.PptxSlidePart);
         Assert.Equal(new[] { "Title", "One", "Two", "Link", "中文", "abc" }, pptx.AllRunTexts);
     }
 
@@ -176,7 +176,7 @@ public unsafe class TextTests
     {
         fixed (char* s = "a中")
         {
-            Assert.Equal(new[] { 0, 1, 0 }, new[] { ym(s, 1), ym(s, 2), ym(null, 2) });
+            Assert.Equal(new[] { 0, 1, 0 }, new[] { IsFullWidthText(s, 1), IsFullWidthText(s, 2), IsFullWidthText(null, 2) });
         }
     }
 
@@ -185,7 +185,7 @@ public unsafe class TextTests
     {
         char* buf = stackalloc char[6];
         for (int i = 0; i < 6; i++) buf[i] = 'x';
-        Assert.Equal(1, xx(buf, 4, "abcdef"));
+        Assert.Equal(1, CopyTextToBuffer(buf, 4, "abcdef"));
         Assert.Equal("abc", new string(buf, 0, 3));
         Assert.NotEqual('d', buf[3]);
         CopyToBuffer(buf, 6, "de");

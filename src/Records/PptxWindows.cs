@@ -152,7 +152,7 @@ namespace PptxWindows
         [FieldOffset(200)] public _BITMAPHANDLE bHnd;
     }
 
-    // A text run's properties, written by byte offset (yr).
+    // A text run's properties, written by byte offset (GetRunProperties).
     [StructLayout(LayoutKind.Explicit, Size = 592)]
     internal unsafe struct _MYRUNPROPERTIES
     {
