@@ -141,17 +141,17 @@ internal static unsafe class Program
         if (spPr?.GetFirstChild<A.GradientFill>() is A.GradientFill gradient)
         {
             Module1.GetGradientBrush(pptx, gradient, null, &brush);
-            return $"gradient of {brush.colorCount} stops from 0x{brush.dwBackForeColor:X8}, angle {brush.linAng}";
+            return $"gradient of {brush.colorCount} stops from 0x{brush.color:X8}, angle {brush.linAng}";
         }
         if (spPr?.GetFirstChild<A.PatternFill>() is A.PatternFill pattern)
         {
             Module1.GetPatternBrush(pptx, pattern, &brush);
-            return $"pattern {brush.patternValue} fore 0x{brush.dwBackForeColor:X8} back 0x{brush.backColor:X8}";
+            return $"pattern {brush.patternValue} fore 0x{brush.color:X8} back 0x{brush.backColor:X8}";
         }
         if (style?.FillReference != null)
         {
             Module1.GetFillReferenceBrush(pptx, style.FillReference, &brush);
-            return $"theme fill {style.FillReference.Index}: 0x{brush.dwBackForeColor:X8}";
+            return $"theme fill {style.FillReference.Index}: 0x{brush.color:X8}";
         }
         return "none given";
     }

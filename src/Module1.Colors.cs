@@ -8,7 +8,7 @@ internal partial class Module1
 {
     internal static unsafe void GetSolidFillBrush(Pptx Pptx, OpenXmlCompositeElement SolidFilling, SchemeColor schColor, _MYPPTXBRUSH* pMyPptxBrush)
     {
-        pMyPptxBrush->pRes = 0;
+        pMyPptxBrush->status = 0;
         if (SolidFilling == null)
         {
             pMyPptxBrush->color = 0;

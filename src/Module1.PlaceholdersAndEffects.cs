@@ -476,7 +476,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
 
             if (noFill != null)
             {
-                pMyPptxBrush->solidBrush = 1;
+                pMyPptxBrush->status = 1;
             }
             else if (solidFill != null)
             {
@@ -496,8 +496,8 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             }
             else
             {
-                pMyPptxBrush->clrBrush = -1;
-                pMyPptxBrush->solidBrush = 0;
+                pMyPptxBrush->color = 0xFFFFFFFF;
+                pMyPptxBrush->status = 0;
             }
         }
         unsafe internal static void GetGroupFillBrush(PptxWindows.Pptx Pptx, DocumentFormat.OpenXml.Office.Drawing.GroupShapeProperties grpSpPr, _MYPPTXBRUSH* pMyPptxBrush)
@@ -520,7 +520,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
 
             if (noFill != null)
             {
-                pMyPptxBrush->solidBrush = 1;
+                pMyPptxBrush->status = 1;
             }
             else if (solidFill != null)
             {
@@ -540,8 +540,8 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             }
             else
             {
-                pMyPptxBrush->clrBrush = -1;
-                pMyPptxBrush->solidBrush = 0;
+                pMyPptxBrush->color = 0xFFFFFFFF;
+                pMyPptxBrush->status = 0;
             }
         }
     }

@@ -171,32 +171,32 @@ internal partial class Module1
         }
         if (BgFillRef.HslColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = GetHslColor(Int32Value.ToInt32(BgFillRef.HslColor.HueValue), Int32Value.ToInt32(BgFillRef.HslColor.SatValue), Int32Value.ToInt32(BgFillRef.HslColor.LumValue), 1.0);
+            pMyPptxBrush->color = GetHslColor(Int32Value.ToInt32(BgFillRef.HslColor.HueValue), Int32Value.ToInt32(BgFillRef.HslColor.SatValue), Int32Value.ToInt32(BgFillRef.HslColor.LumValue), 1.0);
             return;
         }
         if (BgFillRef.PresetColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = GetPresetColor(BgFillRef.PresetColor);
+            pMyPptxBrush->color = GetPresetColor(BgFillRef.PresetColor);
             return;
         }
         if (BgFillRef.RgbColorModelHex != null)
         {
-            pMyPptxBrush->dwBackForeColor = GetElementColor(Pptx, BgFillRef.RgbColorModelHex);
+            pMyPptxBrush->color = GetElementColor(Pptx, BgFillRef.RgbColorModelHex);
             return;
         }
         if (BgFillRef.RgbColorModelPercentage != null)
         {
-            pMyPptxBrush->dwBackForeColor = GetRgbPercentageColor(BgFillRef.RgbColorModelPercentage);
+            pMyPptxBrush->color = GetRgbPercentageColor(BgFillRef.RgbColorModelPercentage);
             return;
         }
         if (BgFillRef.SchemeColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = GetSchemeColor(Pptx, BgFillRef.SchemeColor, BgFillRef.SchemeColor);
+            pMyPptxBrush->color = GetSchemeColor(Pptx, BgFillRef.SchemeColor, BgFillRef.SchemeColor);
             return;
         }
         if (BgFillRef.SystemColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = Module1.GetSysColor(Convert.ToInt32((object)BgFillRef.SystemColor.Val.Value)) | 0xFF000000;
+            pMyPptxBrush->color = Module1.GetSysColor(Convert.ToInt32((object)BgFillRef.SystemColor.Val.Value)) | 0xFF000000;
         }
     }
 
@@ -252,32 +252,32 @@ internal partial class Module1
         }
         if (FillRef.HslColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = GetHslColor(Int32Value.ToInt32(FillRef.HslColor.HueValue), Int32Value.ToInt32(FillRef.HslColor.SatValue), Int32Value.ToInt32(FillRef.HslColor.LumValue), 1.0);
+            pMyPptxBrush->color = GetHslColor(Int32Value.ToInt32(FillRef.HslColor.HueValue), Int32Value.ToInt32(FillRef.HslColor.SatValue), Int32Value.ToInt32(FillRef.HslColor.LumValue), 1.0);
             return;
         }
         if (FillRef.PresetColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = GetPresetColor(FillRef.PresetColor);
+            pMyPptxBrush->color = GetPresetColor(FillRef.PresetColor);
             return;
         }
         if (FillRef.RgbColorModelHex != null)
         {
-            pMyPptxBrush->dwBackForeColor = GetElementColor(Pptx, FillRef.RgbColorModelHex);
+            pMyPptxBrush->color = GetElementColor(Pptx, FillRef.RgbColorModelHex);
             return;
         }
         if (FillRef.RgbColorModelPercentage != null)
         {
-            pMyPptxBrush->dwBackForeColor = GetRgbPercentageColor(FillRef.RgbColorModelPercentage);
+            pMyPptxBrush->color = GetRgbPercentageColor(FillRef.RgbColorModelPercentage);
             return;
         }
         if (FillRef.SchemeColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = GetSchemeColor(Pptx, FillRef.SchemeColor, FillRef.SchemeColor);
+            pMyPptxBrush->color = GetSchemeColor(Pptx, FillRef.SchemeColor, FillRef.SchemeColor);
             return;
         }
         if (FillRef.SystemColor != null)
         {
-            pMyPptxBrush->dwBackForeColor = Module1.GetSysColor(Convert.ToInt32((object)FillRef.SystemColor.Val.Value)) | 0xFF000000;
+            pMyPptxBrush->color = Module1.GetSysColor(Convert.ToInt32((object)FillRef.SystemColor.Val.Value)) | 0xFF000000;
         }
     }
 
@@ -361,7 +361,7 @@ internal partial class Module1
             }
             if (isFirst == 1)
             {
-                pMyPptxBrush->dwBackForeColor = color;
+                pMyPptxBrush->color = color;
             }
             isFirst = 0;
         }
@@ -431,7 +431,7 @@ internal partial class Module1
             case PresetPatternValues.DarkHorizontal:
             case PresetPatternValues.Trellis:
                 pMyPptxBrush->status = 2;
-                pMyPptxBrush->dwBackForeColor = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
+                pMyPptxBrush->color = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
                 pMyPptxBrush->patternValue = 0;
                 break;
             case PresetPatternValues.LightVertical:
@@ -440,7 +440,7 @@ internal partial class Module1
             case PresetPatternValues.Vertical:
             case PresetPatternValues.NarrowVertical:
                 pMyPptxBrush->status = 2;
-                pMyPptxBrush->dwBackForeColor = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
+                pMyPptxBrush->color = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
                 pMyPptxBrush->patternValue = 1;
                 break;
             case PresetPatternValues.Cross:
@@ -448,7 +448,7 @@ internal partial class Module1
             case PresetPatternValues.LargeGrid:
             case PresetPatternValues.DotGrid:
                 pMyPptxBrush->status = 2;
-                pMyPptxBrush->dwBackForeColor = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
+                pMyPptxBrush->color = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
                 pMyPptxBrush->patternValue = 4;
                 break;
             case PresetPatternValues.LightDownwardDiagonal:
@@ -457,7 +457,7 @@ internal partial class Module1
             case PresetPatternValues.DownwardDiagonal:
             case PresetPatternValues.WideDownwardDiagonal:
                 pMyPptxBrush->status = 2;
-                pMyPptxBrush->dwBackForeColor = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
+                pMyPptxBrush->color = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
                 pMyPptxBrush->patternValue = 3;
                 break;
             case PresetPatternValues.LightUpwardDiagonal:
@@ -466,17 +466,17 @@ internal partial class Module1
             case PresetPatternValues.UpwardDiagonal:
             case PresetPatternValues.WideUpwardDiagonal:
                 pMyPptxBrush->status = 2;
-                pMyPptxBrush->dwBackForeColor = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
+                pMyPptxBrush->color = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
                 pMyPptxBrush->patternValue = 2;
                 break;
             case PresetPatternValues.DiagonalCross:
                 pMyPptxBrush->status = 2;
-                pMyPptxBrush->dwBackForeColor = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
+                pMyPptxBrush->color = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
                 pMyPptxBrush->patternValue = 5;
                 break;
             default:
                 pMyPptxBrush->status = 2;
-                pMyPptxBrush->dwBackForeColor = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
+                pMyPptxBrush->color = GetColorTypeValue(Pptx, PatFill.GetFirstChild<ForegroundColor>());
                 pMyPptxBrush->patternValue = 0;
                 break;
         }

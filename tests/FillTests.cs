@@ -57,13 +57,13 @@ public unsafe class FillTests
         Assert.Equal(new object[] { 0, 0xFF50B000 }, new object[] { b[0].status, b[0].color });
         fixed (_MYPPTXBRUSH* g = &b[1])
         {
-            Assert.Equal(new object[] { 0, 1, 3, 45, 0xFF0000FFu, 127u }, new object[] { g->status, g->dwTextureReady, g->colorCount, g->linAng, g->dwBackForeColor, g->dwAlpha[0] });
+            Assert.Equal(new object[] { 0, 1, 3, 45, 0xFF0000FFu, 127u }, new object[] { g->status, g->dwTextureReady, g->colorCount, g->linAng, g->color, g->dwAlpha[0] });
             Assert.Equal(Gradient3, Stops(g->dwPalette, g->dPosition, 3));
         }
         // back colour: GetSysColor(13) = RGB(0, 120, 215), opaque like the other colours
-        Assert.Equal(new object[] { 2, 1, 0xFF00FF00, 0xFFD77800u }, new object[] { b[2].status, b[2].patternValue, b[2].dwBackForeColor, b[2].backColor });
+        Assert.Equal(new object[] { 2, 1, 0xFF00FF00, 0xFFD77800u }, new object[] { b[2].status, b[2].patternValue, b[2].color, b[2].backColor });
         Assert.Equal(0xFF4D50C0, b[3].color);
-        Assert.Equal(new object[] { 0, 0, 0xFF4D50C0 }, new object[] { b[4].status, b[4].dwTextureReady, b[4].dwBackForeColor });
+        Assert.Equal(new object[] { 0, 0, 0xFF4D50C0 }, new object[] { b[4].status, b[4].dwTextureReady, b[4].color });
         Assert.Equal(1, b[5].status);
     }
 
@@ -77,7 +77,7 @@ public unsafe class FillTests
         Module1.GetGroupFillBrush(pptx, new GroupShapeProperties(), &none);
         Module1.GetGroupFillBrush(pptx, new GroupShapeProperties(new A.NoFill()), &noFill);
         Module1.GetGroupFillBrush(pptx, new DocumentFormat.OpenXml.Office.Drawing.GroupShapeProperties(new A.NoFill()), &dspNoFill);
-        Assert.Equal(new[] { -1, 0, 1, 1 }, new[] { none.clrBrush, none.solidBrush, noFill.solidBrush, dspNoFill.solidBrush });
+        Assert.Equal(new object[] { 0xFFFFFFFFu, 0, 1, 1 }, new object[] { none.color, none.status, noFill.status, dspNoFill.status });
     }
 
     [Fact]
@@ -118,8 +118,8 @@ public unsafe class FillTests
                 new BackgroundStyleReference(new A.PresetColor { Val = A.PresetColorValues.Red }) { Index = 0 } }
             .Select(r => { var brush = new _MYPPTXBRUSH(); Module1.GetBackgroundStyleBrush(pptx, r, &brush); return brush; }).ToArray();
         Assert.Equal(new object[] { 0, 0, 0xFFE1ECEE, 0, 1, 0xFF4D50C0, 1, 0xFF0000FF },
-            new object[] { brushes[0].status, brushes[0].dwTextureReady, brushes[0].dwBackForeColor, brushes[1].status,
-                brushes[1].dwTextureReady, brushes[1].dwBackForeColor, brushes[2].status, brushes[2].dwBackForeColor });
+            new object[] { brushes[0].status, brushes[0].dwTextureReady, brushes[0].color, brushes[1].status,
+                brushes[1].dwTextureReady, brushes[1].color, brushes[2].status, brushes[2].color });
     }
 
     [Fact]

@@ -129,17 +129,13 @@ namespace PptxWindows
         public DefaultRunProperties DefRunProp;
     }
 
-    // A brush as the drawing engine takes it. Three files name the slots at +4 and +8 differently.
+    // A brush as the drawing engine takes it.
     [StructLayout(LayoutKind.Explicit, Size = 392)]
     internal unsafe struct _MYPPTXBRUSH
     {
         [FieldOffset(0)] public int dwFlags;
         [FieldOffset(4)] public int status;
-        [FieldOffset(4)] public int pRes;
-        [FieldOffset(4)] public int solidBrush;
-        [FieldOffset(8)] public uint dwBackForeColor;
         [FieldOffset(8)] public uint color;
-        [FieldOffset(8)] public int clrBrush;
         [FieldOffset(12)] public int dwTextureReady;
         [FieldOffset(16)] public int blendFactor;
         [FieldOffset(20)] public int linAng;
