@@ -11,7 +11,7 @@ using static Module1;
 using Title = ChartsWindows.Title;
 using Trace = ChartRendererTrace;
 
-// Charts: properties (job 9), drawing (job 10), record clean-up (job 12). Colours are 0xAABBGGRR.
+// Charts: properties, drawing, record clean-up. Colours are 0xAABBGGRR.
 public unsafe class ChartTests
 {
     // A chart space from the plot area's inner XML (c: the default namespace, a: DrawingML).
@@ -35,7 +35,7 @@ public unsafe class ChartTests
 
     static readonly GeneralProperties G = new GeneralProperties { dpi = 144 };
 
-    [Fact] // job 9
+    [Fact]
     public void ChartPartLoadsIntoTheRecordsAndNullGivesMinus13()
     {
         var gp = Gp("<layout><manualLayout><layoutTarget val='inner'/><x val='0.1'/><y val='0.2'/><w val='0.5'/><h val='0.6'/></manualLayout></layout>" +
@@ -74,7 +74,7 @@ public unsafe class ChartTests
             FillShapeBrush(gp, null, &b), ReadTextProperties(null, null, gp), ReadBodyProperties(null, null) }, r => Assert.Equal(-13, r));
     }
 
-    [Fact] // job 10
+    [Fact]
     public void ThreeDPieGoesToTqOtherChartsToUvNoChartToNeither()
     {
         var rect = new L_RECTD { x = 1, y = 2, width = 300, height = 200 };
@@ -108,7 +108,7 @@ public unsafe class ChartTests
         return back;
     }
 
-    [Fact] // job 12
+    [Fact]
     public void DeleteTakesTheRecordOffTheListAndFreesItWithWhatItOwns()
     {
         var numRef = El<NumberReference>("<lineChart><ser><val><numRef><numCache><formatCode>0.0</formatCode><ptCount val='2'/>" +

@@ -5,7 +5,7 @@ using System.Linq;
 using Xunit;
 using A = DocumentFormat.OpenXml.Drawing;
 
-// Colours (job 6) and fills to brushes (job 7). Colours are 0xAABBGGRR. Deck.Theme: dk1 000000, lt1 FFFFFF,
+// Colours and fills to brushes. Colours are 0xAABBGGRR. Deck.Theme: dk1 000000, lt1 FFFFFF,
 // dk2 1F497D, lt2 EEECE1, accent1 4F81BD, accent2 C0504D; fill style 1 solid phClr, 2 a gradient of phClr
 // (lumMod 50% at 0, plain at 100%). This deck's master maps bg1 -> dk1 and tx1 -> lt1.
 public unsafe class ColorTests

@@ -5,7 +5,7 @@ using System.Linq;
 using Xunit;
 using A = DocumentFormat.OpenXml.Drawing;
 
-// Fills to brushes (job 7), on ColorTests' deck (colours 0xAABBGGRR; accent1 4F81BD, accent2 C0504D).
+// Fills to brushes, on ColorTests' deck (colours 0xAABBGGRR; accent1 4F81BD, accent2 C0504D).
 public unsafe class FillTests
 {
     static ConnectionShape Cxn(A.FillReference fillRef, params OpenXmlElement[] fill)

@@ -8,7 +8,7 @@ using Xunit;
 using A = DocumentFormat.OpenXml.Drawing;
 using Dsp = DocumentFormat.OpenXml.Office.Drawing;
 
-// Jobs 2 (shape geometry) and 3 (placeholder layout), run the way the host places a slide's shapes.
+// Shape geometry and placeholder layout, run the way the host places a slide's shapes.
 public unsafe class GeometryTests
 {
     const uint Dx = 144, Dy = 120; // the placeholder tests' dpi; a 10in x 7.5in slide is 1440 x 900 pixels

@@ -4,7 +4,7 @@ using System.Reflection;
 using DocumentFormat.OpenXml;
 using Xunit;
 
-// Job 13: once hooked, a failed load of a DocumentFormat.OpenXml name is answered from the imaging
+// Once hooked, a failed load of a DocumentFormat.OpenXml name is answered from the imaging
 // library's resource directory (where the stand-in library lies: the test output directory).
 public class OpenXmlLookupTests
 {
