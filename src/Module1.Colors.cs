@@ -69,9 +69,6 @@ internal partial class Module1
         H = H / 21600000d;
         S = S / 100000d;
         L = L / 100000d;
-        double tr;
-        double tg;
-        double tb;
         double R = L;
         double G = L;
         double B = L;
@@ -79,13 +76,11 @@ internal partial class Module1
         double vM;
         if (L <= 0.5)
         {
-            double t = (S + 1d) * L;
-            vM = t;
+            vM = (S + 1d) * L;
         }
         else
         {
-            double t = S + L - (S * L);
-            vM = t;
+            vM = S + L - (S * L);
         }
         double sv;
         double vm;
@@ -138,12 +133,9 @@ internal partial class Module1
                     break;
             }
         }
-        tb = B * 255d;
-        tg = G * 255d;
-        tr = R * 255d;
-        uint iColor = ((uint)tb) & 0xFF | 0xFFFFFF00;
-        iColor = (((iColor << 8)) | ( ((uint)tg) & 0xFF));
-        iColor = (((iColor << 8)) | ( ((uint)tr) & 0xFF));
+        uint iColor = ((uint)(B * 255d)) & 0xFF | 0xFFFFFF00;
+        iColor = (((iColor << 8)) | ( ((uint)(G * 255d)) & 0xFF));
+        iColor = (((iColor << 8)) | ( ((uint)(R * 255d)) & 0xFF));
         return iColor;
     }
     
@@ -387,18 +379,9 @@ internal partial class Module1
         {
             ClrMapColor = SchemeColorValues.Hyperlink;
         }
-        else
+        else if ((StrColor == "folHlink"))
         {
-            SchemeColorValues tChk1;
-            if ((StrColor == "folHlink"))
-            {
-                tChk1 = SchemeColorValues.FollowedHyperlink;
-            }
-            else
-            {
-                tChk1 = ClrMapColor;
-            }
-            ClrMapColor = tChk1;
+            ClrMapColor = SchemeColorValues.FollowedHyperlink;
         }
         return ClrMapColor;
     }
