@@ -390,13 +390,12 @@ internal partial class Module1
     {
         double R, G, B;
         
-        double tr;
-        double tg;
-        double tb;
-        double H;
+        double divisor;
+        double minRG;
+        double maxRG;
         double Max;
         double Min;
-        double delta;
+        double maxPlusMin;
         double tmpR;
         double tmpG;
         double tmpB;
@@ -410,15 +409,15 @@ internal partial class Module1
         
         if (R > G)
         {
-            H = R;
+            maxRG = R;
         }
         else
         {
-            H = G;
+            maxRG = G;
         }
-        if (H > B)
+        if (maxRG > B)
         {
-            Max = H;
+            Max = maxRG;
         }
         else
         {
@@ -426,24 +425,22 @@ internal partial class Module1
         }
         if (R < G)
         {
-            tb = R;
+            minRG = R;
         }
         else
         {
-            tb = G;
+            minRG = G;
         }
-        if (tb < B)
+        if (minRG < B)
         {
-            Min = tb;
+            Min = minRG;
         }
         else
         {
             Min = B;
         }
-        tr = Min;
-        tg = Max;
-        delta = tg + tr;
-        *pL = delta * 0.5;
+        maxPlusMin = Max + Min;
+        *pL = maxPlusMin * 0.5;
         if ((*pL > 0))
         {
             *pS = (Max - Min);
@@ -452,13 +449,13 @@ internal partial class Module1
                 {
                     if ((*pL > 0.5))
                     {
-                        tr = (2.0 - Max) - Min;
+                        divisor = (2.0 - Max) - Min;
                     }
                     else
                     {
-                        tr = delta;
+                        divisor = maxPlusMin;
                     }
-                    *pS = *pS / tr;
+                    *pS = *pS / divisor;
                     tmpR = ((Max - R) / (Max - Min));
                     tmpG = ((Max - G) / (Max - Min));
                     tmpB = ((Max - B) / (Max - Min));
@@ -466,37 +463,34 @@ internal partial class Module1
                     {
                         if (G == Min)
                         {
-                            tg = 5.0 + tmpB;
+                            *pH = 5.0 + tmpB;
                         }
                         else
                         {
-                            tg = 1.0 - tmpG;
+                            *pH = 1.0 - tmpG;
                         }
-                        *pH = tg;
                     }
                     else if (G == Max)
                     {
                         if (B == Min)
                         {
-                            tr = tmpR + 1.0;
+                            *pH = tmpR + 1.0;
                         }
                         else
                         {
-                            tr = 3.0 - tmpB;
+                            *pH = 3.0 - tmpB;
                         }
-                        *pH = tr;
                     }
                     else
                     {
                         if (R == Min)
                         {
-                            tg = tmpG + 3.0;
+                            *pH = tmpG + 3.0;
                         }
                         else
                         {
-                            tg = 5.0 - tmpR;
+                            *pH = 5.0 - tmpR;
                         }
-                        *pH = tg;
                     }
                     *pH = *pH / 6.0;
                 }
