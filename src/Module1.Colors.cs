@@ -569,7 +569,7 @@ internal partial class Module1
             {
                 alpha = ParsePercentage(alphaOffset.Val.InnerText) + alpha;
             }
-            iColor = (((((uint)(alpha * 255)) & 0xFF) << 8 | unchecked((uint)(iTestColor & 0xFF)))  << 8| unchecked((uint)(((iTestColor >> 8)) & 0xFF)))  << 8| unchecked((uint)(((iTestColor >> 16)) & 0xFF));
+            iColor = (((((uint)(alpha * 255)) & 0xFF) << 8 | (iTestColor & 0xFF))  << 8| ((iTestColor >> 8) & 0xFF))  << 8| ((iTestColor >> 16) & 0xFF);
         }
         else if (rgbColorModelPercentage != null)
         {
@@ -611,7 +611,7 @@ internal partial class Module1
         else if (rgbColorModelHex != null)
         {
             uint IniCol = unchecked((uint)int.Parse( rgbColorModelHex.Val, NumberStyles.AllowHexSpecifier));
-            Clr = unchecked(((((((IniCol & 0xFF) | 0xFFFFFF00) << 8 | unchecked(((IniCol >> 8)) & 0xFF)))  << 8| unchecked(((IniCol >> 16)) & 0xFF))));
+            Clr = (((IniCol & 0xFF) | 0xFFFFFF00) << 8 | ((IniCol >> 8) & 0xFF))  << 8| ((IniCol >> 16) & 0xFF);
         }
         else if (rgbColorModelPercentage != null)
         {
