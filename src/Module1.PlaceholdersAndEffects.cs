@@ -214,7 +214,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             }
             else if (element is SystemColor)
             {
-                return ((uint)GetSysColor(Convert.ToInt32((object)((SystemColor)element).Val.Value)) | 0xFF000000);
+                return (GetSysColor(Convert.ToInt32(((SystemColor)element).Val.Value)) | 0xFF000000);
             }
 
             return (0xFFFFFF);
@@ -236,8 +236,8 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                 clrFrom = GetColorTypeAlphaValue(pPptx, colorChange.ColorFrom);
                 clrTo = GetColorTypeAlphaValue(pPptx, colorChange.ColorTo);
                 bUseAlpha = true;
-                if (colorChange.UseAlpha != null && ((OpenXmlSimpleValue<bool>)colorChange.UseAlpha).HasValue == true)
-                    bUseAlpha = (BooleanValue)colorChange.UseAlpha ? true : false;
+                if (colorChange.UseAlpha != null && colorChange.UseAlpha.HasValue == true)
+                    bUseAlpha = colorChange.UseAlpha;
                 iResult = L_SetBitmapRgnColor(pBitmap, clrFrom, 1);
                 if (iResult == PegConstants.SUCCESS)
                 {
@@ -271,10 +271,10 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             LuminanceEffect luminanceEffect;
 
             int iCounter = 0, contrast, brightness;
-            luminanceEffect = (LuminanceEffect)Pict.BlipFill.Blip.GetFirstChild<LuminanceEffect>();
+            luminanceEffect = Pict.BlipFill.Blip.GetFirstChild<LuminanceEffect>();
             Grayscale grayscale = Pict.BlipFill.Blip.GetFirstChild<Grayscale>();
-            BiLevel biLevel = (BiLevel)Pict.BlipFill.Blip.GetFirstChild<BiLevel>();
-            Duotone duotone = (Duotone)Pict.BlipFill.Blip.GetFirstChild<Duotone>();
+            BiLevel biLevel = Pict.BlipFill.Blip.GetFirstChild<BiLevel>();
+            Duotone duotone = Pict.BlipFill.Blip.GetFirstChild<Duotone>();
             ColorChange colorChange = Pict.BlipFill.Blip.GetFirstChild<ColorChange>();
 
             contrast = 0;
