@@ -192,8 +192,8 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
         {
             if (element is HslColor)
             {
-                HslColor tmpFirstChild = (HslColor)element;
-                return (GetHslColor(Int32Value.ToInt32(tmpFirstChild.HueValue), Int32Value.ToInt32(tmpFirstChild.SatValue), Int32Value.ToInt32(tmpFirstChild.LumValue), 1));
+                HslColor hslColor = (HslColor)element;
+                return (GetHslColor(Int32Value.ToInt32(hslColor.HueValue), Int32Value.ToInt32(hslColor.SatValue), Int32Value.ToInt32(hslColor.LumValue), 1));
             }
             else if (element is PresetColor)
             {
@@ -201,8 +201,8 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             }
             else if (element is RgbColorModelHex)
             {
-                uint tmpUint = uint.Parse(((RgbColorModelHex)element).Val, System.Globalization.NumberStyles.AllowHexSpecifier);
-                return ((((0x000000FF & tmpUint) | 0xFFFFFF00) << 8 | ((0x0000ff00 & tmpUint) >> 8)) << 8 | ((0x00ff0000 & tmpUint) >> 16));
+                uint rgb = uint.Parse(((RgbColorModelHex)element).Val, System.Globalization.NumberStyles.AllowHexSpecifier);
+                return ((((0x000000FF & rgb) | 0xFFFFFF00) << 8 | ((0x0000ff00 & rgb) >> 8)) << 8 | ((0x00ff0000 & rgb) >> 16));
             }
             else if (element is RgbColorModelPercentage)
             {
@@ -270,7 +270,7 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
             DocumentFormat.OpenXml.OpenXmlElement element;
             LuminanceEffect luminanceEffect;
 
-            int iCounter = 0, contrast, brightness;
+            int bHasBrightness = 0, contrast, brightness;
             luminanceEffect = Pict.BlipFill.Blip.GetFirstChild<LuminanceEffect>();
             Grayscale grayscale = Pict.BlipFill.Blip.GetFirstChild<Grayscale>();
             BiLevel biLevel = Pict.BlipFill.Blip.GetFirstChild<BiLevel>();
@@ -284,13 +284,13 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                 if (null != luminanceEffect.Brightness)
                 {
                     brightness = ((Int32Value.ToInt32(luminanceEffect.Brightness) + 100000) * 2000 / 200000) - 1000;
-                    iCounter = 1;
+                    bHasBrightness = 1;
                 }
                 if (null != luminanceEffect.Contrast)
                 {
                     contrast = (Int32Value.ToInt32(luminanceEffect.Contrast) + 100000) * 2000 / 200000 - 1000;
                 }
-                if (null != luminanceEffect.Contrast || iCounter != 0)
+                if (null != luminanceEffect.Contrast || bHasBrightness != 0)
                 {
                     iResult = L_ContBrightIntBitmap(pBitmap, contrast, brightness, 0, 0);
                     if (iResult < 0)
