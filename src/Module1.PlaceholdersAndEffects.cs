@@ -427,9 +427,8 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                     }
                     if (myPlaceholder != null)
                     {
-                        DocumentFormat.OpenXml.Presentation.Shape tmpShape = myPlaceholder.LayoutShape;
-                        if (tmpShape != null)
-                            layoutShape = tmpShape;
+                        if (myPlaceholder.LayoutShape != null)
+                            layoutShape = myPlaceholder.LayoutShape;
                     }
                     else if (placeholderShape.Type == null && placeholderShape.Index != null)
                     {
