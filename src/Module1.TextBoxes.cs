@@ -473,8 +473,8 @@ partial class Module1
                 {
                     if (Pptx.MyPptxSlide.MasterPlaceholders.phOthers[i].Placeholder.Index != null
                         && Pptx.CurrentPlaceholder.Index != null
-                        && ((int)(uint)(Pptx.MyPptxSlide.MasterPlaceholders.phOthers[i].Placeholder.Index)
-                        == (int)(uint)(Pptx.CurrentPlaceholder.Index)))
+                        && ((uint)(Pptx.MyPptxSlide.MasterPlaceholders.phOthers[i].Placeholder.Index)
+                        == (uint)(Pptx.CurrentPlaceholder.Index)))
                     {
                         l = Pptx.MyPptxSlide.MasterPlaceholders.phOthers[i];
                         break;
@@ -618,8 +618,8 @@ partial class Module1
                     if (Pptx.MyPptxSlide.Placeholders.phOthers[i].Placeholder.Index != null
                         && Pptx.CurrentPlaceholder != null
                         && Pptx.CurrentPlaceholder.Index != null
-                        && ((int)(uint)(Pptx.MyPptxSlide.Placeholders.phOthers[i].Placeholder.Index)
-                        == (int)(uint)(Pptx.CurrentPlaceholder.Index)))
+                        && ((uint)(Pptx.MyPptxSlide.Placeholders.phOthers[i].Placeholder.Index)
+                        == (uint)(Pptx.CurrentPlaceholder.Index)))
                     {
                         l = Pptx.MyPptxSlide.Placeholders.phOthers[i];
                         break;
