@@ -468,7 +468,7 @@ partial class Module1
             }
             else
             {
-                MyPlaceholder l = null;
+                MyPlaceholder otherPlaceholder = null;
                 for (int i = 0; i < Pptx.MyPptxSlide.MasterPlaceholders.phOthers.Count; ++i)
                 {
                     if (Pptx.MyPptxSlide.MasterPlaceholders.phOthers[i].Placeholder.Index != null
@@ -476,16 +476,16 @@ partial class Module1
                         && ((uint)(Pptx.MyPptxSlide.MasterPlaceholders.phOthers[i].Placeholder.Index)
                         == (uint)(Pptx.CurrentPlaceholder.Index)))
                     {
-                        l = Pptx.MyPptxSlide.MasterPlaceholders.phOthers[i];
+                        otherPlaceholder = Pptx.MyPptxSlide.MasterPlaceholders.phOthers[i];
                         break;
                     }
                 }
 
-                if (l != null
-                    && l.LayoutShape.TextBody != null
-                    && l.LayoutShape.TextBody.ListStyle != null)
+                if (otherPlaceholder != null
+                    && otherPlaceholder.LayoutShape.TextBody != null
+                    && otherPlaceholder.LayoutShape.TextBody.ListStyle != null)
                 {
-                    lStyle = l.LayoutShape.TextBody.ListStyle;
+                    lStyle = otherPlaceholder.LayoutShape.TextBody.ListStyle;
                 }
             }
 
@@ -612,7 +612,7 @@ partial class Module1
 
             if (Pptx.CurrentPlaceholder == null || Pptx.CurrentPlaceholder.Type == null || bFindInOthers)
             {
-                MyPlaceholder l = null;
+                MyPlaceholder otherPlaceholder = null;
                 for (int i = 0; i < Pptx.MyPptxSlide.Placeholders.phOthers.Count; ++i)
                 {
                     if (Pptx.MyPptxSlide.Placeholders.phOthers[i].Placeholder.Index != null
@@ -621,16 +621,16 @@ partial class Module1
                         && ((uint)(Pptx.MyPptxSlide.Placeholders.phOthers[i].Placeholder.Index)
                         == (uint)(Pptx.CurrentPlaceholder.Index)))
                     {
-                        l = Pptx.MyPptxSlide.Placeholders.phOthers[i];
+                        otherPlaceholder = Pptx.MyPptxSlide.Placeholders.phOthers[i];
                         break;
                     }
                 }
 
-                if (l != null
-                    && l.LayoutShape.TextBody != null
-                    && l.LayoutShape.TextBody.ListStyle != null)
+                if (otherPlaceholder != null
+                    && otherPlaceholder.LayoutShape.TextBody != null
+                    && otherPlaceholder.LayoutShape.TextBody.ListStyle != null)
                 {
-                    lStyle = l.LayoutShape.TextBody.ListStyle;
+                    lStyle = otherPlaceholder.LayoutShape.TextBody.ListStyle;
                 }
             }
 
