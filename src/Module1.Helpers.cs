@@ -14,7 +14,7 @@ internal sealed partial class Module1
 	{
 		if (args.Name.StartsWith("DocumentFormat.OpenXml"))
 		{
-			char* resourceDirectory = Module1.L_IntGetResourceDirectory(default(L_LEADResourceDirectory));
+			char* resourceDirectory = L_IntGetResourceDirectory(default(L_LEADResourceDirectory));
 			if (resourceDirectory != null)
 			{
 				string assemblyPath = System.IO.Path.Combine(new string(resourceDirectory), "DocumentFormat.OpenXml.dll");
@@ -49,11 +49,11 @@ internal sealed partial class Module1
 		AppDomain currentDomain = AppDomain.CurrentDomain;
 		if (hook != 0)
 		{
-			currentDomain.AssemblyResolve += Module1.ResolveOpenXmlAssembly;
+			currentDomain.AssemblyResolve += ResolveOpenXmlAssembly;
 		}
 		else
 		{
-			currentDomain.AssemblyResolve -= Module1.ResolveOpenXmlAssembly;
+			currentDomain.AssemblyResolve -= ResolveOpenXmlAssembly;
 		}
 	}
 
@@ -432,7 +432,7 @@ internal sealed partial class Module1
 
 	internal static int IsNaN(double value)
 	{
-		return Module1._isnan(value);
+		return _isnan(value);
 	}
 
 	internal static int AreClose(double a, double b, double epsilon)
@@ -581,7 +581,7 @@ internal sealed partial class Module1
 		{
 			IntPtr hGlobal = Marshal.StringToHGlobalUni(StrSource);
 			char* source = (char*)hGlobal.ToPointer();
-			Module1.wcscpy_s(pszDest, unchecked((uint)nDstLen), source);
+			wcscpy_s(pszDest, unchecked((uint)nDstLen), source);
 			Marshal.FreeHGlobal(new IntPtr(source));
 		}
 	}
@@ -646,9 +646,9 @@ internal sealed partial class Module1
 				break;
 			}
 		}
-		uint blueAndAlpha = ((uint)Convert.ToByte((object)(byte)((uint)(blue * 255.0) & 255u), provider) | 4294967040u) << 8;
-		uint upperBytes = ((uint)Convert.ToByte((object)(byte)((uint)(green * 255.0) & 255u), provider) | blueAndAlpha) << 8;
-		return Convert.ToByte((object)(byte)((uint)(red * 255.0) & 255u), provider) | upperBytes;
+		uint blueAndAlpha = ((uint)Convert.ToByte((byte)((uint)(blue * 255.0) & 255u), provider) | 4294967040u) << 8;
+		uint upperBytes = ((uint)Convert.ToByte((byte)((uint)(green * 255.0) & 255u), provider) | blueAndAlpha) << 8;
+		return Convert.ToByte((byte)((uint)(red * 255.0) & 255u), provider) | upperBytes;
 	}
 
 	internal unsafe static void RgbToHslChecked(uint rgb, double* pH, double* pS, double* pL)
@@ -799,11 +799,11 @@ internal sealed partial class Module1
 			{
 				luminance = 0;
 			}
-			return Module1.HslToRgbInvariant(hue / 21600000.0, saturation / 100000.0, luminance / 100000.0, 1.0);
+			return HslToRgbInvariant(hue / 21600000.0, saturation / 100000.0, luminance / 100000.0, 1.0);
 		}
 		if (Clr2Type.PresetColor != null)
 		{
-			return Module1.GetPresetColor(Clr2Type.PresetColor);
+			return GetPresetColor(Clr2Type.PresetColor);
 		}
 		if (Clr2Type.RgbColorModelHex != null)
 		{
@@ -821,7 +821,7 @@ internal sealed partial class Module1
 		}
 		if (Clr2Type.RgbColorModelPercentage != null)
 		{
-			return Module1.GetRgbPercentageColor(Clr2Type.RgbColorModelPercentage);
+			return GetRgbPercentageColor(Clr2Type.RgbColorModelPercentage);
 		}
 		if (Clr2Type.SystemColor != null && Clr2Type.SystemColor.LastColor != null)
 		{
@@ -866,11 +866,11 @@ internal sealed partial class Module1
 				{
 					luminance = 0;
 				}
-				*(int*)(brush + 4) = unchecked((int)Module1.HslToRgbInvariant(hue / 21600000.0, saturation / 100000.0, luminance / 100000.0, 1.0));
+				*(int*)(brush + 4) = unchecked((int)HslToRgbInvariant(hue / 21600000.0, saturation / 100000.0, luminance / 100000.0, 1.0));
 			}
 			else if (SolidFilling.PresetColor != null)
 			{
-				*(int*)(brush + 4) = unchecked((int)Module1.GetPresetColor(SolidFilling.PresetColor));
+				*(int*)(brush + 4) = unchecked((int)GetPresetColor(SolidFilling.PresetColor));
 			}
 			else if (SolidFilling.RgbColorModelHex != null)
 			{
@@ -889,11 +889,11 @@ internal sealed partial class Module1
 			}
 			else if (SolidFilling.RgbColorModelPercentage != null)
 			{
-				*(int*)(brush + 4) = unchecked((int)Module1.GetRgbPercentageColor(SolidFilling.RgbColorModelPercentage));
+				*(int*)(brush + 4) = unchecked((int)GetRgbPercentageColor(SolidFilling.RgbColorModelPercentage));
 			}
 			else if (SolidFilling.SchemeColor != null)
 			{
-				*(int*)(brush + 4) = unchecked((int)Module1.GetChartSchemeColor(chartStruct, SolidFilling.SchemeColor));
+				*(int*)(brush + 4) = unchecked((int)GetChartSchemeColor(chartStruct, SolidFilling.SchemeColor));
 			}
 			else if (SolidFilling.SystemColor != null)
 			{
@@ -924,29 +924,29 @@ internal sealed partial class Module1
 				*(int*)brush = 0;
 				if (firstStop.HslColor != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)Module1.HslToRgbInvariant((firstStop.HslColor.HueValue?.Value ?? 0) / 21600000.0, (firstStop.HslColor.SatValue?.Value ?? 0) / 100000.0, (firstStop.HslColor.LumValue?.Value ?? 0) / 100000.0, 1.0));
+					*(int*)(brush + 4) = unchecked((int)HslToRgbInvariant((firstStop.HslColor.HueValue?.Value ?? 0) / 21600000.0, (firstStop.HslColor.SatValue?.Value ?? 0) / 100000.0, (firstStop.HslColor.LumValue?.Value ?? 0) / 100000.0, 1.0));
 				}
 				else if (firstStop.PresetColor != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)Module1.GetPresetColor(firstStop.PresetColor));
+					*(int*)(brush + 4) = unchecked((int)GetPresetColor(firstStop.PresetColor));
 				}
 				else if (firstStop.RgbColorModelHex != null && firstStop.RgbColorModelHex.Val != null && firstStop.RgbColorModelHex.Val.HasValue && firstStop.RgbColorModelHex.Val.InnerText != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)Module1.GetElementColor(chartStruct.Pptx, firstStop.RgbColorModelHex));
+					*(int*)(brush + 4) = unchecked((int)GetElementColor(chartStruct.Pptx, firstStop.RgbColorModelHex));
 				}
 				else if (firstStop.RgbColorModelPercentage != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)Module1.GetRgbPercentageColor(firstStop.RgbColorModelPercentage));
+					*(int*)(brush + 4) = unchecked((int)GetRgbPercentageColor(firstStop.RgbColorModelPercentage));
 				}
 				else if (firstStop.SchemeColor != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)Module1.GetChartSchemeColor(chartStruct, firstStop.SchemeColor));
+					*(int*)(brush + 4) = unchecked((int)GetChartSchemeColor(chartStruct, firstStop.SchemeColor));
 				}
 				else if (firstStop.SystemColor != null && firstStop.SystemColor.Val != null && firstStop.SystemColor.Val.HasValue)
 				{
-					uint blueAndAlpha = ((uint)(byte)(Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val.Value, chartStruct.culture)) >> 16) | 4294967040u) << 8;
-					uint upperBytes = ((uint)(byte)(Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val.Value, chartStruct.culture)) >> 8) | blueAndAlpha) << 8;
-					*(int*)(brush + 4) = unchecked((byte)Module1.GetSysColor(Convert.ToInt32((object)firstStop.SystemColor.Val.Value, chartStruct.culture)) | (int)upperBytes);
+					uint blueAndAlpha = ((uint)(byte)(GetSysColor(Convert.ToInt32(firstStop.SystemColor.Val.Value, chartStruct.culture)) >> 16) | 4294967040u) << 8;
+					uint upperBytes = ((uint)(byte)(GetSysColor(Convert.ToInt32(firstStop.SystemColor.Val.Value, chartStruct.culture)) >> 8) | blueAndAlpha) << 8;
+					*(int*)(brush + 4) = unchecked((byte)GetSysColor(Convert.ToInt32(firstStop.SystemColor.Val.Value, chartStruct.culture)) | (int)upperBytes);
 				}
 			}
 			else
@@ -964,7 +964,7 @@ internal sealed partial class Module1
 			GradientFill gradientFill = chartSpProp.GetFirstChild<GradientFill>();
 			if (solidFill != null)
 			{
-				Module1.FillSolidBrush(chartStruct, solidFill, pMyBrush);
+				FillSolidBrush(chartStruct, solidFill, pMyBrush);
 			}
 			else
 			{
@@ -972,7 +972,7 @@ internal sealed partial class Module1
 				{
 					return 0;
 				}
-				Module1.FillGradientBrush(chartStruct, gradientFill, pMyBrush);
+				FillGradientBrush(chartStruct, gradientFill, pMyBrush);
 			}
 			return 1;
 		}
@@ -1022,7 +1022,7 @@ internal sealed partial class Module1
 			BodyProperties bodyProperties = txPr.GetFirstChild<BodyProperties>();
 			if (bodyProperties != null)
 			{
-				result = Module1.ReadBodyProperties(bodyProperties, (_BodyPr*)textProps);
+				result = ReadBodyProperties(bodyProperties, (_BodyPr*)textProps);
 				if (result != 1)
 				{
 					return result;
@@ -1034,7 +1034,7 @@ internal sealed partial class Module1
 				DefaultRunProperties runProperties = paragraph.ParagraphProperties.GetFirstChild<DefaultRunProperties>();
 				if (runProperties != null)
 				{
-					result = Module1.ReadDefaultRunProperties(runProperties, (_RunProps*)((byte*)textProps + 48), generalProps);
+					result = ReadDefaultRunProperties(runProperties, (_RunProps*)((byte*)textProps + 48), generalProps);
 				}
 			}
 			return result;
