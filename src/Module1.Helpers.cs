@@ -60,7 +60,7 @@ internal sealed partial class Module1
 	internal unsafe static void InitAxisMode(Axis* axis, _CHARTTYPE chartType, int autoLayout, _SeriesGrouping grouping)
 	{
 		Axis._AxisMode axisMode = ((chartType != _CHARTTYPE._BAR3DCHART) ? Axis._AxisMode._Category : Axis._AxisMode._Value);
-		*(int*)((byte*)axis + 484) = (int)axisMode;
+		axis->axisMode = axisMode;
 		int autoLayoutFlag;
 		if (autoLayout != 0 && axisMode != Axis._AxisMode._Value)
 		{
@@ -70,7 +70,7 @@ internal sealed partial class Module1
 		{
 			autoLayoutFlag = 0;
 		}
-		*(int*)((byte*)axis + 492) = autoLayoutFlag;
+		axis->autoLayout = autoLayoutFlag;
 		int stackedFlag;
 		if (grouping == _SeriesGrouping._STACKED)
 		{
@@ -80,7 +80,7 @@ internal sealed partial class Module1
 		{
 			stackedFlag = 0;
 		}
-		*(int*)((byte*)axis + 496) = stackedFlag;
+		axis->stacked = stackedFlag;
 	}
 
 	internal unsafe static void RgbToHsl(uint rgb, double* h, double* s, double* l)
@@ -371,27 +371,26 @@ internal sealed partial class Module1
 	{
 		if (pPieChart != null)
 		{
-			byte* chart = (byte*)pPieChart;
-			double startAngle = *(double*)(chart + 120);
+			double startAngle = pPieChart->startAngle;
 			int sectionIndex = 0;
-			if (0 < *(int*)(chart + 240))
+			if (0 < pPieChart->sectionCount)
 			{
 				int sectionOffset = 0;
 				do
 				{
-					byte* section = sectionOffset + *(byte**)(chart + 232);
+					byte* section = sectionOffset + pPieChart->sections;
 					double endAngle = *(double*)(section + 16) + startAngle;
 					double radians = endAngle * 3.14159265 / 180.0;
-					double halfSpanY = *(double*)(chart + 168) * 0.5;
-					double pointY = Math.Sin(radians) * halfSpanY + (*(double*)(chart + 152) + halfSpanY);
-					double halfSpanX = *(double*)(chart + 160) * 0.5;
-					*(double*)(section + 48) = Math.Cos(radians) * halfSpanX + (halfSpanX + *(double*)(chart + 144));
+					double halfSpanY = pPieChart->height * 0.5;
+					double pointY = Math.Sin(radians) * halfSpanY + (pPieChart->y + halfSpanY);
+					double halfSpanX = pPieChart->width * 0.5;
+					*(double*)(section + 48) = Math.Cos(radians) * halfSpanX + (halfSpanX + pPieChart->x);
 					*(double*)(section + 56) = pointY;
 					startAngle = endAngle;
 					sectionIndex++;
 					sectionOffset += 72;
 				}
-				while (sectionIndex < *(int*)(chart + 240));
+				while (sectionIndex < pPieChart->sectionCount);
 			}
 		}
 	}
@@ -403,30 +402,29 @@ internal sealed partial class Module1
 		*(int*)(data + 4) = 0;
 		*(int*)(data + 12) = 0;
 		*(int*)(data + 8) = 0;
-		*(double*)(data + 40) = 0.0;
-		*(double*)(data + 32) = 0.0;
+		a->maxValue = 0.0;
+		a->minValue = 0.0;
 		*(int*)data = 0;
 		*(int*)(data + 20) = 0;
-		*(int*)(data + 24) = 0;
-		*(int*)(data + 28) = 0;
+		a->pointCount = 0;
+		a->dataType = 0;
 		return a;
 	}
 
 	internal unsafe static SeriesData* InitSeriesData(SeriesData* a)
 	{
-		byte* data = (byte*)a;
-		*(int*)(data + 4) = 0;
-		*(int*)(data + 20) = 0;
-		*(int*)(data + 28) = 0;
-		*(int*)(data + 24) = 0;
-		*(int*)data = 0;
-		*(int*)(data + 16) = 0;
-		*(int*)(data + 12) = 1;
-		*(int*)(data + 8) = 1;
-		*(double*)(data + 56) = 0.0;
-		*(double*)(data + 48) = 0.0;
-		*(double*)(data + 40) = 0.0;
-		*(double*)(data + 32) = 0.0;
+		a->order = 0;
+		a->explosion = 0;
+		a->bubble3D = 0;
+		a->invertIfNegative = 0;
+		a->idx = 0;
+		a->smooth = 0;
+		a->showMarker = 1;
+		a->visible = 1;
+		a->yMax = 0.0;
+		a->yMin = 0.0;
+		a->xMax = 0.0;
+		a->xMin = 0.0;
 		return a;
 	}
 
@@ -835,8 +833,7 @@ internal sealed partial class Module1
 	{
 		if (chartStruct != null && SolidFilling != null && pMyBrush != null)
 		{
-			byte* brush = (byte*)pMyBrush;
-			*(int*)brush = 0;
+			pMyBrush->lbStyle = 0;
 			if (SolidFilling.HslColor != null)
 			{
 				int hue;
@@ -866,11 +863,11 @@ internal sealed partial class Module1
 				{
 					luminance = 0;
 				}
-				*(int*)(brush + 4) = unchecked((int)HslToRgbInvariant(hue / 21600000.0, saturation / 100000.0, luminance / 100000.0, 1.0));
+				pMyBrush->lbColor = HslToRgbInvariant(hue / 21600000.0, saturation / 100000.0, luminance / 100000.0, 1.0);
 			}
 			else if (SolidFilling.PresetColor != null)
 			{
-				*(int*)(brush + 4) = unchecked((int)GetPresetColor(SolidFilling.PresetColor));
+				pMyBrush->lbColor = GetPresetColor(SolidFilling.PresetColor);
 			}
 			else if (SolidFilling.RgbColorModelHex != null)
 			{
@@ -885,15 +882,15 @@ internal sealed partial class Module1
 				{
 					alpha = (double)(int)alphaElement.Val / 100000.0;
 				}
-				*(int*)(brush + 4) = unchecked(((((int)(uint)(alpha * 255.0) & 255) << 8 | (byte)rgb) << 8 | (byte)(rgb >> 8)) << 8 | (byte)(rgb >> 16));
+				pMyBrush->lbColor = unchecked((uint)(((((int)(uint)(alpha * 255.0) & 255) << 8 | (byte)rgb) << 8 | (byte)(rgb >> 8)) << 8 | (byte)(rgb >> 16)));
 			}
 			else if (SolidFilling.RgbColorModelPercentage != null)
 			{
-				*(int*)(brush + 4) = unchecked((int)GetRgbPercentageColor(SolidFilling.RgbColorModelPercentage));
+				pMyBrush->lbColor = GetRgbPercentageColor(SolidFilling.RgbColorModelPercentage);
 			}
 			else if (SolidFilling.SchemeColor != null)
 			{
-				*(int*)(brush + 4) = unchecked((int)GetChartSchemeColor(chartStruct, SolidFilling.SchemeColor));
+				pMyBrush->lbColor = GetChartSchemeColor(chartStruct, SolidFilling.SchemeColor);
 			}
 			else if (SolidFilling.SystemColor != null)
 			{
@@ -908,7 +905,7 @@ internal sealed partial class Module1
 				catch (Exception)
 				{
 				}
-				*(int*)(brush + 4) = unchecked((((byte)systemColor | -256) << 8 | (byte)(systemColor >> 8)) << 8 | (byte)(systemColor >> 16));
+				pMyBrush->lbColor = unchecked((uint)((((byte)systemColor | -256) << 8 | (byte)(systemColor >> 8)) << 8 | (byte)(systemColor >> 16)));
 			}
 		}
 	}
@@ -917,41 +914,40 @@ internal sealed partial class Module1
 	{
 		if (chartStruct != null && GradFilling != null && pMyBrush != null)
 		{
-			byte* brush = (byte*)pMyBrush;
 			GradientStop firstStop = GradFilling.GradientStopList.GetFirstChild<GradientStop>();
 			if (firstStop != null)
 			{
-				*(int*)brush = 0;
+				pMyBrush->lbStyle = 0;
 				if (firstStop.HslColor != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)HslToRgbInvariant((firstStop.HslColor.HueValue?.Value ?? 0) / 21600000.0, (firstStop.HslColor.SatValue?.Value ?? 0) / 100000.0, (firstStop.HslColor.LumValue?.Value ?? 0) / 100000.0, 1.0));
+					pMyBrush->lbColor = HslToRgbInvariant((firstStop.HslColor.HueValue?.Value ?? 0) / 21600000.0, (firstStop.HslColor.SatValue?.Value ?? 0) / 100000.0, (firstStop.HslColor.LumValue?.Value ?? 0) / 100000.0, 1.0);
 				}
 				else if (firstStop.PresetColor != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)GetPresetColor(firstStop.PresetColor));
+					pMyBrush->lbColor = GetPresetColor(firstStop.PresetColor);
 				}
 				else if (firstStop.RgbColorModelHex != null && firstStop.RgbColorModelHex.Val != null && firstStop.RgbColorModelHex.Val.HasValue && firstStop.RgbColorModelHex.Val.InnerText != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)GetElementColor(chartStruct.Pptx, firstStop.RgbColorModelHex));
+					pMyBrush->lbColor = GetElementColor(chartStruct.Pptx, firstStop.RgbColorModelHex);
 				}
 				else if (firstStop.RgbColorModelPercentage != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)GetRgbPercentageColor(firstStop.RgbColorModelPercentage));
+					pMyBrush->lbColor = GetRgbPercentageColor(firstStop.RgbColorModelPercentage);
 				}
 				else if (firstStop.SchemeColor != null)
 				{
-					*(int*)(brush + 4) = unchecked((int)GetChartSchemeColor(chartStruct, firstStop.SchemeColor));
+					pMyBrush->lbColor = GetChartSchemeColor(chartStruct, firstStop.SchemeColor);
 				}
 				else if (firstStop.SystemColor != null && firstStop.SystemColor.Val != null && firstStop.SystemColor.Val.HasValue)
 				{
 					uint blueAndAlpha = ((uint)(byte)(GetSysColor(Convert.ToInt32(firstStop.SystemColor.Val.Value, chartStruct.culture)) >> 16) | 4294967040u) << 8;
 					uint upperBytes = ((uint)(byte)(GetSysColor(Convert.ToInt32(firstStop.SystemColor.Val.Value, chartStruct.culture)) >> 8) | blueAndAlpha) << 8;
-					*(int*)(brush + 4) = unchecked((byte)GetSysColor(Convert.ToInt32(firstStop.SystemColor.Val.Value, chartStruct.culture)) | (int)upperBytes);
+					pMyBrush->lbColor = (byte)GetSysColor(Convert.ToInt32(firstStop.SystemColor.Val.Value, chartStruct.culture)) | upperBytes;
 				}
 			}
 			else
 			{
-				*(int*)brush = 1;
+				pMyBrush->lbStyle = 1;
 			}
 		}
 	}
@@ -1005,10 +1001,10 @@ internal sealed partial class Module1
 		if ((bodyPrElement.Vertical == null || bodyPrElement.Vertical.Value == TextVerticalValues.Horizontal) && (bodyPrElement.UpRight == null || !((OpenXmlSimpleValue<bool>)bodyPrElement.UpRight).HasValue || ((OpenXmlSimpleValue<bool>)bodyPrElement.UpRight).Value != true) && bodyPrElement.Rotation != null && ((OpenXmlSimpleValue<int>)bodyPrElement.Rotation).HasValue && ((OpenXmlSimpleValue<int>)bodyPrElement.Rotation).Value != -60000000)
 		{
 			double rotation = (double)((OpenXmlSimpleValue<int>)bodyPrElement.Rotation).Value / 60000.0;
-			*(double*)((byte*)bodyPr + 32) = rotation;
+			bodyPr->rotation = rotation;
 			if (rotation < 0.0)
 			{
-				*(double*)((byte*)bodyPr + 32) = rotation + 360.0;
+				bodyPr->rotation = rotation + 360.0;
 			}
 		}
 		return 1;
@@ -1022,7 +1018,7 @@ internal sealed partial class Module1
 			BodyProperties bodyProperties = txPr.GetFirstChild<BodyProperties>();
 			if (bodyProperties != null)
 			{
-				result = ReadBodyProperties(bodyProperties, (_BodyPr*)textProps);
+				result = ReadBodyProperties(bodyProperties, &textProps->bodyPr);
 				if (result != 1)
 				{
 					return result;
@@ -1034,7 +1030,7 @@ internal sealed partial class Module1
 				DefaultRunProperties runProperties = paragraph.ParagraphProperties.GetFirstChild<DefaultRunProperties>();
 				if (runProperties != null)
 				{
-					result = ReadDefaultRunProperties(runProperties, (_RunProps*)((byte*)textProps + 48), generalProps);
+					result = ReadDefaultRunProperties(runProperties, &textProps->runProps, generalProps);
 				}
 			}
 			return result;
