@@ -61,36 +61,29 @@ internal sealed partial class Module1
 	{
 		Axis._AxisMode axisMode = ((chartType != _CHARTTYPE._BAR3DCHART) ? Axis._AxisMode._Category : Axis._AxisMode._Value);
 		axis->axisMode = axisMode;
-		int autoLayoutFlag;
 		if (autoLayout != 0 && axisMode != Axis._AxisMode._Value)
 		{
-			autoLayoutFlag = 1;
+			axis->autoLayout = 1;
 		}
 		else
 		{
-			autoLayoutFlag = 0;
+			axis->autoLayout = 0;
 		}
-		axis->autoLayout = autoLayoutFlag;
-		int stackedFlag;
 		if (grouping == _SeriesGrouping._STACKED)
 		{
-			stackedFlag = 1;
+			axis->stacked = 1;
 		}
 		else
 		{
-			stackedFlag = 0;
+			axis->stacked = 0;
 		}
-		axis->stacked = stackedFlag;
 	}
 
 	internal unsafe static void RgbToHsl(uint rgb, double* h, double* s, double* l)
 	{
-		byte redByte = (byte)rgb;
-		double red = (double)redByte / 255.0;
-		byte greenByte = (byte)(rgb >> 8);
-		double green = (double)greenByte / 255.0;
-		byte blueByte = (byte)(rgb >> 16);
-		double blue = (double)blueByte / 255.0;
+		double red = (byte)rgb / 255.0;
+		double green = (byte)(rgb >> 8) / 255.0;
+		double blue = (byte)(rgb >> 16) / 255.0;
 		*h = 0.0;
 		*s = 0.0;
 		*l = 0.0;
@@ -146,8 +139,7 @@ internal sealed partial class Module1
 				}
 				else
 				{
-					double complement = 2.0 - max - min;
-					divisor = complement;
+					divisor = 2.0 - max - min;
 				}
 				*s = delta / divisor;
 				double redDistance = (max - red) / delta;
@@ -155,42 +147,36 @@ internal sealed partial class Module1
 				double blueDistance = (max - blue) / delta;
 				if (red == max)
 				{
-					double hue;
 					if (green == min)
 					{
-						hue = blueDistance + 5.0;
+						*h = blueDistance + 5.0;
 					}
 					else
 					{
-						hue = 1.0 - greenDistance;
+						*h = 1.0 - greenDistance;
 					}
-					*h = hue;
 				}
 				else if (green == max)
 				{
-					double hue;
 					if (blue == min)
 					{
-						hue = redDistance + 1.0;
+						*h = redDistance + 1.0;
 					}
 					else
 					{
-						hue = 3.0 - blueDistance;
+						*h = 3.0 - blueDistance;
 					}
-					*h = hue;
 				}
 				else
 				{
-					double hue;
 					if (red == min)
 					{
-						hue = greenDistance + 3.0;
+						*h = greenDistance + 3.0;
 					}
 					else
 					{
-						hue = 5.0 - redDistance;
+						*h = 5.0 - redDistance;
 					}
-					*h = hue;
 				}
 				*h = *h / 6.0;
 			}
@@ -205,13 +191,11 @@ internal sealed partial class Module1
 		double upper;
 		if (L <= 0.5)
 		{
-			double value = (S + 1.0) * L;
-			upper = value;
+			upper = (S + 1.0) * L;
 		}
 		else
 		{
-			double value = S + L - S * L;
-			upper = value;
+			upper = S + L - S * L;
 		}
 		if (upper > 0.0)
 		{
@@ -266,12 +250,7 @@ internal sealed partial class Module1
 		{
 			absolute = value;
 		}
-		double absoluteForFloor = value * -1.0;
-		if (value >= 0.0)
-		{
-			absoluteForFloor = value;
-		}
-		if (Math.Floor(absoluteForFloor) != absolute)
+		if (Math.Floor(absolute) != absolute)
 		{
 			return 0;
 		}
@@ -435,16 +414,14 @@ internal sealed partial class Module1
 
 	internal static int AreClose(double a, double b, double epsilon)
 	{
-		int result;
 		if (a != b && !(Math.Abs(a - b) < epsilon))
 		{
-			result = 0;
+			return 0;
 		}
 		else
 		{
-			result = 1;
+			return 1;
 		}
-		return result;
 	}
 
 	internal unsafe static int FindChar(char* str, [MarshalAs(UnmanagedType.U2)] char c, int startIndex)
@@ -520,16 +497,15 @@ internal sealed partial class Module1
 				if (startIndex < length && endIndex < length)
 				{
 					int lastIndex = length - 1;
-					int searchStart;
+					int index;
 					if (lastIndex >= endIndex)
 					{
-						searchStart = endIndex;
+						index = endIndex;
 					}
 					else
 					{
-						searchStart = lastIndex;
+						index = lastIndex;
 					}
-					int index = searchStart;
 					if (index >= startIndex)
 					{
 						do
@@ -552,10 +528,9 @@ internal sealed partial class Module1
 
 	internal unsafe static int IsEmptyString(char* pStr)
 	{
-		int result;
 		if (pStr == null)
 		{
-			result = 1;
+			return 1;
 		}
 		else
 		{
@@ -568,9 +543,8 @@ internal sealed partial class Module1
 				}
 				while (*end != '\0');
 			}
-			result = ((end - pStr == 0) ? 1 : 0);
+			return ((end - pStr == 0) ? 1 : 0);
 		}
-		return result;
 	}
 
 	internal unsafe static void CopyToBuffer(char* pszDest, int nDstLen, string StrSource)
@@ -593,13 +567,11 @@ internal sealed partial class Module1
 		double upper;
 		if (L <= 0.5)
 		{
-			double value = (S + 1.0) * L;
-			upper = value;
+			upper = (S + 1.0) * L;
 		}
 		else
 		{
-			double value = S + L - S * L;
-			upper = value;
+			upper = S + L - S * L;
 		}
 		if (upper > 0.0)
 		{
@@ -653,12 +625,9 @@ internal sealed partial class Module1
 	{
 		if (pH != null && pS != null && pL != null)
 		{
-			byte redByte = (byte)rgb;
-			double red = (double)redByte / 255.0;
-			byte greenByte = (byte)(rgb >> 8);
-			double green = (double)greenByte / 255.0;
-			byte blueByte = (byte)(rgb >> 16);
-			double blue = (double)blueByte / 255.0;
+			double red = (byte)rgb / 255.0;
+			double green = (byte)(rgb >> 8) / 255.0;
+			double blue = (byte)(rgb >> 16) / 255.0;
 			*pH = 0.0;
 			*pS = 0.0;
 			*pL = 0.0;
@@ -714,8 +683,7 @@ internal sealed partial class Module1
 					}
 					else
 					{
-						double complement = 2.0 - max - min;
-						divisor = complement;
+						divisor = 2.0 - max - min;
 					}
 					*pS = delta / divisor;
 					double redDistance = (max - red) / delta;
@@ -723,42 +691,36 @@ internal sealed partial class Module1
 					double blueDistance = (max - blue) / delta;
 					if (red == max)
 					{
-						double hue;
 						if (green == min)
 						{
-							hue = blueDistance + 5.0;
+							*pH = blueDistance + 5.0;
 						}
 						else
 						{
-							hue = 1.0 - greenDistance;
+							*pH = 1.0 - greenDistance;
 						}
-						*pH = hue;
 					}
 					else if (green == max)
 					{
-						double hue;
 						if (blue == min)
 						{
-							hue = redDistance + 1.0;
+							*pH = redDistance + 1.0;
 						}
 						else
 						{
-							hue = 3.0 - blueDistance;
+							*pH = 3.0 - blueDistance;
 						}
-						*pH = hue;
 					}
 					else
 					{
-						double hue;
 						if (red == min)
 						{
-							hue = greenDistance + 3.0;
+							*pH = greenDistance + 3.0;
 						}
 						else
 						{
-							hue = 5.0 - redDistance;
+							*pH = 5.0 - redDistance;
 						}
-						*pH = hue;
 					}
 					*pH = *pH / 6.0;
 				}
@@ -805,17 +767,15 @@ internal sealed partial class Module1
 		}
 		if (Clr2Type.RgbColorModelHex != null)
 		{
-			uint result;
 			if (Clr2Type.RgbColorModelHex.Val != null && Clr2Type.RgbColorModelHex.Val.HasValue && Clr2Type.RgbColorModelHex.Val.InnerText != null)
 			{
 				uint rgb = unchecked((uint)int.Parse(Clr2Type.RgbColorModelHex.Val.InnerText, NumberStyles.AllowHexSpecifier));
-				result = (((uint)(byte)rgb | 4294967040u) << 8 | (byte)(rgb >> 8)) << 8 | (byte)(rgb >> 16);
+				return (((uint)(byte)rgb | 4294967040u) << 8 | (byte)(rgb >> 8)) << 8 | (byte)(rgb >> 16);
 			}
 			else
 			{
-				result = 4278190080u;
+				return 4278190080u;
 			}
-			return result;
 		}
 		if (Clr2Type.RgbColorModelPercentage != null)
 		{
