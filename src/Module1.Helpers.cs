@@ -838,7 +838,7 @@ internal sealed partial class Module1
 				}
 				double alpha = 1.0;
 				Alpha alphaElement = SolidFilling.RgbColorModelHex.GetFirstChild<Alpha>();
-				if (alphaElement != null && alphaElement.Val != null && ((OpenXmlSimpleValue<int>)alphaElement.Val).HasValue)
+				if (alphaElement != null && alphaElement.Val != null && alphaElement.Val.HasValue)
 				{
 					alpha = (double)(int)alphaElement.Val / 100000.0;
 				}
@@ -958,9 +958,9 @@ internal sealed partial class Module1
 		{
 			return -13;
 		}
-		if ((bodyPrElement.Vertical == null || bodyPrElement.Vertical.Value == TextVerticalValues.Horizontal) && (bodyPrElement.UpRight == null || !((OpenXmlSimpleValue<bool>)bodyPrElement.UpRight).HasValue || ((OpenXmlSimpleValue<bool>)bodyPrElement.UpRight).Value != true) && bodyPrElement.Rotation != null && ((OpenXmlSimpleValue<int>)bodyPrElement.Rotation).HasValue && ((OpenXmlSimpleValue<int>)bodyPrElement.Rotation).Value != -60000000)
+		if ((bodyPrElement.Vertical == null || bodyPrElement.Vertical.Value == TextVerticalValues.Horizontal) && (bodyPrElement.UpRight == null || !bodyPrElement.UpRight.HasValue || bodyPrElement.UpRight.Value != true) && bodyPrElement.Rotation != null && bodyPrElement.Rotation.HasValue && bodyPrElement.Rotation.Value != -60000000)
 		{
-			double rotation = (double)((OpenXmlSimpleValue<int>)bodyPrElement.Rotation).Value / 60000.0;
+			double rotation = (double)bodyPrElement.Rotation.Value / 60000.0;
 			bodyPr->rotation = rotation;
 			if (rotation < 0.0)
 			{
