@@ -7,26 +7,26 @@ internal partial class Module1
 		{
 			lineChart2 = (DocumentFormat.OpenXml.Drawing.Charts.LineChart)chartElement;
 			int num = 1;
-			*(int*)lineChart = 1;
+			lineChart->varyColors = 1;
 			if (lineChart2.VaryColors != null && (object)lineChart2.VaryColors.Val != null && lineChart2.VaryColors.Val.HasValue)
 			{
-				*(int*)lineChart = (lineChart2.VaryColors.Val == true ? 1 : 0);
+				lineChart->varyColors = (lineChart2.VaryColors.Val == true ? 1 : 0);
 			}
 			DocumentFormat.OpenXml.Drawing.Charts.ShowMarker firstChild = lineChart2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.ShowMarker>();
 			if (firstChild != null && (object)firstChild.Val != null && firstChild.Val.HasValue)
 			{
-				*(int*)((byte*)lineChart + 8) = (firstChild.Val == true ? 1 : 0);
+				lineChart->showMarker = (firstChild.Val == true ? 1 : 0);
 			}
 			DocumentFormat.OpenXml.Drawing.Charts.Smooth firstChild2 = lineChart2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.Smooth>();
 			if (firstChild2 != null && (object)firstChild2.Val != null && firstChild2.Val.HasValue)
 			{
-				*(int*)((byte*)lineChart + 12) = (firstChild2.Val == true ? 1 : 0);
+				lineChart->smooth = (firstChild2.Val == true ? 1 : 0);
 			}
 			DocumentFormat.OpenXml.Drawing.Charts.DataLabels firstChild3 = lineChart2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.DataLabels>();
 			if (firstChild3 != null)
 			{
-				*(int*)((byte*)lineChart + 4) = 1;
-				num = Module1.ReadDataLabels(firstChild3, (ChartsWindows._DLBLS*)((byte*)lineChart + 16), generalProperties);
+				lineChart->dataLabelsExist = 1;
+				num = Module1.ReadDataLabels(firstChild3, &lineChart->dataLabels, generalProperties);
 			}
 			return num;
 		}
@@ -42,18 +42,18 @@ internal partial class Module1
 			DocumentFormat.OpenXml.Drawing.Charts.VaryColors firstChild = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.VaryColors>();
 			if (firstChild != null && (object)firstChild.Val != null && firstChild.Val.HasValue == value)
 			{
-				*(int*)((byte*)pieChart + 4) = (firstChild.Val.Value ? 1 : 0);
+				pieChart->varyColors = (firstChild.Val.Value ? 1 : 0);
 			}
 			DocumentFormat.OpenXml.Drawing.Charts.DataLabels firstChild2 = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.DataLabels>();
 			if (firstChild2 != null)
 			{
-				*(int*)((byte*)pieChart + 8) = 1;
-				num = Module1.ReadDataLabels(firstChild2, (ChartsWindows._DLBLS*)((byte*)pieChart + 16), generalProperties);
+				pieChart->dataLabelsExist = 1;
+				num = Module1.ReadDataLabels(firstChild2, &pieChart->dataLabels, generalProperties);
 			}
 			DocumentFormat.OpenXml.Drawing.Charts.FirstSliceAngle firstChild3 = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.FirstSliceAngle>();
 			if (firstChild3 != null && (object)firstChild3.Val != null && firstChild3.Val.HasValue == value)
 			{
-				*(int*)((byte*)pieChart + 280) = (int)firstChild3.Val.Value;
+				pieChart->firstSliceAngle = (int)firstChild3.Val.Value;
 			}
 			return num;
 		}
@@ -75,29 +75,29 @@ internal partial class Module1
 					{
 						if (innerText == "standard")
 						{
-							*(int*)radarChart = 2;
+							radarChart->style = 2;
 						}
 					}
 					else
 					{
-						*(int*)radarChart = 1;
+						radarChart->style = 1;
 					}
 				}
 				else
 				{
-					*(int*)radarChart = 0;
+					radarChart->style = 0;
 				}
 			}
-			*(int*)((byte*)radarChart + 4) = 1;
+			radarChart->varyColors = 1;
 			if (radarChart2.VaryColors != null && (object)radarChart2.VaryColors.Val != null && radarChart2.VaryColors.Val.HasValue)
 			{
-				*(int*)((byte*)radarChart + 4) = (radarChart2.VaryColors.Val == true ? 1 : 0);
+				radarChart->varyColors = (radarChart2.VaryColors.Val == true ? 1 : 0);
 			}
 			DocumentFormat.OpenXml.Drawing.Charts.DataLabels firstChild = radarChart2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.DataLabels>();
 			if (firstChild != null)
 			{
-				*(int*)((byte*)radarChart + 8) = 1;
-				num = Module1.ReadDataLabels(firstChild, (ChartsWindows._DLBLS*)((byte*)radarChart + 16), generalProperties);
+				radarChart->dataLabelsExist = 1;
+				num = Module1.ReadDataLabels(firstChild, &radarChart->dataLabels, generalProperties);
 			}
 			return num;
 		}
@@ -115,35 +115,35 @@ internal partial class Module1
 				switch (scatterChart2.ScatterStyle.Val.InnerText)
 				{
 				case "line":
-					*(int*)scatterChart = 1;
+					scatterChart->style = 1;
 					break;
 				case "lineMarker":
-					*(int*)scatterChart = 2;
+					scatterChart->style = 2;
 					break;
 				case "marker":
-					*(int*)scatterChart = 3;
+					scatterChart->style = 3;
 					break;
 				case "none":
-					*(int*)scatterChart = 0;
+					scatterChart->style = 0;
 					break;
 				case "smooth":
-					*(int*)scatterChart = 4;
+					scatterChart->style = 4;
 					break;
 				case "smoothMarker":
-					*(int*)scatterChart = 5;
+					scatterChart->style = 5;
 					break;
 				}
 			}
-			*(int*)((byte*)scatterChart + 4) = 1;
+			scatterChart->varyColors = 1;
 			if (scatterChart2.VaryColors != null && (object)scatterChart2.VaryColors.Val != null && scatterChart2.VaryColors.Val.HasValue)
 			{
-				*(int*)((byte*)scatterChart + 4) = (scatterChart2.VaryColors.Val == true ? 1 : 0);
+				scatterChart->varyColors = (scatterChart2.VaryColors.Val == true ? 1 : 0);
 			}
 			DocumentFormat.OpenXml.Drawing.Charts.DataLabels firstChild = scatterChart2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.DataLabels>();
 			if (firstChild != null)
 			{
-				*(int*)((byte*)scatterChart + 8) = 1;
-				num = Module1.ReadDataLabels(firstChild, (ChartsWindows._DLBLS*)((byte*)scatterChart + 16), generalProperties);
+				scatterChart->dataLabelsExist = 1;
+				num = Module1.ReadDataLabels(firstChild, &scatterChart->dataLabels, generalProperties);
 			}
 			return num;
 		}
@@ -302,7 +302,7 @@ internal partial class Module1
 					if (slidePart != null && slidePart.Slide != null && (slidePart.Slide.Show == null || (slidePart.Slide.Show != null && (bool)slidePart.Slide.Show)))
 					{
 						num += 1u;
-						if (*(int*)((byte*)pLoadOptions + 24) == (int)num)
+						if (pLoadOptions->nPageNumber == (int)num)
 						{
 							return slidePart;
 						}
@@ -320,12 +320,12 @@ internal partial class Module1
 	{
 		if (pSrcOptions != null)
 		{
-			DestOptions.bEnabled = *(int*)pSrcOptions;
-			DestOptions.dPageWidth = *(double*)((byte*)pSrcOptions + 8);
-			DestOptions.dPageHeight = *(double*)((byte*)pSrcOptions + 16);
-			DestOptions.uPageNumber = (uint)(*(int*)((byte*)pSrcOptions + 24));
-			DestOptions.uXResolution = (uint)(*(int*)((byte*)pSrcOptions + 28));
-			DestOptions.uYResolution = (uint)(*(int*)((byte*)pSrcOptions + 32));
+			DestOptions.bEnabled = pSrcOptions->bEnabled;
+			DestOptions.dPageWidth = pSrcOptions->dPageWidth;
+			DestOptions.dPageHeight = pSrcOptions->dPageHeight;
+			DestOptions.uPageNumber = (uint)pSrcOptions->nPageNumber;
+			DestOptions.uXResolution = (uint)pSrcOptions->nXResolution;
+			DestOptions.uYResolution = (uint)pSrcOptions->nYResolution;
 			return;
 		}
 		DestOptions.bEnabled = 0;
@@ -337,33 +337,33 @@ internal partial class Module1
 	internal static unsafe void GetShapeDimensions(PptxWindows.Pptx Pptx, PptxWindows._PPTXRECT2* rcDimensions, DocumentFormat.OpenXml.Presentation.ShapeProperties SpProperties)
 	{
 		long val = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Offset.Y));
-		*(double*)((byte*)rcDimensions + 8) = (double)((int)Pptx.Options.uYResolution) * (double)val / 914400.0;
+		rcDimensions->dTop = (double)((int)Pptx.Options.uYResolution) * (double)val / 914400.0;
 		long val2 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Offset.X));
-		*(double*)rcDimensions = (double)((int)Pptx.Options.uXResolution) * (double)val2 / 914400.0;
+		rcDimensions->dLeft = (double)((int)Pptx.Options.uXResolution) * (double)val2 / 914400.0;
 		long val3 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Extents.Cx));
-		*(double*)((byte*)rcDimensions + 16) = (double)((int)Pptx.Options.uXResolution) * (double)val3 / 914400.0;
+		rcDimensions->dWidth = (double)((int)Pptx.Options.uXResolution) * (double)val3 / 914400.0;
 		long val4 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Extents.Cy));
-		*(double*)((byte*)rcDimensions + 24) = (double)((int)Pptx.Options.uYResolution) * (double)val4 / 914400.0;
+		rcDimensions->dHeight = (double)((int)Pptx.Options.uYResolution) * (double)val4 / 914400.0;
 	}
 
 	internal static unsafe void GetShapeDimensions(PptxWindows.Pptx Pptx, PptxWindows._PPTXRECT2* rcDimensions, DocumentFormat.OpenXml.Office.Drawing.ShapeProperties SpProperties)
 	{
 		long val = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Offset.Y));
-		*(double*)((byte*)rcDimensions + 8) = (double)((int)Pptx.Options.uYResolution) * (double)val / 914400.0;
+		rcDimensions->dTop = (double)((int)Pptx.Options.uYResolution) * (double)val / 914400.0;
 		long val2 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Offset.X));
-		*(double*)rcDimensions = (double)((int)Pptx.Options.uXResolution) * (double)val2 / 914400.0;
+		rcDimensions->dLeft = (double)((int)Pptx.Options.uXResolution) * (double)val2 / 914400.0;
 		long val3 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Extents.Cx));
-		*(double*)((byte*)rcDimensions + 16) = (double)((int)Pptx.Options.uXResolution) * (double)val3 / 914400.0;
+		rcDimensions->dWidth = (double)((int)Pptx.Options.uXResolution) * (double)val3 / 914400.0;
 		long val4 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Extents.Cy));
-		*(double*)((byte*)rcDimensions + 24) = (double)((int)Pptx.Options.uYResolution) * (double)val4 / 914400.0;
+		rcDimensions->dHeight = (double)((int)Pptx.Options.uYResolution) * (double)val4 / 914400.0;
 	}
 
 	internal static unsafe void MapToGroupCoordinates(PptxWindows._PPTXRECT2* rcDimensions, PptxWindows.PptxManagedRect GrpSpDimensions, PptxWindows.PptxManagedRect GrpSpChDimensions)
 	{
-		*(double*)((byte*)rcDimensions + 8) = (*(double*)((byte*)rcDimensions + 8) - GrpSpChDimensions.Top) / GrpSpChDimensions.Height * GrpSpDimensions.Height + GrpSpDimensions.Top;
-		*(double*)rcDimensions = (*(double*)rcDimensions - GrpSpChDimensions.Left) / GrpSpChDimensions.Width * GrpSpDimensions.Width + GrpSpDimensions.Left;
-		*(double*)((byte*)rcDimensions + 16) = *(double*)((byte*)rcDimensions + 16) / GrpSpChDimensions.Width * GrpSpDimensions.Width;
-		*(double*)((byte*)rcDimensions + 24) = *(double*)((byte*)rcDimensions + 24) / GrpSpChDimensions.Height * GrpSpDimensions.Height;
+		rcDimensions->dTop = (rcDimensions->dTop - GrpSpChDimensions.Top) / GrpSpChDimensions.Height * GrpSpDimensions.Height + GrpSpDimensions.Top;
+		rcDimensions->dLeft = (rcDimensions->dLeft - GrpSpChDimensions.Left) / GrpSpChDimensions.Width * GrpSpDimensions.Width + GrpSpDimensions.Left;
+		rcDimensions->dWidth = rcDimensions->dWidth / GrpSpChDimensions.Width * GrpSpDimensions.Width;
+		rcDimensions->dHeight = rcDimensions->dHeight / GrpSpChDimensions.Height * GrpSpDimensions.Height;
 	}
 
 	internal static int GetGroupDimensions(PptxWindows.Pptx Pptx, DocumentFormat.OpenXml.OpenXmlElement Element, PptxWindows.PptxManagedRect GrpSpDimensions, PptxWindows.PptxManagedRect GrpSpChDimensions, int bIsLayout)
