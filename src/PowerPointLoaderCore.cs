@@ -26,7 +26,7 @@ internal partial class Module1
 			if (firstChild3 != null)
 			{
 				lineChart->dataLabelsExist = 1;
-				num = Module1.ReadDataLabels(firstChild3, &lineChart->dataLabels, generalProperties);
+				num = ReadDataLabels(firstChild3, &lineChart->dataLabels, generalProperties);
 			}
 			return num;
 		}
@@ -35,12 +35,11 @@ internal partial class Module1
 
 	internal static unsafe int LoadPieChart(DocumentFormat.OpenXml.OpenXmlCompositeElement chartElement, ChartsWindows._PieChart* pieChart, ChartsWindows.GeneralProperties generalProperties)
 	{
-		bool value = true;
 		if (!(chartElement == null) && !(generalProperties == null))
 		{
 			int num = 1;
 			DocumentFormat.OpenXml.Drawing.Charts.VaryColors firstChild = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.VaryColors>();
-			if (firstChild != null && (object)firstChild.Val != null && firstChild.Val.HasValue == value)
+			if (firstChild != null && (object)firstChild.Val != null && firstChild.Val.HasValue)
 			{
 				pieChart->varyColors = (firstChild.Val.Value ? 1 : 0);
 			}
@@ -48,10 +47,10 @@ internal partial class Module1
 			if (firstChild2 != null)
 			{
 				pieChart->dataLabelsExist = 1;
-				num = Module1.ReadDataLabels(firstChild2, &pieChart->dataLabels, generalProperties);
+				num = ReadDataLabels(firstChild2, &pieChart->dataLabels, generalProperties);
 			}
 			DocumentFormat.OpenXml.Drawing.Charts.FirstSliceAngle firstChild3 = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.FirstSliceAngle>();
-			if (firstChild3 != null && (object)firstChild3.Val != null && firstChild3.Val.HasValue == value)
+			if (firstChild3 != null && (object)firstChild3.Val != null && firstChild3.Val.HasValue)
 			{
 				pieChart->firstSliceAngle = (int)firstChild3.Val.Value;
 			}
@@ -97,7 +96,7 @@ internal partial class Module1
 			if (firstChild != null)
 			{
 				radarChart->dataLabelsExist = 1;
-				num = Module1.ReadDataLabels(firstChild, &radarChart->dataLabels, generalProperties);
+				num = ReadDataLabels(firstChild, &radarChart->dataLabels, generalProperties);
 			}
 			return num;
 		}
@@ -143,7 +142,7 @@ internal partial class Module1
 			if (firstChild != null)
 			{
 				scatterChart->dataLabelsExist = 1;
-				num = Module1.ReadDataLabels(firstChild, &scatterChart->dataLabels, generalProperties);
+				num = ReadDataLabels(firstChild, &scatterChart->dataLabels, generalProperties);
 			}
 			return num;
 		}
@@ -233,11 +232,11 @@ internal partial class Module1
 					DocumentFormat.OpenXml.Drawing.Charts.AreaChart firstChild10 = firstChild2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.AreaChart>();
 					if (firstChild3 != null)
 					{
-						result = Module1.DrawPie3DChart(generalProps, engineDispatch, chartpart.ChartSpace, chartRect, scale);
+						result = DrawPie3DChart(generalProps, engineDispatch, chartpart.ChartSpace, chartRect, scale);
 					}
 					else if (firstChild8 != null || firstChild9 != null || firstChild10 != null || firstChild7 != null || firstChild5 != null || firstChild6 != null || firstChild4 != null)
 					{
-						result = Module1.DrawChart(chartpart.ChartSpace, generalProps, engineDispatch, chartRect);
+						result = DrawChart(chartpart.ChartSpace, generalProps, engineDispatch, chartRect);
 					}
 				}
 			}
@@ -249,9 +248,9 @@ internal partial class Module1
 	{
 		if (p != null)
 		{
-			Module1.L_ResourceRemove(RESOURCE_TYPE.RESOURCE_CLASS, (void*)p, line, fileName);
-			Module1.FreeTitle(p);
-			Module1.delete((void*)p, 328u);
+			L_ResourceRemove(RESOURCE_TYPE.RESOURCE_CLASS, (void*)p, line, fileName);
+			FreeTitle(p);
+			delete((void*)p, 328u);
 		}
 	}
 
@@ -259,9 +258,9 @@ internal partial class Module1
 	{
 		if (p != null)
 		{
-			Module1.L_ResourceRemove(RESOURCE_TYPE.RESOURCE_CLASS, (void*)p, line, fileName);
-			Module1.FreeChartData(p);
-			Module1.delete((void*)p, 48u);
+			L_ResourceRemove(RESOURCE_TYPE.RESOURCE_CLASS, (void*)p, line, fileName);
+			FreeChartData(p);
+			delete((void*)p, 48u);
 		}
 	}
 
