@@ -2,33 +2,33 @@ internal partial class Module1
 {
 	internal static unsafe int LoadLineChart(DocumentFormat.OpenXml.OpenXmlCompositeElement chartElement, ChartsWindows._LineChart* lineChart, ChartsWindows.GeneralProperties generalProperties)
 	{
-		DocumentFormat.OpenXml.Drawing.Charts.LineChart lineChart2;
+		DocumentFormat.OpenXml.Drawing.Charts.LineChart lineChartElement;
 		if (!(chartElement == null) && !(generalProperties == null))
 		{
-			lineChart2 = (DocumentFormat.OpenXml.Drawing.Charts.LineChart)chartElement;
-			int num = 1;
+			lineChartElement = (DocumentFormat.OpenXml.Drawing.Charts.LineChart)chartElement;
+			int result = 1;
 			lineChart->varyColors = 1;
-			if (lineChart2.VaryColors != null && (object)lineChart2.VaryColors.Val != null && lineChart2.VaryColors.Val.HasValue)
+			if (lineChartElement.VaryColors != null && (object)lineChartElement.VaryColors.Val != null && lineChartElement.VaryColors.Val.HasValue)
 			{
-				lineChart->varyColors = (lineChart2.VaryColors.Val == true ? 1 : 0);
+				lineChart->varyColors = (lineChartElement.VaryColors.Val == true ? 1 : 0);
 			}
-			DocumentFormat.OpenXml.Drawing.Charts.ShowMarker firstChild = lineChart2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.ShowMarker>();
-			if (firstChild != null && (object)firstChild.Val != null && firstChild.Val.HasValue)
+			DocumentFormat.OpenXml.Drawing.Charts.ShowMarker showMarker = lineChartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.ShowMarker>();
+			if (showMarker != null && (object)showMarker.Val != null && showMarker.Val.HasValue)
 			{
-				lineChart->showMarker = (firstChild.Val == true ? 1 : 0);
+				lineChart->showMarker = (showMarker.Val == true ? 1 : 0);
 			}
-			DocumentFormat.OpenXml.Drawing.Charts.Smooth firstChild2 = lineChart2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.Smooth>();
-			if (firstChild2 != null && (object)firstChild2.Val != null && firstChild2.Val.HasValue)
+			DocumentFormat.OpenXml.Drawing.Charts.Smooth smooth = lineChartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.Smooth>();
+			if (smooth != null && (object)smooth.Val != null && smooth.Val.HasValue)
 			{
-				lineChart->smooth = (firstChild2.Val == true ? 1 : 0);
+				lineChart->smooth = (smooth.Val == true ? 1 : 0);
 			}
-			DocumentFormat.OpenXml.Drawing.Charts.DataLabels firstChild3 = lineChart2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.DataLabels>();
-			if (firstChild3 != null)
+			DocumentFormat.OpenXml.Drawing.Charts.DataLabels dataLabels = lineChartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.DataLabels>();
+			if (dataLabels != null)
 			{
 				lineChart->dataLabelsExist = 1;
-				num = ReadDataLabels(firstChild3, &lineChart->dataLabels, generalProperties);
+				result = ReadDataLabels(dataLabels, &lineChart->dataLabels, generalProperties);
 			}
-			return num;
+			return result;
 		}
 		return -13;
 	}
@@ -37,24 +37,24 @@ internal partial class Module1
 	{
 		if (!(chartElement == null) && !(generalProperties == null))
 		{
-			int num = 1;
-			DocumentFormat.OpenXml.Drawing.Charts.VaryColors firstChild = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.VaryColors>();
-			if (firstChild != null && (object)firstChild.Val != null && firstChild.Val.HasValue)
+			int result = 1;
+			DocumentFormat.OpenXml.Drawing.Charts.VaryColors varyColors = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.VaryColors>();
+			if (varyColors != null && (object)varyColors.Val != null && varyColors.Val.HasValue)
 			{
-				pieChart->varyColors = (firstChild.Val.Value ? 1 : 0);
+				pieChart->varyColors = (varyColors.Val.Value ? 1 : 0);
 			}
-			DocumentFormat.OpenXml.Drawing.Charts.DataLabels firstChild2 = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.DataLabels>();
-			if (firstChild2 != null)
+			DocumentFormat.OpenXml.Drawing.Charts.DataLabels dataLabels = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.DataLabels>();
+			if (dataLabels != null)
 			{
 				pieChart->dataLabelsExist = 1;
-				num = ReadDataLabels(firstChild2, &pieChart->dataLabels, generalProperties);
+				result = ReadDataLabels(dataLabels, &pieChart->dataLabels, generalProperties);
 			}
-			DocumentFormat.OpenXml.Drawing.Charts.FirstSliceAngle firstChild3 = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.FirstSliceAngle>();
-			if (firstChild3 != null && (object)firstChild3.Val != null && firstChild3.Val.HasValue)
+			DocumentFormat.OpenXml.Drawing.Charts.FirstSliceAngle firstSliceAngle = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.FirstSliceAngle>();
+			if (firstSliceAngle != null && (object)firstSliceAngle.Val != null && firstSliceAngle.Val.HasValue)
 			{
-				pieChart->firstSliceAngle = (int)firstChild3.Val.Value;
+				pieChart->firstSliceAngle = (int)firstSliceAngle.Val.Value;
 			}
-			return num;
+			return result;
 		}
 		return -13;
 	}
@@ -63,16 +63,16 @@ internal partial class Module1
 	{
 		if (!(chartElement == null) && !(generalProperties == null))
 		{
-			DocumentFormat.OpenXml.Drawing.Charts.RadarChart radarChart2 = (DocumentFormat.OpenXml.Drawing.Charts.RadarChart)chartElement;
-			int num = 1;
-			if (radarChart2.RadarStyle != null && (object)radarChart2.RadarStyle.Val != null && radarChart2.RadarStyle.Val.HasValue && radarChart2.RadarStyle.Val.InnerText != null)
+			DocumentFormat.OpenXml.Drawing.Charts.RadarChart radarChartElement = (DocumentFormat.OpenXml.Drawing.Charts.RadarChart)chartElement;
+			int result = 1;
+			if (radarChartElement.RadarStyle != null && (object)radarChartElement.RadarStyle.Val != null && radarChartElement.RadarStyle.Val.HasValue && radarChartElement.RadarStyle.Val.InnerText != null)
 			{
-				string innerText = radarChart2.RadarStyle.Val.InnerText;
-				if (!(innerText == "filled"))
+				string radarStyle = radarChartElement.RadarStyle.Val.InnerText;
+				if (!(radarStyle == "filled"))
 				{
-					if (!(innerText == "marker"))
+					if (!(radarStyle == "marker"))
 					{
-						if (innerText == "standard")
+						if (radarStyle == "standard")
 						{
 							radarChart->style = 2;
 						}
@@ -88,17 +88,17 @@ internal partial class Module1
 				}
 			}
 			radarChart->varyColors = 1;
-			if (radarChart2.VaryColors != null && (object)radarChart2.VaryColors.Val != null && radarChart2.VaryColors.Val.HasValue)
+			if (radarChartElement.VaryColors != null && (object)radarChartElement.VaryColors.Val != null && radarChartElement.VaryColors.Val.HasValue)
 			{
-				radarChart->varyColors = (radarChart2.VaryColors.Val == true ? 1 : 0);
+				radarChart->varyColors = (radarChartElement.VaryColors.Val == true ? 1 : 0);
 			}
-			DocumentFormat.OpenXml.Drawing.Charts.DataLabels firstChild = radarChart2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.DataLabels>();
-			if (firstChild != null)
+			DocumentFormat.OpenXml.Drawing.Charts.DataLabels dataLabels = radarChartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.DataLabels>();
+			if (dataLabels != null)
 			{
 				radarChart->dataLabelsExist = 1;
-				num = ReadDataLabels(firstChild, &radarChart->dataLabels, generalProperties);
+				result = ReadDataLabels(dataLabels, &radarChart->dataLabels, generalProperties);
 			}
-			return num;
+			return result;
 		}
 		return -13;
 	}
@@ -107,11 +107,11 @@ internal partial class Module1
 	{
 		if (!(chartElement == null) && !(generalProperties == null))
 		{
-			DocumentFormat.OpenXml.Drawing.Charts.ScatterChart scatterChart2 = (DocumentFormat.OpenXml.Drawing.Charts.ScatterChart)chartElement;
-			int num = 1;
-			if (scatterChart2.ScatterStyle != null && (object)scatterChart2.ScatterStyle.Val != null && scatterChart2.ScatterStyle.Val.HasValue && scatterChart2.ScatterStyle.Val.InnerText != null)
+			DocumentFormat.OpenXml.Drawing.Charts.ScatterChart scatterChartElement = (DocumentFormat.OpenXml.Drawing.Charts.ScatterChart)chartElement;
+			int result = 1;
+			if (scatterChartElement.ScatterStyle != null && (object)scatterChartElement.ScatterStyle.Val != null && scatterChartElement.ScatterStyle.Val.HasValue && scatterChartElement.ScatterStyle.Val.InnerText != null)
 			{
-				switch (scatterChart2.ScatterStyle.Val.InnerText)
+				switch (scatterChartElement.ScatterStyle.Val.InnerText)
 				{
 				case "line":
 					scatterChart->style = 1;
@@ -134,17 +134,17 @@ internal partial class Module1
 				}
 			}
 			scatterChart->varyColors = 1;
-			if (scatterChart2.VaryColors != null && (object)scatterChart2.VaryColors.Val != null && scatterChart2.VaryColors.Val.HasValue)
+			if (scatterChartElement.VaryColors != null && (object)scatterChartElement.VaryColors.Val != null && scatterChartElement.VaryColors.Val.HasValue)
 			{
-				scatterChart->varyColors = (scatterChart2.VaryColors.Val == true ? 1 : 0);
+				scatterChart->varyColors = (scatterChartElement.VaryColors.Val == true ? 1 : 0);
 			}
-			DocumentFormat.OpenXml.Drawing.Charts.DataLabels firstChild = scatterChart2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.DataLabels>();
-			if (firstChild != null)
+			DocumentFormat.OpenXml.Drawing.Charts.DataLabels dataLabels = scatterChartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.DataLabels>();
+			if (dataLabels != null)
 			{
 				scatterChart->dataLabelsExist = 1;
-				num = ReadDataLabels(firstChild, &scatterChart->dataLabels, generalProperties);
+				result = ReadDataLabels(dataLabels, &scatterChart->dataLabels, generalProperties);
 			}
-			return num;
+			return result;
 		}
 		return -13;
 	}
@@ -155,7 +155,7 @@ internal partial class Module1
 		{
 			return ChartsWindows._SeriesGrouping.STANDARD;
 		}
-		string text = null;
+		string groupingValue = null;
 		ChartsWindows._SeriesGrouping result = ChartsWindows._SeriesGrouping.STANDARD;
 		switch (chartType)
 		{
@@ -164,20 +164,20 @@ internal partial class Module1
 		case ChartsWindows._CHARTTYPE.SCATTER:
 		case ChartsWindows._CHARTTYPE.RADAR:
 		{
-			DocumentFormat.OpenXml.Drawing.Charts.Grouping firstChild = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.Grouping>();
-			if (firstChild != null && (object)firstChild.Val != null && firstChild.Val.HasValue)
+			DocumentFormat.OpenXml.Drawing.Charts.Grouping grouping = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.Grouping>();
+			if (grouping != null && (object)grouping.Val != null && grouping.Val.HasValue)
 			{
-				text = firstChild.Val;
+				groupingValue = grouping.Val;
 			}
 			break;
 		}
 		case ChartsWindows._CHARTTYPE.BAR:
 		case ChartsWindows._CHARTTYPE.BAR_3D:
 		{
-			DocumentFormat.OpenXml.Drawing.Charts.BarGrouping firstChild2 = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.BarGrouping>();
-			if (firstChild2 != null && (object)firstChild2.Val != null && firstChild2.Val.HasValue)
+			DocumentFormat.OpenXml.Drawing.Charts.BarGrouping barGrouping = chartElement.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.BarGrouping>();
+			if (barGrouping != null && (object)barGrouping.Val != null && barGrouping.Val.HasValue)
 			{
-				text = firstChild2.Val;
+				groupingValue = barGrouping.Val;
 			}
 			break;
 		}
@@ -189,21 +189,21 @@ internal partial class Module1
 		case ChartsWindows._CHARTTYPE.NORMALIZED_STOCK_OHLC:
 			break;
 		}
-		if (text != null)
+		if (groupingValue != null)
 		{
-			if (text == "percentStacked")
+			if (groupingValue == "percentStacked")
 			{
 				result = ChartsWindows._SeriesGrouping.PERCENT_STACKED;
 			}
-			else if (text == "stacked")
+			else if (groupingValue == "stacked")
 			{
 				result = ChartsWindows._SeriesGrouping.STACKED;
 			}
-			else if (text == "standard")
+			else if (groupingValue == "standard")
 			{
 				result = ChartsWindows._SeriesGrouping.STANDARD;
 			}
-			else if (text == "clustered")
+			else if (groupingValue == "clustered")
 			{
 				result = ChartsWindows._SeriesGrouping.CLUSTERED;
 			}
@@ -216,25 +216,25 @@ internal partial class Module1
 		int result = 1;
 		if (generalProps != null && chartpart != null && chartpart.ChartSpace != null)
 		{
-			DocumentFormat.OpenXml.Drawing.Charts.Chart firstChild = chartpart.ChartSpace.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.Chart>();
-			if (firstChild != null)
+			DocumentFormat.OpenXml.Drawing.Charts.Chart chart = chartpart.ChartSpace.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.Chart>();
+			if (chart != null)
 			{
-				DocumentFormat.OpenXml.Drawing.Charts.PlotArea firstChild2 = firstChild.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.PlotArea>();
-				if (firstChild2 != null)
+				DocumentFormat.OpenXml.Drawing.Charts.PlotArea plotArea = chart.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.PlotArea>();
+				if (plotArea != null)
 				{
-					DocumentFormat.OpenXml.Drawing.Charts.Pie3DChart firstChild3 = firstChild2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.Pie3DChart>();
-					DocumentFormat.OpenXml.Drawing.Charts.PieChart firstChild4 = firstChild2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.PieChart>();
-					DocumentFormat.OpenXml.Drawing.Charts.BarChart firstChild5 = firstChild2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.BarChart>();
-					DocumentFormat.OpenXml.Drawing.Charts.Bar3DChart firstChild6 = firstChild2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.Bar3DChart>();
-					DocumentFormat.OpenXml.Drawing.Charts.LineChart firstChild7 = firstChild2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.LineChart>();
-					DocumentFormat.OpenXml.Drawing.Charts.ScatterChart firstChild8 = firstChild2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.ScatterChart>();
-					DocumentFormat.OpenXml.Drawing.Charts.RadarChart firstChild9 = firstChild2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.RadarChart>();
-					DocumentFormat.OpenXml.Drawing.Charts.AreaChart firstChild10 = firstChild2.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.AreaChart>();
-					if (firstChild3 != null)
+					DocumentFormat.OpenXml.Drawing.Charts.Pie3DChart pie3DChart = plotArea.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.Pie3DChart>();
+					DocumentFormat.OpenXml.Drawing.Charts.PieChart pieChart = plotArea.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.PieChart>();
+					DocumentFormat.OpenXml.Drawing.Charts.BarChart barChart = plotArea.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.BarChart>();
+					DocumentFormat.OpenXml.Drawing.Charts.Bar3DChart bar3DChart = plotArea.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.Bar3DChart>();
+					DocumentFormat.OpenXml.Drawing.Charts.LineChart lineChart = plotArea.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.LineChart>();
+					DocumentFormat.OpenXml.Drawing.Charts.ScatterChart scatterChart = plotArea.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.ScatterChart>();
+					DocumentFormat.OpenXml.Drawing.Charts.RadarChart radarChart = plotArea.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.RadarChart>();
+					DocumentFormat.OpenXml.Drawing.Charts.AreaChart areaChart = plotArea.GetFirstChild<DocumentFormat.OpenXml.Drawing.Charts.AreaChart>();
+					if (pie3DChart != null)
 					{
 						result = DrawPie3DChart(generalProps, engineDispatch, chartpart.ChartSpace, chartRect, scale);
 					}
-					else if (firstChild8 != null || firstChild9 != null || firstChild10 != null || firstChild7 != null || firstChild5 != null || firstChild6 != null || firstChild4 != null)
+					else if (scatterChart != null || radarChart != null || areaChart != null || lineChart != null || barChart != null || bar3DChart != null || pieChart != null)
 					{
 						result = DrawChart(chartpart.ChartSpace, generalProps, engineDispatch, chartRect);
 					}
@@ -266,7 +266,7 @@ internal partial class Module1
 
 	internal static int CountVisibleSlides(PptxWindows.Pptx pPptx)
 	{
-		int num = 0;
+		int visibleSlideCount = 0;
 		DocumentFormat.OpenXml.Presentation.SlideId slideId = (DocumentFormat.OpenXml.Presentation.SlideId)pPptx.PptxDoc.PresentationPart.Presentation.SlideIdList.FirstChild;
 		if (slideId != null)
 		{
@@ -277,19 +277,19 @@ internal partial class Module1
 					DocumentFormat.OpenXml.Packaging.SlidePart slidePart = (DocumentFormat.OpenXml.Packaging.SlidePart)pPptx.PptxDoc.PresentationPart.GetPartById(slideId.RelationshipId);
 					if (slidePart != null && slidePart.Slide != null && (slidePart.Slide.Show == null || (slidePart.Slide.Show != null && (bool)slidePart.Slide.Show)))
 					{
-						num++;
+						visibleSlideCount++;
 					}
 				}
 				slideId = slideId.NextSibling<DocumentFormat.OpenXml.Presentation.SlideId>();
 			}
 			while (slideId != null);
 		}
-		return num;
+		return visibleSlideCount;
 	}
 
 	internal static unsafe DocumentFormat.OpenXml.Packaging.SlidePart GetVisibleSlidePart(PptxWindows.Pptx pPptx, PptxWindows._PPTXOPTIONS* pLoadOptions)
 	{
-		uint num = 0;
+		uint visibleSlideNumber = 0;
 		DocumentFormat.OpenXml.Presentation.SlideId slideId = (DocumentFormat.OpenXml.Presentation.SlideId)pPptx.PptxDoc.PresentationPart.Presentation.SlideIdList.FirstChild;
 		if (slideId != null)
 		{
@@ -300,8 +300,8 @@ internal partial class Module1
 					DocumentFormat.OpenXml.Packaging.SlidePart slidePart = (DocumentFormat.OpenXml.Packaging.SlidePart)pPptx.PptxDoc.PresentationPart.GetPartById(slideId.RelationshipId);
 					if (slidePart != null && slidePart.Slide != null && (slidePart.Slide.Show == null || (slidePart.Slide.Show != null && (bool)slidePart.Slide.Show)))
 					{
-						num += 1u;
-						if (pLoadOptions->nPageNumber == (int)num)
+						visibleSlideNumber += 1u;
+						if (pLoadOptions->nPageNumber == (int)visibleSlideNumber)
 						{
 							return slidePart;
 						}
@@ -335,26 +335,26 @@ internal partial class Module1
 
 	internal static unsafe void GetShapeDimensions(PptxWindows.Pptx Pptx, PptxWindows._PPTXRECT2* rcDimensions, DocumentFormat.OpenXml.Presentation.ShapeProperties SpProperties)
 	{
-		long val = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Offset.Y));
-		rcDimensions->dTop = (double)((int)Pptx.Options.uYResolution) * (double)val / 914400.0;
-		long val2 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Offset.X));
-		rcDimensions->dLeft = (double)((int)Pptx.Options.uXResolution) * (double)val2 / 914400.0;
-		long val3 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Extents.Cx));
-		rcDimensions->dWidth = (double)((int)Pptx.Options.uXResolution) * (double)val3 / 914400.0;
-		long val4 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Extents.Cy));
-		rcDimensions->dHeight = (double)((int)Pptx.Options.uYResolution) * (double)val4 / 914400.0;
+		long offsetY = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Offset.Y));
+		rcDimensions->dTop = (double)((int)Pptx.Options.uYResolution) * (double)offsetY / 914400.0;
+		long offsetX = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Offset.X));
+		rcDimensions->dLeft = (double)((int)Pptx.Options.uXResolution) * (double)offsetX / 914400.0;
+		long extentCx = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Extents.Cx));
+		rcDimensions->dWidth = (double)((int)Pptx.Options.uXResolution) * (double)extentCx / 914400.0;
+		long extentCy = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Extents.Cy));
+		rcDimensions->dHeight = (double)((int)Pptx.Options.uYResolution) * (double)extentCy / 914400.0;
 	}
 
 	internal static unsafe void GetShapeDimensions(PptxWindows.Pptx Pptx, PptxWindows._PPTXRECT2* rcDimensions, DocumentFormat.OpenXml.Office.Drawing.ShapeProperties SpProperties)
 	{
-		long val = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Offset.Y));
-		rcDimensions->dTop = (double)((int)Pptx.Options.uYResolution) * (double)val / 914400.0;
-		long val2 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Offset.X));
-		rcDimensions->dLeft = (double)((int)Pptx.Options.uXResolution) * (double)val2 / 914400.0;
-		long val3 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Extents.Cx));
-		rcDimensions->dWidth = (double)((int)Pptx.Options.uXResolution) * (double)val3 / 914400.0;
-		long val4 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Extents.Cy));
-		rcDimensions->dHeight = (double)((int)Pptx.Options.uYResolution) * (double)val4 / 914400.0;
+		long offsetY = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Offset.Y));
+		rcDimensions->dTop = (double)((int)Pptx.Options.uYResolution) * (double)offsetY / 914400.0;
+		long offsetX = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Offset.X));
+		rcDimensions->dLeft = (double)((int)Pptx.Options.uXResolution) * (double)offsetX / 914400.0;
+		long extentCx = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Extents.Cx));
+		rcDimensions->dWidth = (double)((int)Pptx.Options.uXResolution) * (double)extentCx / 914400.0;
+		long extentCy = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(SpProperties.Transform2D.Extents.Cy));
+		rcDimensions->dHeight = (double)((int)Pptx.Options.uYResolution) * (double)extentCy / 914400.0;
 	}
 
 	internal static unsafe void MapToGroupCoordinates(PptxWindows._PPTXRECT2* rcDimensions, PptxWindows.PptxManagedRect GrpSpDimensions, PptxWindows.PptxManagedRect GrpSpChDimensions)
@@ -371,58 +371,58 @@ internal partial class Module1
 		{
 			if (bIsLayout == 0 || Pptx.CurrentPart == PptxWindows._PPTXCURRENTPART.PPTX_PART_LAYOUT || Pptx.CurrentPart == PptxWindows._PPTXCURRENTPART.PPTX_PART_MASTER)
 			{
-				DocumentFormat.OpenXml.Presentation.GroupShapeProperties firstChild = Element.GetFirstChild<DocumentFormat.OpenXml.Presentation.GroupShapeProperties>();
-				if (firstChild.TransformGroup.ChildOffset != null && firstChild.TransformGroup.ChildExtents != null)
+				DocumentFormat.OpenXml.Presentation.GroupShapeProperties grpSpPr = Element.GetFirstChild<DocumentFormat.OpenXml.Presentation.GroupShapeProperties>();
+				if (grpSpPr.TransformGroup.ChildOffset != null && grpSpPr.TransformGroup.ChildExtents != null)
 				{
-					long num = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(firstChild.TransformGroup.Offset.Y));
-					GrpSpDimensions.Top = (double)((int)Pptx.Options.uYResolution) * (double)num / 914400.0;
-					long num2 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(firstChild.TransformGroup.Offset.X));
-					GrpSpDimensions.Left = (double)((int)Pptx.Options.uXResolution) * (double)num2 / 914400.0;
-					long num3 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(firstChild.TransformGroup.Extents.Cx));
-					GrpSpDimensions.Width = (double)((int)Pptx.Options.uXResolution) * (double)num3 / 914400.0;
-					long num4 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(firstChild.TransformGroup.Extents.Cy));
-					GrpSpDimensions.Height = (double)((int)Pptx.Options.uYResolution) * (double)num4 / 914400.0;
-					DocumentFormat.OpenXml.OpenXmlAttribute attribute = firstChild.TransformGroup.ChildOffset.GetAttribute("y", "");
-					long num5 = (long)System.Convert.ToDouble(System.Convert.ToInt64(attribute.Value));
-					GrpSpChDimensions.Top = (double)((int)Pptx.Options.uYResolution) * (double)num5 / 914400.0;
-					DocumentFormat.OpenXml.OpenXmlAttribute attribute2 = firstChild.TransformGroup.ChildOffset.GetAttribute("x", "");
-					long num6 = (long)System.Convert.ToDouble(System.Convert.ToInt64(attribute2.Value));
-					GrpSpChDimensions.Left = (double)((int)Pptx.Options.uXResolution) * (double)num6 / 914400.0;
-					DocumentFormat.OpenXml.OpenXmlAttribute attribute3 = firstChild.TransformGroup.ChildExtents.GetAttribute("cx", "");
-					long num7 = (long)System.Convert.ToDouble(System.Convert.ToInt64(attribute3.Value));
-					GrpSpChDimensions.Width = (double)((int)Pptx.Options.uXResolution) * (double)num7 / 914400.0;
-					DocumentFormat.OpenXml.OpenXmlAttribute attribute4 = firstChild.TransformGroup.ChildExtents.GetAttribute("cy", "");
-					long num8 = (long)System.Convert.ToDouble(System.Convert.ToInt64(attribute4.Value));
-					GrpSpChDimensions.Height = (double)((int)Pptx.Options.uYResolution) * (double)num8 / 914400.0;
+					long offsetY = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(grpSpPr.TransformGroup.Offset.Y));
+					GrpSpDimensions.Top = (double)((int)Pptx.Options.uYResolution) * (double)offsetY / 914400.0;
+					long offsetX = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(grpSpPr.TransformGroup.Offset.X));
+					GrpSpDimensions.Left = (double)((int)Pptx.Options.uXResolution) * (double)offsetX / 914400.0;
+					long extentCx = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(grpSpPr.TransformGroup.Extents.Cx));
+					GrpSpDimensions.Width = (double)((int)Pptx.Options.uXResolution) * (double)extentCx / 914400.0;
+					long extentCy = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(grpSpPr.TransformGroup.Extents.Cy));
+					GrpSpDimensions.Height = (double)((int)Pptx.Options.uYResolution) * (double)extentCy / 914400.0;
+					DocumentFormat.OpenXml.OpenXmlAttribute yAttribute = grpSpPr.TransformGroup.ChildOffset.GetAttribute("y", "");
+					long childOffsetY = (long)System.Convert.ToDouble(System.Convert.ToInt64(yAttribute.Value));
+					GrpSpChDimensions.Top = (double)((int)Pptx.Options.uYResolution) * (double)childOffsetY / 914400.0;
+					DocumentFormat.OpenXml.OpenXmlAttribute xAttribute = grpSpPr.TransformGroup.ChildOffset.GetAttribute("x", "");
+					long childOffsetX = (long)System.Convert.ToDouble(System.Convert.ToInt64(xAttribute.Value));
+					GrpSpChDimensions.Left = (double)((int)Pptx.Options.uXResolution) * (double)childOffsetX / 914400.0;
+					DocumentFormat.OpenXml.OpenXmlAttribute cxAttribute = grpSpPr.TransformGroup.ChildExtents.GetAttribute("cx", "");
+					long childExtentCx = (long)System.Convert.ToDouble(System.Convert.ToInt64(cxAttribute.Value));
+					GrpSpChDimensions.Width = (double)((int)Pptx.Options.uXResolution) * (double)childExtentCx / 914400.0;
+					DocumentFormat.OpenXml.OpenXmlAttribute cyAttribute = grpSpPr.TransformGroup.ChildExtents.GetAttribute("cy", "");
+					long childExtentCy = (long)System.Convert.ToDouble(System.Convert.ToInt64(cyAttribute.Value));
+					GrpSpChDimensions.Height = (double)((int)Pptx.Options.uYResolution) * (double)childExtentCy / 914400.0;
 					return 1;
 				}
 			}
 		}
 		else if (Element is DocumentFormat.OpenXml.Office.Drawing.GroupShape && bIsLayout == 0)
 		{
-			DocumentFormat.OpenXml.Office.Drawing.GroupShapeProperties firstChild2 = Element.GetFirstChild<DocumentFormat.OpenXml.Office.Drawing.GroupShapeProperties>();
-			if (firstChild2.TransformGroup.ChildOffset != null && firstChild2.TransformGroup.ChildExtents != null)
+			DocumentFormat.OpenXml.Office.Drawing.GroupShapeProperties grpSpPr = Element.GetFirstChild<DocumentFormat.OpenXml.Office.Drawing.GroupShapeProperties>();
+			if (grpSpPr.TransformGroup.ChildOffset != null && grpSpPr.TransformGroup.ChildExtents != null)
 			{
-				long num9 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(firstChild2.TransformGroup.Offset.Y));
-				GrpSpDimensions.Top = (double)((int)Pptx.Options.uYResolution) * (double)num9 / 914400.0;
-				long num10 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(firstChild2.TransformGroup.Offset.X));
-				GrpSpDimensions.Left = (double)((int)Pptx.Options.uXResolution) * (double)num10 / 914400.0;
-				long num11 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(firstChild2.TransformGroup.Extents.Cx));
-				GrpSpDimensions.Width = (double)((int)Pptx.Options.uXResolution) * (double)num11 / 914400.0;
-				long num12 = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(firstChild2.TransformGroup.Extents.Cy));
-				GrpSpDimensions.Height = (double)((int)Pptx.Options.uYResolution) * (double)num12 / 914400.0;
-				DocumentFormat.OpenXml.OpenXmlAttribute attribute5 = firstChild2.TransformGroup.ChildOffset.GetAttribute("y", "");
-				long num13 = (long)System.Convert.ToDouble(System.Convert.ToInt64(attribute5.Value));
-				GrpSpChDimensions.Top = (double)((int)Pptx.Options.uYResolution) * (double)num13 / 914400.0;
-				DocumentFormat.OpenXml.OpenXmlAttribute attribute6 = firstChild2.TransformGroup.ChildOffset.GetAttribute("x", "");
-				long num14 = (long)System.Convert.ToDouble(System.Convert.ToInt64(attribute6.Value));
-				GrpSpChDimensions.Left = (double)((int)Pptx.Options.uXResolution) * (double)num14 / 914400.0;
-				DocumentFormat.OpenXml.OpenXmlAttribute attribute7 = firstChild2.TransformGroup.ChildExtents.GetAttribute("cx", "");
-				long num15 = (long)System.Convert.ToDouble(System.Convert.ToInt64(attribute7.Value));
-				GrpSpChDimensions.Width = (double)((int)Pptx.Options.uXResolution) * (double)num15 / 914400.0;
-				DocumentFormat.OpenXml.OpenXmlAttribute attribute8 = firstChild2.TransformGroup.ChildExtents.GetAttribute("cy", "");
-				long num16 = (long)System.Convert.ToDouble(System.Convert.ToInt64(attribute8.Value));
-				GrpSpChDimensions.Height = (double)((int)Pptx.Options.uYResolution) * (double)num16 / 914400.0;
+				long offsetY = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(grpSpPr.TransformGroup.Offset.Y));
+				GrpSpDimensions.Top = (double)((int)Pptx.Options.uYResolution) * (double)offsetY / 914400.0;
+				long offsetX = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(grpSpPr.TransformGroup.Offset.X));
+				GrpSpDimensions.Left = (double)((int)Pptx.Options.uXResolution) * (double)offsetX / 914400.0;
+				long extentCx = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(grpSpPr.TransformGroup.Extents.Cx));
+				GrpSpDimensions.Width = (double)((int)Pptx.Options.uXResolution) * (double)extentCx / 914400.0;
+				long extentCy = (long)System.Convert.ToDouble(DocumentFormat.OpenXml.Int64Value.ToInt64(grpSpPr.TransformGroup.Extents.Cy));
+				GrpSpDimensions.Height = (double)((int)Pptx.Options.uYResolution) * (double)extentCy / 914400.0;
+				DocumentFormat.OpenXml.OpenXmlAttribute yAttribute = grpSpPr.TransformGroup.ChildOffset.GetAttribute("y", "");
+				long childOffsetY = (long)System.Convert.ToDouble(System.Convert.ToInt64(yAttribute.Value));
+				GrpSpChDimensions.Top = (double)((int)Pptx.Options.uYResolution) * (double)childOffsetY / 914400.0;
+				DocumentFormat.OpenXml.OpenXmlAttribute xAttribute = grpSpPr.TransformGroup.ChildOffset.GetAttribute("x", "");
+				long childOffsetX = (long)System.Convert.ToDouble(System.Convert.ToInt64(xAttribute.Value));
+				GrpSpChDimensions.Left = (double)((int)Pptx.Options.uXResolution) * (double)childOffsetX / 914400.0;
+				DocumentFormat.OpenXml.OpenXmlAttribute cxAttribute = grpSpPr.TransformGroup.ChildExtents.GetAttribute("cx", "");
+				long childExtentCx = (long)System.Convert.ToDouble(System.Convert.ToInt64(cxAttribute.Value));
+				GrpSpChDimensions.Width = (double)((int)Pptx.Options.uXResolution) * (double)childExtentCx / 914400.0;
+				DocumentFormat.OpenXml.OpenXmlAttribute cyAttribute = grpSpPr.TransformGroup.ChildExtents.GetAttribute("cy", "");
+				long childExtentCy = (long)System.Convert.ToDouble(System.Convert.ToInt64(cyAttribute.Value));
+				GrpSpChDimensions.Height = (double)((int)Pptx.Options.uYResolution) * (double)childExtentCy / 914400.0;
 				return 1;
 			}
 		}
