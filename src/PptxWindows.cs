@@ -106,17 +106,17 @@ internal partial class Module1
 
     internal unsafe static int ReverseBitmap(_BITMAPHANDLE* pBitmap)
     {
-        int status = Module1.L_RotateBitmap(pBitmap, 9000, 1u, 16777215u);
+        int status = L_RotateBitmap(pBitmap, 9000, 1u, 16777215u);
         if (status != 1)
         {
             return status;
         }
-        status = Module1.L_FlipBitmap(pBitmap);
+        status = L_FlipBitmap(pBitmap);
         if (status != 1)
         {
             return status;
         }
-        status = Module1.L_RotateBitmap(pBitmap, -9000, 1u, 16777215u);
+        status = L_RotateBitmap(pBitmap, -9000, 1u, 16777215u);
         int result;
         if (status == 1)
         {
@@ -196,7 +196,7 @@ internal partial class Module1
         }
         if (BgFillRef.SystemColor != null)
         {
-            pMyPptxBrush->color = Module1.GetSysColor(Convert.ToInt32((object)BgFillRef.SystemColor.Val.Value)) | 0xFF000000;
+            pMyPptxBrush->color = GetSysColor(Convert.ToInt32(BgFillRef.SystemColor.Val.Value)) | 0xFF000000;
         }
     }
 
@@ -277,7 +277,7 @@ internal partial class Module1
         }
         if (FillRef.SystemColor != null)
         {
-            pMyPptxBrush->color = Module1.GetSysColor(Convert.ToInt32((object)FillRef.SystemColor.Val.Value)) | 0xFF000000;
+            pMyPptxBrush->color = GetSysColor(Convert.ToInt32(FillRef.SystemColor.Val.Value)) | 0xFF000000;
         }
     }
 
@@ -338,7 +338,7 @@ internal partial class Module1
             }
             else if (gradientStop.SystemColor != null)
             {
-                color = Module1.GetSysColor(Convert.ToInt32((object)gradientStop.SystemColor.Val.Value)) | 0xFF000000;
+                color = GetSysColor(Convert.ToInt32(gradientStop.SystemColor.Val.Value)) | 0xFF000000;
             }
             if (pMyPptxBrush->colorCount < 10)
             {
@@ -507,7 +507,7 @@ internal partial class Module1
         }
         if (ClrType.SystemColor != null)
         {
-            return Module1.GetSysColor(Convert.ToInt32((object)ClrType.SystemColor.Val.Value)) | 0xFF000000;
+            return GetSysColor(Convert.ToInt32(ClrType.SystemColor.Val.Value)) | 0xFF000000;
         }
         return Pptx.MyPptxSlide.clBackColor;
     }
