@@ -90,12 +90,12 @@ internal partial class Module1
             {
                 ushort AlphaValue = (ushort)((uint)((1.0 - ParsePercentage(alphaModulationFixed.Amount.InnerText)) * 255.0) & 65535u);
                 result = L_ColorResBitmap(&pMyPptxBrush->bHnd, &pMyPptxBrush->bHnd, 216u, 32, 518u, 0, 0, 0u, 0, 0);
-                if (result != 1)
+                if (result != PptxWindows.PegConstants.SUCCESS)
                 {
                     return result;
                 }
                 result = L_SetBitmapAlphaValues(&pMyPptxBrush->bHnd, AlphaValue);
-                if (result != 1)
+                if (result != PptxWindows.PegConstants.SUCCESS)
                 {
                     return result;
                 }
@@ -107,26 +107,17 @@ internal partial class Module1
     internal unsafe static int ReverseBitmap(_BITMAPHANDLE* pBitmap)
     {
         int status = L_RotateBitmap(pBitmap, 9000, 1u, 16777215u);
-        if (status != 1)
+        if (status != PptxWindows.PegConstants.SUCCESS)
         {
             return status;
         }
         status = L_FlipBitmap(pBitmap);
-        if (status != 1)
+        if (status != PptxWindows.PegConstants.SUCCESS)
         {
             return status;
         }
         status = L_RotateBitmap(pBitmap, -9000, 1u, 16777215u);
-        int result;
-        if (status == 1)
-        {
-            result = 1;
-        }
-        else
-        {
-            result = status;
-        }
-        return result;
+        return status;
     }
 
     internal unsafe static void GetBackgroundStyleBrush(PptxWindows.Pptx Pptx, DocumentFormat.OpenXml.Presentation.BackgroundStyleReference BgFillRef, PptxWindows._MYPPTXBRUSH* pMyPptxBrush)
