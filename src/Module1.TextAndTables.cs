@@ -128,50 +128,50 @@ internal partial class Module1
 
 	internal unsafe static void GetRunProperties(Pptx Pptx, TextCharacterPropertiesType RunProp, _MYRUNPROPERTIES* pMyRunProp)
 	{
-		*((byte*)pMyRunProp + 31) = 1;
-		*(int*)((byte*)pMyRunProp + 104) = 0;
-		*(int*)((byte*)pMyRunProp + 108) = 1;
+		pMyRunProp->lf.lfCharSet = 1;
+		pMyRunProp->pen.lopnStyle = 0;
+		pMyRunProp->pen.lopnWidthX = 1;
 		if (RunProp.FontSize != null)
 		{
 			double num = Convert.ToDouble(RunProp.FontSize.InnerText);
 			double num2 = (double)Pptx.Options.uYResolution * (num / 100.0) / 72.0;
-			*(double*)pMyRunProp = num2;
-			*(int*)((byte*)pMyRunProp + 8) = -(int)(num2 + 0.5);
+			pMyRunProp->dSize = num2;
+			pMyRunProp->lf.lfHeight = -(int)(num2 + 0.5);
 		}
 		if (RunProp.Bold != null && (bool)RunProp.Bold)
 		{
-			*(int*)((byte*)pMyRunProp + 24) = 700;
+			pMyRunProp->lf.lfWeight = 700;
 		}
 		if (RunProp.Underline != null && (TextUnderlineValues)RunProp.Underline != TextUnderlineValues.None)
 		{
-			*((byte*)pMyRunProp + 29) = 1;
+			pMyRunProp->lf.lfUnderline = 1;
 		}
 		if (RunProp.Italic != null && (bool)RunProp.Italic)
 		{
-			*((byte*)pMyRunProp + 28) = 1;
+			pMyRunProp->lf.lfItalic = 1;
 		}
 		if (RunProp.Strike != null && (TextStrikeValues)RunProp.Strike != TextStrikeValues.NoStrike)
 		{
-			*((byte*)pMyRunProp + 30) = 1;
+			pMyRunProp->lf.lfStrikeOut = 1;
 		}
 		if (RunProp.Outline != null)
 		{
-			GetRunOutlinePen(Pptx, RunProp.Outline, (tagLOGPEN*)((byte*)pMyRunProp + 104));
+			GetRunOutlinePen(Pptx, RunProp.Outline, &pMyRunProp->pen);
 		}
 		if (RunProp.Capital != null)
 		{
 			if (RunProp.Capital.InnerText != null && RunProp.Capital.InnerText.Equals("all"))
 			{
-				*(int*)((byte*)pMyRunProp + 520) = 1;
+				pMyRunProp->nCaps = 1;
 			}
 			else if (RunProp.Capital.InnerText != null && RunProp.Capital.InnerText.Equals("small"))
 			{
-				*(int*)((byte*)pMyRunProp + 520) = 2;
+				pMyRunProp->nCaps = 2;
 			}
 		}
 		if (RunProp.Spacing != null)
 		{
-			*(int*)((byte*)pMyRunProp + 524) = (int)RunProp.Spacing;
+			pMyRunProp->nSpacing = (int)RunProp.Spacing;
 		}
 		OpenXmlElement openXmlElement = RunProp.GetFirstChild<OpenXmlElement>();
 		for (int i = 0; i < RunProp.ChildElements.Count; i++)
@@ -206,23 +206,23 @@ internal partial class Module1
 				int j;
 				for (j = 0; j < num3; j++)
 				{
-					*(char*)((byte*)pMyRunProp + 36 + j * 2) = value[j];
+					pMyRunProp->lf.lfFaceName[j] = value[j];
 				}
-				*(char*)((byte*)pMyRunProp + 36 + j * 2) = '\0';
+				pMyRunProp->lf.lfFaceName[j] = '\0';
 			}
 			else if (openXmlElement is SolidFill)
 			{
-				GetSolidFillBrush(Pptx, openXmlElement as SolidFill, null, (_MYPPTXBRUSH*)((byte*)pMyRunProp + 120));
+				GetSolidFillBrush(Pptx, openXmlElement as SolidFill, null, &pMyRunProp->brush);
 			}
 			else if (openXmlElement is GradientFill)
 			{
-				GetGradientBrush(Pptx, openXmlElement as GradientFill, null, (_MYPPTXBRUSH*)((byte*)pMyRunProp + 120));
+				GetGradientBrush(Pptx, openXmlElement as GradientFill, null, &pMyRunProp->brush);
 			}
 			else if (openXmlElement is Highlight)
 			{
 				Highlight highlight = (Highlight)openXmlElement;
-				*(int*)((byte*)pMyRunProp + 512) = (int)GetColorTypeAlphaValue(Pptx, highlight);
-				*(int*)((byte*)pMyRunProp + 516) = 1;
+				pMyRunProp->highlightColor = GetColorTypeAlphaValue(Pptx, highlight);
+				pMyRunProp->bHighlight = 1;
 			}
 			else if (openXmlElement is SymbolFont)
 			{
@@ -236,9 +236,9 @@ internal partial class Module1
 				int j;
 				for (j = 0; j < num4; j++)
 				{
-					*(char*)((byte*)pMyRunProp + 528 + j * 2) = value2[j];
+					pMyRunProp->symbolFace[j] = value2[j];
 				}
-				*(char*)((byte*)pMyRunProp + 528 + j * 2) = '\0';
+				pMyRunProp->symbolFace[j] = '\0';
 			}
 			ThemePart themePart2 = Pptx.PptxDoc.PresentationPart.ThemePart;
 			SlideMasterPart pptxSlideMasterPart2 = Pptx.MyPptxSlide.PptxSlideMasterPart;
@@ -248,9 +248,9 @@ internal partial class Module1
 			}
 			if (openXmlElement is HyperlinkOnClick && themePart2.Theme.ThemeElements.ColorScheme.Hyperlink != null)
 			{
-				*(int*)((byte*)pMyRunProp + 124) = 0;
-				*(int*)((byte*)pMyRunProp + 128) = (int)GetColor2TypeValue(Pptx, themePart2.Theme.ThemeElements.ColorScheme.Hyperlink);
-				*((byte*)pMyRunProp + 29) = 1;
+				pMyRunProp->brush.status = 0;
+				pMyRunProp->brush.color = GetColor2TypeValue(Pptx, themePart2.Theme.ThemeElements.ColorScheme.Hyperlink);
+				pMyRunProp->lf.lfUnderline = 1;
 			}
 			openXmlElement = openXmlElement.NextSibling();
 		}
@@ -414,12 +414,12 @@ internal partial class Module1
 		int num;
 		if (Element is DocumentFormat.OpenXml.Presentation.Shape || Element is DocumentFormat.OpenXml.Office.Drawing.Shape)
 		{
-			*(int*)ElementType = 0;
+			*ElementType = _PPTX_ELEMENT_TYPE.PPTX_ELEMENT_SHAPE;
 			num = 1;
 		}
 		else if (Element is DocumentFormat.OpenXml.Presentation.ConnectionShape)
 		{
-			*(int*)ElementType = 1;
+			*ElementType = _PPTX_ELEMENT_TYPE.PPTX_ELEMENT_CONNECTION_SHAPE;
 			num = 1;
 		}
 		else
@@ -433,11 +433,11 @@ internal partial class Module1
 	{
 		float num = (float)Math.Sin((double)angle);
 		float num2 = (float)Math.Cos((double)angle);
-		double num3 = *(double*)point - cx;
-		double num4 = *(double*)((byte*)point + 8) - cy;
+		double num3 = point->x - cx;
+		double num4 = point->y - cy;
 		float num5 = (float)((double)num2 * num4 + (double)num * num3);
-		*(double*)point = (double)((float)((double)num3 * (double)num2 - (double)num4 * (double)num)) + cx;
-		*(double*)((byte*)point + 8) = (double)num5 + cy;
+		point->x = (double)((float)((double)num3 * (double)num2 - (double)num4 * (double)num)) + cx;
+		point->y = (double)num5 + cy;
 	}
 
 	internal unsafe static void InitIdentityMatrix(double* matrix)
