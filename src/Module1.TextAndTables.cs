@@ -442,15 +442,15 @@ internal partial class Module1
 
 	internal unsafe static void InitIdentityMatrix(double* matrix)
 	{
-		*matrix = 1.0;
-		matrix[8 / sizeof(double)] = 0.0;
-		matrix[16 / sizeof(double)] = 0.0;
-		matrix[24 / sizeof(double)] = 0.0;
-		matrix[32 / sizeof(double)] = 1.0;
-		matrix[40 / sizeof(double)] = 0.0;
-		matrix[48 / sizeof(double)] = 0.0;
-		matrix[56 / sizeof(double)] = 0.0;
-		matrix[64 / sizeof(double)] = 1.0;
+		matrix[0] = 1.0;
+		matrix[1] = 0.0;
+		matrix[2] = 0.0;
+		matrix[3] = 0.0;
+		matrix[4] = 1.0;
+		matrix[5] = 0.0;
+		matrix[6] = 0.0;
+		matrix[7] = 0.0;
+		matrix[8] = 1.0;
 	}
 
 	internal static XDocument GetXDocument(OpenXmlPart part)
