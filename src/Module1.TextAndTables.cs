@@ -431,13 +431,13 @@ internal partial class Module1
 
 	internal unsafe static void RotatePoint(double cx, double cy, float angle, L_POINTD* point)
 	{
-		float num = (float)Math.Sin((double)angle);
-		float num2 = (float)Math.Cos((double)angle);
+		float num = (float)Math.Sin(angle);
+		float num2 = (float)Math.Cos(angle);
 		double num3 = point->x - cx;
 		double num4 = point->y - cy;
-		float num5 = (float)((double)num2 * num4 + (double)num * num3);
-		point->x = (double)((float)((double)num3 * (double)num2 - (double)num4 * (double)num)) + cx;
-		point->y = (double)num5 + cy;
+		float num5 = (float)(num2 * num4 + num * num3);
+		point->x = (float)(num3 * num2 - num4 * num) + cx;
+		point->y = num5 + cy;
 	}
 
 	internal unsafe static void InitIdentityMatrix(double* matrix)
@@ -467,7 +467,7 @@ internal partial class Module1
 
 	internal static void CollectRunTexts(Pptx Pptx, OpenXmlPart part)
 	{
-		XDocument xDocument = Module1.GetXDocument(part);
+		XDocument xDocument = GetXDocument(part);
 		if (xDocument.Root.FirstNode as XElement != null)
 		{
 			for (XElement xElement = (XElement)xDocument.Root.FirstNode; xElement != null; xElement = (XElement)xElement.NextNode)
