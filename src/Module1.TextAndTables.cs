@@ -258,54 +258,42 @@ internal partial class Module1
 
 	internal static int HasBullet(MyParagraphProperties MyParagProperties)
 	{
-		int num;
 		if (MyParagProperties != null && MyParagProperties.NoBullet == null && (MyParagProperties.CharacterBullet != null || MyParagProperties.BulletAutoNum != null || MyParagProperties.PictureBullet != null))
 		{
-			num = 1;
+			return 1;
 		}
-		else
-		{
-			num = 0;
-		}
-		return num;
+		return 0;
 	}
 
 	internal static int GetTableFlags(TableProperties tblPr)
 	{
-		bool flag = true;
 		int num = 0;
 		if (tblPr != null)
 		{
 			if (tblPr.FirstRow != null)
 			{
-				int num2;
-				if ((bool)tblPr.FirstRow != flag)
+				if ((bool)tblPr.FirstRow)
 				{
-					num2 = num;
+					num = 1;
 				}
-				else
-				{
-					num2 = 1;
-				}
-				num = num2;
 			}
-			if (tblPr.BandRow != null && (bool)tblPr.BandRow == flag)
+			if (tblPr.BandRow != null && (bool)tblPr.BandRow)
 			{
 				num |= 2;
 			}
-			if (tblPr.LastRow != null && (bool)tblPr.LastRow == flag)
+			if (tblPr.LastRow != null && (bool)tblPr.LastRow)
 			{
 				num |= 4;
 			}
-			if (tblPr.FirstColumn != null && (bool)tblPr.FirstColumn == flag)
+			if (tblPr.FirstColumn != null && (bool)tblPr.FirstColumn)
 			{
 				num |= 8;
 			}
-			if (tblPr.BandColumn != null && (bool)tblPr.BandColumn == flag)
+			if (tblPr.BandColumn != null && (bool)tblPr.BandColumn)
 			{
 				num |= 0x10;
 			}
-			if (tblPr.LastColumn != null && (bool)tblPr.LastColumn == flag)
+			if (tblPr.LastColumn != null && (bool)tblPr.LastColumn)
 			{
 				num |= 0x20;
 			}
@@ -319,16 +307,10 @@ internal partial class Module1
 		int num2 = nTableFlags & 1;
 		if (num2 != 0)
 		{
-			uint num3;
-			if (nRow != 0)
+			if (nRow == 0)
 			{
-				num3 = num;
+				num = 129u;
 			}
-			else
-			{
-				num3 = 129u;
-			}
-			num = num3;
 		}
 		if ((nTableFlags & 4) != 0 && nRow == nTotalRows - 1)
 		{
@@ -411,22 +393,17 @@ internal partial class Module1
 
 	internal unsafe static int GetElementType(OpenXmlElement Element, _PPTX_ELEMENT_TYPE* ElementType)
 	{
-		int num;
 		if (Element is DocumentFormat.OpenXml.Presentation.Shape || Element is DocumentFormat.OpenXml.Office.Drawing.Shape)
 		{
 			*ElementType = _PPTX_ELEMENT_TYPE.PPTX_ELEMENT_SHAPE;
-			num = 1;
+			return 1;
 		}
 		else if (Element is DocumentFormat.OpenXml.Presentation.ConnectionShape)
 		{
 			*ElementType = _PPTX_ELEMENT_TYPE.PPTX_ELEMENT_CONNECTION_SHAPE;
-			num = 1;
+			return 1;
 		}
-		else
-		{
-			num = 0;
-		}
-		return num;
+		return 0;
 	}
 
 	internal unsafe static void RotatePoint(double cx, double cy, float angle, L_POINTD* point)
