@@ -69,59 +69,59 @@ internal partial class Module1
 			{
 				MyPfProp.ParagProp.SpaceBefore = (SpaceBefore)SrcPfProp.SpaceBefore.Clone();
 			}
-			NoBullet firstChild = SrcPfProp.GetFirstChild<NoBullet>();
-			CharacterBullet firstChild2 = SrcPfProp.GetFirstChild<CharacterBullet>();
-			BulletFont firstChild3 = SrcPfProp.GetFirstChild<BulletFont>();
-			BulletFontText firstChild4 = SrcPfProp.GetFirstChild<BulletFontText>();
-			BulletColor firstChild5 = SrcPfProp.GetFirstChild<BulletColor>();
-			BulletColorText firstChild6 = SrcPfProp.GetFirstChild<BulletColorText>();
-			BulletSizePoints firstChild7 = SrcPfProp.GetFirstChild<BulletSizePoints>();
-			BulletSizePercentage firstChild8 = SrcPfProp.GetFirstChild<BulletSizePercentage>();
-			AutoNumberedBullet firstChild9 = SrcPfProp.GetFirstChild<AutoNumberedBullet>();
-			PictureBullet firstChild10 = SrcPfProp.GetFirstChild<PictureBullet>();
-			if (firstChild != null)
+			NoBullet noBullet = SrcPfProp.GetFirstChild<NoBullet>();
+			CharacterBullet characterBullet = SrcPfProp.GetFirstChild<CharacterBullet>();
+			BulletFont bulletFont = SrcPfProp.GetFirstChild<BulletFont>();
+			BulletFontText bulletFontText = SrcPfProp.GetFirstChild<BulletFontText>();
+			BulletColor bulletColor = SrcPfProp.GetFirstChild<BulletColor>();
+			BulletColorText bulletColorText = SrcPfProp.GetFirstChild<BulletColorText>();
+			BulletSizePoints bulletSizePoints = SrcPfProp.GetFirstChild<BulletSizePoints>();
+			BulletSizePercentage bulletSizePercentage = SrcPfProp.GetFirstChild<BulletSizePercentage>();
+			AutoNumberedBullet autoNumberedBullet = SrcPfProp.GetFirstChild<AutoNumberedBullet>();
+			PictureBullet pictureBullet = SrcPfProp.GetFirstChild<PictureBullet>();
+			if (noBullet != null)
 			{
-				MyPfProp.NoBullet = firstChild;
+				MyPfProp.NoBullet = noBullet;
 			}
-			if (firstChild2 != null)
+			if (characterBullet != null)
 			{
-				MyPfProp.CharacterBullet = firstChild2;
+				MyPfProp.CharacterBullet = characterBullet;
 			}
-			if (firstChild3 != null)
+			if (bulletFont != null)
 			{
-				MyPfProp.BulletFont = firstChild3;
+				MyPfProp.BulletFont = bulletFont;
 			}
-			if (firstChild4 != null)
+			if (bulletFontText != null)
 			{
-				MyPfProp.BulletFontText = firstChild4;
+				MyPfProp.BulletFontText = bulletFontText;
 			}
-			if (firstChild5 != null)
+			if (bulletColor != null)
 			{
-				MyPfProp.BulletColor = firstChild5;
+				MyPfProp.BulletColor = bulletColor;
 			}
-			if (firstChild6 != null)
+			if (bulletColorText != null)
 			{
-				MyPfProp.BulletColorText = firstChild6;
+				MyPfProp.BulletColorText = bulletColorText;
 			}
-			if (firstChild7 != null)
+			if (bulletSizePoints != null)
 			{
-				MyPfProp.BulletSizePoints = firstChild7;
+				MyPfProp.BulletSizePoints = bulletSizePoints;
 			}
-			if (firstChild8 != null)
+			if (bulletSizePercentage != null)
 			{
-				MyPfProp.BulletSizePercentage = firstChild8;
+				MyPfProp.BulletSizePercentage = bulletSizePercentage;
 			}
-			if (firstChild9 != null)
+			if (autoNumberedBullet != null)
 			{
-				MyPfProp.BulletAutoNum = firstChild9;
+				MyPfProp.BulletAutoNum = autoNumberedBullet;
 			}
-			if (firstChild10 != null)
+			if (pictureBullet != null)
 			{
-				MyPfProp.PictureBullet = firstChild10;
+				MyPfProp.PictureBullet = pictureBullet;
 			}
-			if (MyPfProp.NoBullet != null && firstChild == null && (firstChild2 != null || firstChild3 != null || firstChild4 != null || firstChild5 != null || firstChild6 != null || firstChild9 != null || firstChild10 != null))
+			if (MyPfProp.NoBullet != null && noBullet == null && (characterBullet != null || bulletFont != null || bulletFontText != null || bulletColor != null || bulletColorText != null || autoNumberedBullet != null || pictureBullet != null))
 			{
-				MyPfProp.NoBullet = firstChild;
+				MyPfProp.NoBullet = noBullet;
 			}
 		}
 	}
@@ -133,10 +133,10 @@ internal partial class Module1
 		pMyRunProp->pen.lopnWidthX = 1;
 		if (RunProp.FontSize != null)
 		{
-			double num = Convert.ToDouble(RunProp.FontSize.InnerText);
-			double num2 = (double)Pptx.Options.uYResolution * (num / 100.0) / 72.0;
-			pMyRunProp->dSize = num2;
-			pMyRunProp->lf.lfHeight = -(int)(num2 + 0.5);
+			double fontSizeHundredths = Convert.ToDouble(RunProp.FontSize.InnerText);
+			double fontSizePixels = (double)Pptx.Options.uYResolution * (fontSizeHundredths / 100.0) / 72.0;
+			pMyRunProp->dSize = fontSizePixels;
+			pMyRunProp->lf.lfHeight = -(int)(fontSizePixels + 0.5);
 		}
 		if (RunProp.Bold != null && (bool)RunProp.Bold)
 		{
@@ -197,16 +197,16 @@ internal partial class Module1
 				{
 					latinFont = (LatinFont)openXmlElement;
 				}
-				int num3 = latinFont.Typeface.Value.Length;
-				string value = latinFont.Typeface.Value;
-				if (num3 > 31)
+				int faceLength = latinFont.Typeface.Value.Length;
+				string typeface = latinFont.Typeface.Value;
+				if (faceLength > 31)
 				{
-					num3 = 31;
+					faceLength = 31;
 				}
 				int j;
-				for (j = 0; j < num3; j++)
+				for (j = 0; j < faceLength; j++)
 				{
-					pMyRunProp->lf.lfFaceName[j] = value[j];
+					pMyRunProp->lf.lfFaceName[j] = typeface[j];
 				}
 				pMyRunProp->lf.lfFaceName[j] = '\0';
 			}
@@ -227,29 +227,29 @@ internal partial class Module1
 			else if (openXmlElement is SymbolFont)
 			{
 				SymbolFont symbolFont = (SymbolFont)openXmlElement;
-				int num4 = symbolFont.Typeface.Value.Length;
-				string value2 = symbolFont.Typeface.Value;
-				if (num4 > 31)
+				int symbolFaceLength = symbolFont.Typeface.Value.Length;
+				string symbolTypeface = symbolFont.Typeface.Value;
+				if (symbolFaceLength > 31)
 				{
-					num4 = 31;
+					symbolFaceLength = 31;
 				}
 				int j;
-				for (j = 0; j < num4; j++)
+				for (j = 0; j < symbolFaceLength; j++)
 				{
-					pMyRunProp->symbolFace[j] = value2[j];
+					pMyRunProp->symbolFace[j] = symbolTypeface[j];
 				}
 				pMyRunProp->symbolFace[j] = '\0';
 			}
-			ThemePart themePart2 = Pptx.PptxDoc.PresentationPart.ThemePart;
-			SlideMasterPart pptxSlideMasterPart2 = Pptx.MyPptxSlide.PptxSlideMasterPart;
-			if (pptxSlideMasterPart2 != null && pptxSlideMasterPart2.ThemePart != null)
+			ThemePart hyperlinkThemePart = Pptx.PptxDoc.PresentationPart.ThemePart;
+			SlideMasterPart slideMasterPart = Pptx.MyPptxSlide.PptxSlideMasterPart;
+			if (slideMasterPart != null && slideMasterPart.ThemePart != null)
 			{
-				themePart2 = Pptx.MyPptxSlide.PptxSlideMasterPart.ThemePart;
+				hyperlinkThemePart = Pptx.MyPptxSlide.PptxSlideMasterPart.ThemePart;
 			}
-			if (openXmlElement is HyperlinkOnClick && themePart2.Theme.ThemeElements.ColorScheme.Hyperlink != null)
+			if (openXmlElement is HyperlinkOnClick && hyperlinkThemePart.Theme.ThemeElements.ColorScheme.Hyperlink != null)
 			{
 				pMyRunProp->brush.status = 0;
-				pMyRunProp->brush.color = GetColor2TypeValue(Pptx, themePart2.Theme.ThemeElements.ColorScheme.Hyperlink);
+				pMyRunProp->brush.color = GetColor2TypeValue(Pptx, hyperlinkThemePart.Theme.ThemeElements.ColorScheme.Hyperlink);
 				pMyRunProp->lf.lfUnderline = 1;
 			}
 			openXmlElement = openXmlElement.NextSibling();
@@ -267,128 +267,128 @@ internal partial class Module1
 
 	internal static int GetTableFlags(TableProperties tblPr)
 	{
-		int num = 0;
+		int tableFlags = 0;
 		if (tblPr != null)
 		{
 			if (tblPr.FirstRow != null)
 			{
 				if ((bool)tblPr.FirstRow)
 				{
-					num = 1;
+					tableFlags = 1;
 				}
 			}
 			if (tblPr.BandRow != null && (bool)tblPr.BandRow)
 			{
-				num |= 2;
+				tableFlags |= 2;
 			}
 			if (tblPr.LastRow != null && (bool)tblPr.LastRow)
 			{
-				num |= 4;
+				tableFlags |= 4;
 			}
 			if (tblPr.FirstColumn != null && (bool)tblPr.FirstColumn)
 			{
-				num |= 8;
+				tableFlags |= 8;
 			}
 			if (tblPr.BandColumn != null && (bool)tblPr.BandColumn)
 			{
-				num |= 0x10;
+				tableFlags |= 0x10;
 			}
 			if (tblPr.LastColumn != null && (bool)tblPr.LastColumn)
 			{
-				num |= 0x20;
+				tableFlags |= 0x20;
 			}
 		}
-		return num;
+		return tableFlags;
 	}
 
 	internal static uint GetTableCellFlags(TableCell TblCell, int nRow, int nCol, int nTotalRows, int nTotalCols, int nTableFlags)
 	{
-		uint num = 1u;
-		int num2 = nTableFlags & 1;
-		if (num2 != 0)
+		uint cellFlags = 1u;
+		int firstRowFlag = nTableFlags & 1;
+		if (firstRowFlag != 0)
 		{
 			if (nRow == 0)
 			{
-				num = 129u;
+				cellFlags = 129u;
 			}
 		}
 		if ((nTableFlags & 4) != 0 && nRow == nTotalRows - 1)
 		{
-			num |= 0x200u;
+			cellFlags |= 0x200u;
 		}
-		int num4 = nTableFlags & 8;
-		if (num4 != 0 && nCol == 0)
+		int firstColumnFlag = nTableFlags & 8;
+		if (firstColumnFlag != 0 && nCol == 0)
 		{
-			num |= 0x40u;
+			cellFlags |= 0x40u;
 		}
 		if ((nTableFlags & 0x20) != 0 && nCol == nTotalCols - 1)
 		{
-			num |= 0x100u;
+			cellFlags |= 0x100u;
 		}
 		if ((nTableFlags & 0x10) != 0)
 		{
-			if (num4 != 0)
+			if (firstColumnFlag != 0)
 			{
 				if ((nCol + 1) % 2 == 0)
 				{
-					num |= 4u;
+					cellFlags |= 4u;
 				}
 				else
 				{
-					num |= 0x10u;
+					cellFlags |= 0x10u;
 				}
 			}
 			else if (nCol % 2 == 0)
 			{
-				num |= 4u;
+				cellFlags |= 4u;
 			}
 			else
 			{
-				num |= 0x10u;
+				cellFlags |= 0x10u;
 			}
 		}
 		if ((nTableFlags & 2) != 0)
 		{
-			if (num2 != 0)
+			if (firstRowFlag != 0)
 			{
 				if ((nRow + 1) % 2 == 0)
 				{
-					num |= 2u;
+					cellFlags |= 2u;
 				}
 				else
 				{
-					num |= 8u;
+					cellFlags |= 8u;
 				}
 			}
 			else if (nRow % 2 == 0)
 			{
-				num |= 2u;
+				cellFlags |= 2u;
 			}
 			else
 			{
-				num |= 8u;
+				cellFlags |= 8u;
 			}
 		}
 		if (nRow == 0)
 		{
 			if (nCol == nTotalCols - 1)
 			{
-				num |= 0x400u;
+				cellFlags |= 0x400u;
 			}
 			if (nCol == 0)
 			{
-				num |= 0x800u;
+				cellFlags |= 0x800u;
 			}
 		}
 		if (nCol == 0 && nRow == nTotalRows - 1)
 		{
-			num |= 0x2000u;
+			cellFlags |= 0x2000u;
 		}
 		if (nCol == nTotalCols - 1 && nRow == nTotalRows - 1)
 		{
-			num |= 0x1000u;
+			cellFlags |= 0x1000u;
 		}
-		return num;
+		return cellFlags;
 	}
 
 	internal unsafe static int GetElementType(OpenXmlElement Element, _PPTX_ELEMENT_TYPE* ElementType)
@@ -408,13 +408,13 @@ internal partial class Module1
 
 	internal unsafe static void RotatePoint(double cx, double cy, float angle, L_POINTD* point)
 	{
-		float num = (float)Math.Sin(angle);
-		float num2 = (float)Math.Cos(angle);
-		double num3 = point->x - cx;
-		double num4 = point->y - cy;
-		float num5 = (float)(num2 * num4 + num * num3);
-		point->x = (float)(num3 * num2 - num4 * num) + cx;
-		point->y = num5 + cy;
+		float sinAngle = (float)Math.Sin(angle);
+		float cosAngle = (float)Math.Cos(angle);
+		double dx = point->x - cx;
+		double dy = point->y - cy;
+		float rotatedY = (float)(cosAngle * dy + sinAngle * dx);
+		point->x = (float)(dx * cosAngle - dy * sinAngle) + cx;
+		point->y = rotatedY + cy;
 	}
 
 	internal unsafe static void InitIdentityMatrix(double* matrix)
@@ -447,36 +447,36 @@ internal partial class Module1
 		XDocument xDocument = GetXDocument(part);
 		if (xDocument.Root.FirstNode as XElement != null)
 		{
-			for (XElement xElement = (XElement)xDocument.Root.FirstNode; xElement != null; xElement = (XElement)xElement.NextNode)
+			for (XElement rootChild = (XElement)xDocument.Root.FirstNode; rootChild != null; rootChild = (XElement)rootChild.NextNode)
 			{
-				if (xElement.Name.LocalName == "cSld")
+				if (rootChild.Name.LocalName == "cSld")
 				{
-					for (XElement xElement2 = (XElement)xElement.FirstNode; xElement2 != null; xElement2 = (XElement)xElement2.NextNode)
+					for (XElement cSldChild = (XElement)rootChild.FirstNode; cSldChild != null; cSldChild = (XElement)cSldChild.NextNode)
 					{
-						if (xElement2.Name.LocalName == "spTree")
+						if (cSldChild.Name.LocalName == "spTree")
 						{
-							for (XElement xElement3 = (XElement)xElement2.FirstNode; xElement3 != null; xElement3 = (XElement)xElement3.NextNode)
+							for (XElement spTreeChild = (XElement)cSldChild.FirstNode; spTreeChild != null; spTreeChild = (XElement)spTreeChild.NextNode)
 							{
-								if (xElement3.Name.LocalName == "sp")
+								if (spTreeChild.Name.LocalName == "sp")
 								{
-									XElement xElement4 = (XElement)xElement3.FirstNode;
-									while (xElement4 != null && xElement4.Name.LocalName != "txBody")
+									XElement txBody = (XElement)spTreeChild.FirstNode;
+									while (txBody != null && txBody.Name.LocalName != "txBody")
 									{
-										xElement4 = (XElement)xElement4.NextNode;
+										txBody = (XElement)txBody.NextNode;
 									}
-									if (xElement4 == null)
+									if (txBody == null)
 									{
 										continue;
 									}
-									for (XElement xElement5 = (XElement)xElement4.FirstNode; xElement5 != null; xElement5 = (XElement)xElement5.NextNode)
+									for (XElement txBodyChild = (XElement)txBody.FirstNode; txBodyChild != null; txBodyChild = (XElement)txBodyChild.NextNode)
 									{
-										if (xElement5.Name.LocalName == "p")
+										if (txBodyChild.Name.LocalName == "p")
 										{
-											for (XElement xElement6 = (XElement)xElement5.FirstNode; xElement6 != null; xElement6 = (XElement)xElement6.NextNode)
+											for (XElement paragraphChild = (XElement)txBodyChild.FirstNode; paragraphChild != null; paragraphChild = (XElement)paragraphChild.NextNode)
 											{
-												if (xElement6.Name.LocalName == "r")
+												if (paragraphChild.Name.LocalName == "r")
 												{
-													Pptx.AllRunTexts.Add(xElement6.Value);
+													Pptx.AllRunTexts.Add(paragraphChild.Value);
 												}
 											}
 										}
