@@ -25,7 +25,7 @@ namespace PptxWindows
         PPTX_ELEMENT_CONNECTION_SHAPE = 1
     }
 
-    // The host's load options, read by byte offset (CopyPptxOptions, GetVisibleSlidePart).
+    // The host's load options (CopyPptxOptions, GetVisibleSlidePart); the host lays them out at these offsets.
     [StructLayout(LayoutKind.Explicit, Size = 40)]
     internal struct _PPTXOPTIONS
     {
@@ -148,7 +148,7 @@ namespace PptxWindows
         [FieldOffset(200)] public _BITMAPHANDLE bHnd;
     }
 
-    // A text run's properties, written by byte offset (GetRunProperties).
+    // A text run's properties (GetRunProperties), laid out as the drawing engine reads them.
     [StructLayout(LayoutKind.Explicit, Size = 592)]
     internal unsafe struct _MYRUNPROPERTIES
     {
