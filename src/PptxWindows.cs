@@ -475,6 +475,10 @@ internal partial class Module1
 
     internal static uint GetColorTypeValue(PptxWindows.Pptx Pptx, ColorType ClrType)
     {
+        if (ClrType == null)
+        {
+            return Pptx.MyPptxSlide.clBackColor;
+        }
         if (ClrType.HslColor != null)
         {
             return GetHslColor(Int32Value.ToInt32(ClrType.HslColor.HueValue), Int32Value.ToInt32(ClrType.HslColor.SatValue), Int32Value.ToInt32(ClrType.HslColor.LumValue), 1.0);

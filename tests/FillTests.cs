@@ -95,6 +95,11 @@ public unsafe class FillTests
                     new A.BackgroundColor(new A.PresetColor { Val = A.PresetColorValues.White })) { Preset = p }, &brush);
                 return brush.patternValue;
             }));
+        // fgClr and bgClr may be left out: a missing one takes the slide's back colour, as a colour element without a colour does
+        var partial = new _MYPPTXBRUSH();
+        pptx.MyPptxSlide.clBackColor = 0xFF123456;
+        Module1.GetPatternBrush(pptx, new A.PatternFill(new A.ForegroundColor(new A.PresetColor { Val = A.PresetColorValues.Lime })) { Preset = A.PresetPatternValues.Cross }, &partial);
+        Assert.Equal(new[] { 0xFF00FF00u, 0xFF123456u }, new[] { partial.color, partial.backColor });
     }
 
     [Fact]
