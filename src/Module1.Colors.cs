@@ -567,7 +567,7 @@ internal partial class Module1
             }
             if (alphaOffset != null && alphaOffset.Val != null)
             {
-                alpha = ParsePercentage(alphaOffset.Val.InnerText) + alpha;
+                alpha = Math.Max(0d, Math.Min(1d, ParsePercentage(alphaOffset.Val.InnerText) + alpha));
             }
             iColor = (((((uint)(alpha * 255)) & 0xFF) << 8 | (iTestColor & 0xFF))  << 8| ((iTestColor >> 8) & 0xFF))  << 8| ((iTestColor >> 16) & 0xFF);
         }

@@ -64,6 +64,8 @@ public unsafe class PictureTests
     [InlineData("<a:clrChange useA='0'><a:clrFrom><a:srgbClr val='FFFFFF'/></a:clrFrom><a:clrTo><a:srgbClr val='00FF00'/></a:clrTo></a:clrChange>", 0, 0x00FF00, C)]
     // With alpha (useA defaults to true): to 32 bpp, the changed pixel takes clrTo's alpha 0.4 * 255 = 102.
     [InlineData("<a:clrChange><a:clrFrom><a:srgbClr val='FFFFFF'/></a:clrFrom><a:clrTo><a:srgbClr val='00FF00'><a:alpha val='40000'/></a:srgbClr></a:clrTo></a:clrChange>", 0xFF000000, 0x6600FF00, 0xFF000000 | C)]
+    // alpha 80% raised by an alphaOff of 30% stops at 100% (255), not wrapping past it.
+    [InlineData("<a:clrChange><a:clrFrom><a:srgbClr val='FFFFFF'/></a:clrFrom><a:clrTo><a:srgbClr val='00FF00'><a:alpha val='80000'/><a:alphaOff val='30000'/></a:srgbClr></a:clrTo></a:clrChange>", 0xFF000000, 0xFF00FF00, 0xFF000000 | C)]
     [InlineData("<a:clrChange><a:clrFrom><a:srgbClr val='FFFFFF'/></a:clrFrom><a:clrTo><a:sysClr val='highlight'/></a:clrTo></a:clrChange>", 0xFF000000, 0xFFD77800, 0xFF000000 | C)]
     // A colour the bitmap lacks changes no pixel; alpha still comes from clrTo (255).
     [InlineData("<a:clrChange><a:clrFrom><a:srgbClr val='123456'/></a:clrFrom><a:clrTo><a:srgbClr val='00FF00'/></a:clrTo></a:clrChange>", 0xFF000000, 0xFFFFFFFF, 0xFF000000 | C)]
