@@ -437,7 +437,11 @@ internal partial class Module1
 		{
 			return xDocument;
 		}
-		xDocument = XDocument.Load(XmlReader.Create(new StreamReader(part.GetStream())));
+		using (StreamReader streamReader = new StreamReader(part.GetStream()))
+		using (XmlReader xmlReader = XmlReader.Create(streamReader))
+		{
+			xDocument = XDocument.Load(xmlReader);
+		}
 		part.AddAnnotation(xDocument);
 		return xDocument;
 	}
