@@ -59,6 +59,7 @@ internal static unsafe class Program
                 var ph = sp.NonVisualShapeProperties?.ApplicationNonVisualDrawingProperties?.PlaceholderShape;
                 pptx.CurrentPlaceholder = ph;
                 pptx.bIsPlaceholder = ph != null ? 1 : 0;
+                PptxManagedRect mapInto = grp;
                 if (sp.ShapeProperties?.Transform2D != null)
                 {
                     Module1.GetShapeDimensions(pptx, &box, sp.ShapeProperties);
@@ -68,8 +69,9 @@ internal static unsafe class Program
                     _MYSHAPE shape = default;
                     Module1.GetPlaceholderDimensions(pptx, &shape, grp ?? new PptxManagedRect(), grpCh ?? new PptxManagedRect(), grp != null ? 1 : 0);
                     box = new _PPTXRECT2 { dLeft = shape.dLeft, dTop = shape.dTop, dWidth = shape.dWidth, dHeight = shape.dHeight };
+                    mapInto = null; // an inherited box comes back already mapped into the group
                 }
-                Print(indent, ph != null ? "placeholder " + (ph.Type?.InnerText ?? (ph.Index != null ? "idx " + ph.Index.Value : "obj")) : "shape", name, &box, grp, grpCh);
+                Print(indent, ph != null ? "placeholder " + (ph.Type?.InnerText ?? (ph.Index != null ? "idx " + ph.Index.Value : "obj")) : "shape", name, &box, mapInto, grpCh);
                 Console.WriteLine($"{indent}    fill: {Fill(sp.ShapeProperties, sp.ShapeStyle)}");
                 Runs(sp, indent + "    ");
             }

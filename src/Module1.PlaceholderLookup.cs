@@ -119,6 +119,8 @@ internal partial class Module1
             || layoutShape.ShapeProperties.Transform2D.Offset == null || layoutShape.ShapeProperties.Transform2D.Extents == null)
             return 0;
         GetShapeDimensions(Pptx, (_PPTXRECT2*)pMyShape, layoutShape.ShapeProperties);
+        if (bIsGroupShape != 0)
+            MapToGroupCoordinates((_PPTXRECT2*)pMyShape, GrpSpDimensions, GrpSpChDimensions);
         return 1;
     }
 }

@@ -27,6 +27,8 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                             pMyShape->dTop = myPlaceholder.Top;
                             pMyShape->dWidth = myPlaceholder.Width;
                             pMyShape->dHeight = myPlaceholder.Height;
+                            if (bIsGroupShape != 0)
+                                MapToGroupCoordinates((_PPTXRECT2*)pMyShape, GrpSpDimensions, GrpSpChDimensions);
                         }
                         else
                         {
@@ -49,6 +51,8 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                                 pMyShape->dTop = myPlaceholder.Top;
                                 pMyShape->dWidth = myPlaceholder.Width;
                                 pMyShape->dHeight = myPlaceholder.Height;
+                                if (bIsGroupShape != 0)
+                                    MapToGroupCoordinates((_PPTXRECT2*)pMyShape, GrpSpDimensions, GrpSpChDimensions);
                             }
                         }
                         else
@@ -72,6 +76,8 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                             pMyShape->dTop = myPlaceholder.Top;
                             pMyShape->dWidth = myPlaceholder.Width;
                             pMyShape->dHeight = myPlaceholder.Height;
+                            if (bIsGroupShape != 0)
+                                MapToGroupCoordinates((_PPTXRECT2*)pMyShape, GrpSpDimensions, GrpSpChDimensions);
                             DocumentFormat.OpenXml.Presentation.Shape layoutShape = myPlaceholder.LayoutShape;
                             if (null != layoutShape && null != layoutShape.ShapeProperties && null != myPlaceholder.LayoutShape.ShapeProperties.Transform2D && null != myPlaceholder.LayoutShape.ShapeProperties.Transform2D.Rotation)
                             {
@@ -95,6 +101,8 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                             pMyShape->dTop = myPlaceholder.Top;
                             pMyShape->dWidth = myPlaceholder.Width;
                             pMyShape->dHeight = myPlaceholder.Height;
+                            if (bIsGroupShape != 0)
+                                MapToGroupCoordinates((_PPTXRECT2*)pMyShape, GrpSpDimensions, GrpSpChDimensions);
                         }
                         else
                         {
@@ -158,6 +166,8 @@ using HslColor = DocumentFormat.OpenXml.Drawing.HslColor;
                     pMyShape->dTop = myPlaceholder.Top;
                     pMyShape->dWidth = myPlaceholder.Width;
                     pMyShape->dHeight = myPlaceholder.Height;
+                    if (bIsGroupShape != 0)
+                        MapToGroupCoordinates((_PPTXRECT2*)pMyShape, GrpSpDimensions, GrpSpChDimensions);
                 }
                 else
                 {

@@ -57,6 +57,11 @@ public unsafe class GeometryTests
         return new[] { m.dLeft, m.dTop, m.dWidth, m.dHeight };
     }
 
+    // a group whose child space is the whole slide, drawn at half size from (100, 50)
+    static readonly PptxManagedRect HalfGroup = new PptxManagedRect { Left = 100, Top = 50, Width = 720, Height = 450 }, SlideSpace = new PptxManagedRect { Width = 1440, Height = 900 };
+
+    static double[] Half(double[] b) => new[] { b[0] / 2 + 100, b[1] / 2 + 50, b[2] / 2, b[3] / 2 };
+
     static double[] Px(long[] b) => new[] { b[0] * Dx / 914400.0, b[1] * Dy / 914400.0, b[2] * Dx / 914400.0, b[3] * Dy / 914400.0 };
 
     static double[] Box(_PPTXRECT2 r) => new[] { r.dLeft, r.dTop, r.dWidth, r.dHeight };
@@ -148,12 +153,9 @@ public unsafe class GeometryTests
         var p = Open(Dx, Dy, master, layout, Deck.Slide(title, body, sub));
 
         Assert.Equal(Px(L1), Place(p, title));
-        var m2 = Px(M2);
-        Assert.Equal(m2, Place(p, body));
-        // inside a group whose child space is the whole slide, drawn at half size from (100, 50)
-        var g = new PptxManagedRect { Left = 100, Top = 50, Width = 720, Height = 450 };
-        var c = new PptxManagedRect { Width = 1440, Height = 900 };
-        Assert.Equal(new[] { m2[0] / 2 + 100, m2[1] / 2 + 50, m2[2] / 2, m2[3] / 2 }, Place(p, body, 1, g, c));
+        Assert.Equal(Half(Px(L1)), Place(p, title, 1, HalfGroup, SlideSpace));
+        Assert.Equal(Px(M2), Place(p, body));
+        Assert.Equal(Half(Px(M2)), Place(p, body, 1, HalfGroup, SlideSpace));
         Assert.Equal(new[] { 1440 * .150, 900 * .56, 1440 * .7, 900 * .26 }, Place(p, sub));
     }
 
@@ -171,11 +173,13 @@ public unsafe class GeometryTests
         var p = Open(Dx, Dy, master, layout, Deck.Slide(slideBody, slideOther));
 
         Assert.Equal(Px(B2), Place(p, slideBody));
+        Assert.Equal(Half(Px(B2)), Place(p, slideBody, 1, HalfGroup, SlideSpace));
         Assert.Same(body2, Module1.GetPlaceholderLayoutShape(p, slideBody, 0));
         Assert.Same(body2.TextBody.ListStyle, Module1.GetPlaceholderListStyle(p, slideBody, 0));
         Assert.Null(Module1.GetPlaceholderListStyle(p, slideBody, 1));
 
         Assert.Equal(Px(O), Place(p, slideOther));
+        Assert.Equal(Half(Px(O)), Place(p, slideOther, 1, HalfGroup, SlideSpace));
         Assert.Same(other, Module1.GetPlaceholderLayoutShape(p, slideOther, 0));
         Assert.Null(Module1.GetPlaceholderLayoutShape(p, Deck.Box(6, 0, 0, 1, 1), 0)); // a shape without placeholder properties
         var m = new _MYSHAPE { nLeftInset = 7 };
