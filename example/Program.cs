@@ -69,7 +69,7 @@ internal static unsafe class Program
                     _MYSHAPE shape = default;
                     Module1.GetPlaceholderDimensions(pptx, &shape, grp ?? new PptxManagedRect(), grpCh ?? new PptxManagedRect(), grp != null ? 1 : 0);
                     box = new _PPTXRECT2 { dLeft = shape.dLeft, dTop = shape.dTop, dWidth = shape.dWidth, dHeight = shape.dHeight };
-                    mapInto = null; // an inherited box comes back already mapped into the group
+                    mapInto = null; // the box comes back in slide coordinates: an inherited one already mapped into the group
                 }
                 Print(indent, ph != null ? "placeholder " + (ph.Type?.InnerText ?? (ph.Index != null ? "idx " + ph.Index.Value : "obj")) : "shape", name, &box, mapInto, grpCh);
                 Console.WriteLine($"{indent}    fill: {Fill(sp.ShapeProperties, sp.ShapeStyle)}");
